@@ -1,0 +1,422 @@
+using System;
+using System.Collections;
+using Welririx.Core;
+using Welririx.Core.Business;
+using Welririx.Core.Data;
+using Welririx.Core.Search;
+using Welririx.Core.Server;
+using Welririx.UI;
+using Welririx.UI.Web;
+using Welririx.UI.Web.Controls;
+using System.Web.UI;
+using Welririx.CDR.Building;
+using Welririx.CDR;
+
+namespace Welririx.CDR.Building {
+    /// <summary>
+    /// This class implements the bldgReviewResultCodePopup visual applet.
+    /// </summary>
+    public class BldgReviewResultCodePopupApplet : ChildVisualApplet {
+        private const string CODEINUSE = "The result code cannot be deleted because it is currently in use.";
+        private const string filterGroup = "FilterGroupCollection";
+        /// <summary>
+        /// Class constructor.
+        /// </summary>
+        public BldgReviewResultCodePopupApplet() { }
+        /// <summary>
+        /// The PageUrl property provides the absolute path to the applet's aspx page.
+        /// </summary>
+        protected override string PageUrl {
+            get { return base.PagePath + "/BldgReviewResultCodePopup.aspx"; }
+        }
+        /// <summary>
+        /// Returns the string used for instance id
+        /// </summary>
+        protected string SessionPopupSource {
+            get {
+                Context c = (Context)VContext;
+                return c.InstanceId + "_SOURCE";
+            }
+        }
+
+        /// <summary>
+        /// Deletes the selected result codes from the grid when they are not in use.
+        /// </summary>
+        protected override Result DeleteGridRows(GridState gs) {
+            Result res = Result.Success;
+            res = OnReviewResultDelete();
+            if (res.IsSuccess && res.IsNoDataFound) {
+                res = base.DeleteGridRows(gs);
+                IReviewResultCollection code = (IReviewResultCollection)CompList.GetByID("ReviewResults");
+                if (code != null) {
+                    res += code.Load();
+                }
+            } else {
+                gs.Refresh(true); ;
+                OpenMessageBox(CODEINUSE);
+            }
+            return res;
+        }
+
+        /// <summary>
+        /// Creates at the User Interface side all the components that will be handled by the applet.
+        /// </summary>
+        protected override Result SetDefaultValues() {
+            Result res = base.SetDefaultValues();
+            if (res.IsSuccess) {
+                CompList.Add("Welririx.CDR.Building.ReviewResult", "ReviewResult");
+                CompList.Add("Welririx.CDR.Building.ReviewResultCollection", "ReviewResults");
+                CompList.Add("Welririx.CDR.Building.FilterGroupCollection", filterGroup);
+            }
+            return res;
+        }
+
+        /// <summary>
+        /// Performs the initial search.
+        /// </summary>
+        protected override Result InitialLoad() {
+            Result res = Result.Success;
+            res += base.InitialLoad();
+            IReviewResult resType = (IReviewResult)CompList.GetByID("ReviewResult");
+            res += LoadFilterCode(resType);
+            return res;
+        }
+
+        /// <summary>
+        /// handles selection of result code from picklist
+        /// </summary>
+        /// <returns>A Result object</returns>
+        public Result InitView(IReviewResult oReviewRes) {
+            Result res = Result.Success;
+            this.IsClean = true;
+            if (res.IsSuccess) {
+
+                IReviewResult objRevResult = (IReviewResult)CompList.GetByID("ReviewResult");
+                objRevResult.Code = oReviewRes.Code;
+                objRevResult.Description = oReviewRes.Description;
+
+                res = OpenModalWindow(PageUrl, 800, 536, "Result Code Popup");
+            }
+            return res;
+        }
+        /// <summary>
+        /// handles selection of result code from picklist
+        /// </summary>
+        /// <returns>A Result object</returns>
+        public Result InitView(IReviewResult oReviewRes, IReviewCollection objReviews) {
+            Result res = Result.Success;
+            this.IsClean = true;
+            int iReviewKey = 0;
+            if (res.IsSuccess) {
+                IReviewResult objRevResult = (IReviewResult)CompList.GetByID("ReviewResult");
+                objRevResult.Code = oReviewRes.Code;
+                objRevResult.Description = oReviewRes.Description;
+
+                //Check if all review types has same rollover code groups
+                bool breakOut = false; //if true then break from all looping structures
+                bool noFilterGrps = false;
+                IFilterGroupCollection LoadFilterGroupColl = ((IFilterGroupCollection)CompList.GetByID(filterGroup));
+                IReviewTypeCollection objReviewTypeColl = (IReviewTypeCollection)NewComponent("Welririx.CDR.Building.ReviewTypeCollection"
+                    , ((IComponent)CurrentUser).UserInfo);
+                IReviewType rt = null;
+                IFilterGroup iFilGrp = null;
+                if (LoadFilterGroupColl != null && objReviewTypeColl != null) {
+                    foreach (IReview objReview in objReviews) {
+                        iReviewKey = Converter.CastToInt(objReview.ReviewType.ReviewTypeKey);
+                        if (iReviewKey > 1) //check for uniqueness so that duplicated review types can be removed
+                        {
+                            objReviewTypeColl.FindByKey(iReviewKey, ref rt);
+                            if (rt == null) {
+                                objReviewTypeColl.Add(objReview.ReviewType);
+                            }
+                            if (objReviewTypeColl.Count > 1) {
+                                objReviewTypeColl.Clear();
+                                break;
+                            }
+                        }
+                    }
+                    LoadFilterGroupColl.Clear();
+                    foreach (IReviewTypeBase objRevTypeBase in objReviewTypeColl) {
+                        DBOperativeCollection objDbOpColl = new DBOperativeCollection();
+                        IFilterGroupCollection objFilterGroup = (IFilterGroupCollection)NewComponent("Welririx.CDR.Building.FilterGroupCollection"
+                            , ((IComponent)CurrentUser).UserInfo);
+                        if (LoadFilterGroupColl != null && objFilterGroup != null) {
+                            objDbOpColl.Add(new IDOperativeByCommonID("CDR.Building", "FilterGroup.GroupType",
+                                ComparisonOperator.Equals, CDRFilterCodeGroupType.ReviewResult));
+
+                            objDbOpColl.Add(new IDOperativeByCommonID("CDR.Building"
+                                , "FilterGroup.ReviewTypeLinks.ReviewType", ComparisonOperator.Equals
+                                , objRevTypeBase.ReviewTypeKey));
+                            res += objFilterGroup.Load(objDbOpColl);
+                            if (objFilterGroup.Count == 0) {
+                                noFilterGrps = true;
+                                break;
+                            }
+                            foreach (IFilterGroup filterGroup in objFilterGroup) {
+                                if (filterGroup.ShowAllCode) {
+                                    breakOut = true;
+                                    break;
+                                } else {
+                                    LoadFilterGroupColl.FindByKey(filterGroup.FilterGroupKey, ref iFilGrp);
+                                    if (iFilGrp == null) {
+                                        res += LoadFilterGroupColl.Add(filterGroup);
+                                    }
+                                }
+                            }
+                            if (breakOut) {
+                                break;
+                            }
+                        }
+                    }
+                    if (breakOut || noFilterGrps) {
+                        res += LoadFilterGroupColl.Clear();
+                    }
+                }
+
+                res = OpenModalWindow(PageUrl, 800, 536, "Result Code Popup");
+            }
+            return res;
+        }
+
+        /// <summary>
+        /// Loads the reviews that use the result code marked for deletion
+        /// </summary>
+        /// <returns>A Result object</returns>
+        public Result OnReviewResultDelete() {
+            Result res = Result.Success;
+            GridState gs = (GridState)GetControlValueContaining("gReviewResult");
+            if (gs == null || gs.DeletedKeys.Count == 0) {
+                return new Result(100L, ResultSeverity.Error,
+                    "Could not find grid or grids deleted keys in control list");
+            }
+            string identifier = (string)gs.DeletedKeys[0];
+            if (identifier != null && identifier.Length > 0 && identifier.CompareTo(" ") != 0) {
+                IReviewCollection coll = (IReviewCollection)NewComponent("Welririx.CDR.Building.ReviewCollection");
+                if (coll != null) {
+                    DBOperativeCollection objOpMain = new DBOperativeCollection();
+                    DBOperativeCollection objNestedConditions = new DBOperativeCollection();
+                    if (objOpMain != null && objNestedConditions != null) {
+                        objOpMain.Add(new IDOperative("CDR.Building",
+                            "BLDGREVIEW"));
+                        objNestedConditions.Add(new IDOpFreeForm(" BLDGREVIEW.RESULT = '" + identifier.Replace("'", "''") + "'"));
+                        res = coll.Load(objOpMain, objNestedConditions);
+                    }
+                }
+            }
+            return res;
+        }
+        /// <summary>
+        /// Clears search criteria
+        /// </summary>
+        /// <returns>Result object</returns>
+        public Result OnClearSearchCriteria() {
+            Result res = Result.Success;
+            IDictionaryEnumerator dictionaryEnum = VContext.ControlValues.GetEnumerator();
+            ArrayList keys = new ArrayList();
+            while (dictionaryEnum.MoveNext()) {
+                if (dictionaryEnum.Key.ToString().EndsWith("ebResultCode")
+                    || dictionaryEnum.Key.ToString().EndsWith("ebCodeDesc")) {
+                    keys.Add((string)dictionaryEnum.Key.ToString());
+                }
+            }
+            foreach (String key in keys) {
+                if (key.Length > 0) {
+                    res = SetControlValue(key, "");
+                }
+                if (!res.IsSuccess) {
+                    break;
+                }
+            }
+            return res;
+        }
+
+        /// <summary>
+        /// handles search
+        /// </summary>
+        /// <returns>A Result object</returns>
+        public Result OnReviewResultSearch() {
+            Result res = Result.Success;
+            IReviewResult resType = (IReviewResult)CompList.GetByID("ReviewResult");
+            if (resType != null) {
+                res = LoadFilterCode(resType);
+            }
+            return res;
+        }
+
+        /// <summary>
+        /// handles selection of result code from grid
+        /// </summary>
+        /// <returns>A Result object</returns>
+        public Result OnReviewResultSelect() {
+            Result res = Result.Success;
+            string controlID = "gReviewResult";
+            if (null != controlID) {
+                GridState gs = GetControlValue(controlID) as GridState;
+                if (gs != null && gs.SelectedRows.Count > 0) {
+                    CloseModalView(gs);
+                }
+            }
+            return res;
+        }
+
+        /// <summary>
+        /// handles click event of ok button on bldgReviewResultCodePopup applet
+        /// </summary>
+        public void OnReviewResultClose() {
+            CloseModalView();
+        }
+
+        /// <summary>
+        /// loads the filter code based on the filter group and search result
+        /// </summary>
+        /// <returns>result object</returns>
+        private Result LoadFilterCode(IReviewResult objRevResult) {
+            Result res = Result.Success;
+            IReviewResultCollection coll = (IReviewResultCollection)CompList.GetByID("ReviewResults");
+            IFilterGroupCollection grps = (IFilterGroupCollection)CompList.GetByID(
+                filterGroup);
+            IReviewResult reviewResult = null;
+            if (res.IsSuccess && grps != null && coll != null) {
+                if (res.IsSuccess) {
+                    coll.Clear();
+
+                    GridState gs = (GridState)GetControlValueContaining("gReviewResult");
+                    DBOperativeCollection objDbOpMain = new DBOperativeCollection();
+
+                    if (grps.Count > 0) {
+                        string forlTableNm = "ReviewResultGroupLink";
+                        string mainTableNm = "ReviewResult";
+                        if (coll != null) {
+                            DBOperativeCollection objDBColl;
+                            IReviewResultGroupLinkCollection resMainColl;
+                            objDBColl = new DBOperativeCollection();
+                            resMainColl = (IReviewResultGroupLinkCollection)NewComponent(
+                                "Welririx.CDR.Building.ReviewResultGroupLinkCollection", CurrentUser);
+                            objDBColl = new DBOperativeCollection();
+                            foreach (IFilterGroup objFilterGroup in grps) {
+                                objDBColl.Add(new IDOperativeByCommonID("CDR.Building",
+                                    forlTableNm + ".FilterGroup.Name",
+                                    ComparisonOperator.Equals,
+                                    objFilterGroup.Name));
+                            }
+
+                            objDbOpMain.Add(new IDOpNestCollection(objDBColl, Concatinator.Or,
+                                Concatinator.And));
+
+                            //review result code
+                            if (objRevResult != null && objRevResult.Code.Length > 0 && !objRevResult.Code.Equals(" ")) {
+                                objDbOpMain
+                                    .Add(new IDOperativeByCommonID("CDR.Building", forlTableNm
+                                    + "." + mainTableNm + ".Code", ComparisonOperator.StartsWithIgnoreCase,
+                                    objRevResult.Code));
+                            }
+                            //review result description
+                            if (objRevResult.Description != null && objRevResult.Description.Length > 0
+                                && !objRevResult.Description.Equals(" ")) {
+                                objDbOpMain.Add(new IDOperativeByCommonID("CDR.Building", forlTableNm
+                                    + "." + mainTableNm + ".Description",
+                                    ComparisonOperator.StartsWithIgnoreCase, objRevResult.Description));
+                            }
+                            string strEffectiveOnly = GetDecoratedName("cbEffectiveOnly");
+                            if (null == strEffectiveOnly || (bool)GetControlValue(strEffectiveOnly)) {
+
+                                DBOperativeCollection objDBColl1 = new DBOperativeCollection();
+
+                                objDBColl1.Add(new IDOperativeByCommonID("CDR.Building", forlTableNm
+                                    + "." + mainTableNm + ".EffectiveDate",
+                                    ComparisonOperator.IsNull, "null"));
+                                objDBColl1.Add(new IDOperativeByCommonID("CDR.Building", forlTableNm
+                                    + "." + mainTableNm + ".EffectiveDate",
+                                    ComparisonOperator.LessThanOrEqualTo, ServerApplication.GetDateToday()));
+
+                                objDbOpMain.Add(new IDOpNestCollection(objDBColl1
+                                    , Concatinator.Or, Concatinator.And));
+
+
+                                DBOperativeCollection objDBColl2 = new DBOperativeCollection();
+
+                                objDBColl2.Add(new IDOperativeByCommonID("CDR.Building", forlTableNm
+                                    + "." + mainTableNm + ".ExpireDate",
+                                    ComparisonOperator.IsNull, "null"));
+                                objDBColl2.Add(new IDOperativeByCommonID("CDR.Building", forlTableNm
+                                    + "." + mainTableNm + ".ExpireDate",
+                                    ComparisonOperator.GreaterThan, ServerApplication.GetDateToday()));
+
+                                objDbOpMain.Add(new IDOpNestCollection(objDBColl2
+                                    , Concatinator.Or, Concatinator.And));
+                            }
+
+                            res = resMainColl.Load(objDbOpMain);
+                            foreach (IReviewResultGroupLink objResGrpLink in resMainColl) {
+                                IReviewResult objRes = (IReviewResult)NewComponent("Welririx.CDR.Building.ReviewResult", CurrentUser);
+                                objRes.Code = objResGrpLink.ReviewResult.Code;
+                                res += objRes.LoadByKey();
+                                if (res.IsSuccess && !res.IsNoDataFound) {
+                                    coll.FindByKey(objRes.Code, ref reviewResult);
+                                    if (reviewResult == null) {
+                                        res = coll.Add(objRes);
+                                    }
+                                }
+                            }
+                        }
+                    } else {
+                        DBOperativeCollection objDBColl;
+                        objDBColl = new DBOperativeCollection();
+                        objDBColl.Add(new IDOperative("CDR.Building",
+                            "BLDGREVIEWRESULT"));
+
+                        if (objRevResult != null && objRevResult.Code.Length > 0 && !objRevResult.Code.Equals(" ")) {
+                            objDbOpMain
+                                .Add(new IDOperativeByCommonID("CDR.Building", "ReviewResult.Code"
+                                    , ComparisonOperator.StartsWithIgnoreCase, objRevResult.Code));
+                        }
+                        //review result description
+                        if (objRevResult.Description != null && objRevResult.Description.Length > 0
+                            && !objRevResult.Description.Equals(" ")) {
+                            objDbOpMain.Add(new IDOperativeByCommonID("CDR.Building", "ReviewResult.Description",
+                                ComparisonOperator.StartsWithIgnoreCase, objRevResult.Description));
+                        }
+                        string strEffectiveOnly = GetDecoratedName("ckEffectiveOnly");
+                        if (null == strEffectiveOnly || (bool)GetControlValue(strEffectiveOnly)) {
+
+                            DBOperativeCollection objDBColl1 = new DBOperativeCollection();
+
+                            objDBColl1.Add(new IDOperativeByCommonID("CDR.Building",
+                                "ReviewResult.EffectiveDate",
+                                ComparisonOperator.IsNull, "null"));
+                            objDBColl1.Add(new IDOperativeByCommonID("CDR.Building",
+                                "ReviewResult.EffectiveDate",
+                                ComparisonOperator.LessThanOrEqualTo, ServerApplication.GetDateNow()));
+
+                            objDbOpMain.Add(new IDOpNestCollection(objDBColl1
+                                , Concatinator.Or, Concatinator.And));
+
+
+                            DBOperativeCollection objDBColl2 = new DBOperativeCollection();
+
+                            objDBColl2.Add(new IDOperativeByCommonID("CDR.Building",
+                                "ReviewResult.ExpireDate",
+                                ComparisonOperator.IsNull, "null"));
+                            objDBColl2.Add(new IDOperativeByCommonID("CDR.Building",
+                                "ReviewResult.ExpireDate",
+                                ComparisonOperator.GreaterThan, ServerApplication.GetDateNow()));
+
+                            objDbOpMain.Add(new IDOpNestCollection(objDBColl2
+                                , Concatinator.Or, Concatinator.And));
+                        }
+
+                        DBOperativeCollection objDBCollSort = new DBOperativeCollection();
+                        objDBCollSort.Add(new IDOperativeByCommonID("CDR.Building",
+                                "ReviewResult.Code"));
+                        res = coll.Load(objDBColl, objDbOpMain, objDBCollSort);
+                    }
+
+                    if (gs != null) {//refresh grid
+                        gs.Refresh(true);
+                    }
+                }
+            }
+            return res;
+        }
+    }
+}
