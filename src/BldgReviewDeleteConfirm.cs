@@ -2,7 +2,6 @@ using System;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
 using Welririx.UI.Web.Events;
-using Welririx.UI.Web.IComponentMgt;
 
 namespace Welririx.CDR.Building
 {

@@ -5,7 +5,6 @@ namespace Welririx.CDR.Building
 
 	using Welririx.Core;
 	using Welririx.Resources;
-	using Welririx.Resources.Business;
 	using Welririx.UI.Web;
 	using Welririx.UI.Web.Controls;
 

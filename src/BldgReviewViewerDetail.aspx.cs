@@ -6,16 +6,9 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 using Welririx.Core;
-using Welririx.Core.Localization;
-using Welririx.Core.Messages;
-using Welririx.UI;
-using Welririx.UI.Applets;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
 using Welririx.UI.Web.Events;
-using OpenWaveSoftware.Web.UI.WebControls;
-using Welririx.CDR.Generic;
-using Welririx.UI.Web.Applets;
 
 namespace Welririx.CDR.Building
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Web;
 using Welririx.Core;
-using Welririx.Core.Text;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Events;
 using Welririx.UI.Web.Controls;

@@ -4,17 +4,9 @@ using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 using Welririx.Core;
 using Welririx.Core.Data;
-using Welririx.Core.Localization;
-using Welririx.UI;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
 using Welririx.UI.Web.Events;
-using Welririx.Core.UserSettings;
-using Welririx.UI.Web.Applets;
-using Welririx.UI.Applets;
-using Welririx.UI.Applets.Events;
-using Welririx.Core.Text;
-using Welririx.CDR.Generic;
 
 namespace Welririx.CDR.Building
 {

@@ -2,8 +2,6 @@ using System;
 using System.Web;
 using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
-using Welririx.CDR.Exchange.ExchangeComponents;
-using Welririx.CDR.Workflow;
 using Welririx.Core;
 using Welririx.Core.AccessControl;
 using Welririx.Core.Business;

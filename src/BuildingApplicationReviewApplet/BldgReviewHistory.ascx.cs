@@ -6,7 +6,6 @@ using Welririx.CDR;
 using Welririx.Core;
 using Welririx.Core.Business;
 using Welririx.Core.Data;
-using Welririx.Core.Security;
 
 namespace BuildingApplicationReviewApplet
 {

@@ -5,16 +5,8 @@ using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
-using Zenralio.ACA.BLL.Search;
 using Welririx.CDR;
-using Welririx.CDR.BL;
-using Welririx.CDR.DTO;
-using Welririx.CDR.DTO.Helper;
-using Welririx.CDR.Web;
-using Welririx.Security.Authentication;
-using Welririx.UI.Utility;
 using Welririx.UI.Web.Controls;
-using Welririx.UI.Web.Utility;
 namespace Welririx.CDR {
     public class BldgReviewProblem : Welririx.UI.Web.Controls.Page {
 

@@ -1,0 +1,11 @@
+<%@ Page Language="C#" %>
+<!DOCTYPE html>
+<html>
+<head><meta charset="utf-8" /><title>Building reviews</title></head>
+<body>
+<h1>Building reviews</h1>
+<% if (Request.QueryString["error"] != null) { %><div class="message"><%= HttpUtility.HtmlEncode(Request.QueryString["error"]) %></div><% } %>
+<ul>
+</ul>
+</body>
+</html>

@@ -1,0 +1,308 @@
+// Stand-in for the Welririx application framework (not part of this module): the grid, its
+// columns and the posted grid state. Rows come from a table given to AddData or from the
+// collection that the columns' Bind paths name in the applet's component list.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.Data;
+using System.Linq;
+using System.Web.UI;
+using Welririx.Core;
+using Welririx.Core.Business;
+using Welririx.UI.Web;
+
+namespace Welririx.UI.Web.Controls
+{
+    [ParseChildren(true, "Template"), PersistChildren(false)]
+    public class GridColumn : WelririxControl
+    {
+        public GridColumn() { }
+        public GridColumn(string id, string headerText, string bind) { ID = id; Text = headerText; Bind = bind; }
+
+        public DataType DataType { get; set; }
+        public string ColumnType { get; set; }
+        public bool UseCurrentCulture { get; set; }
+        public bool Wrap { get; set; }
+        public string Secured { get; set; }
+        public string ZoomColumn { get; set; }
+        public string Zoom { get; set; }
+        public string Moniker { get; set; }
+        public int DecimalPlaces { get; set; }
+        public string SourceMoniker { get; set; }
+        public string SourceMode { get; set; }
+        public bool HideAlways { get; set; }
+
+        [TemplateContainer(typeof(GridColumn)), PersistenceMode(PersistenceMode.InnerProperty)]
+        public ITemplate Template { get; set; }
+
+        protected override void Render(HtmlTextWriter w) { }
+    }
+
+    public class GridState
+    {
+        public GridState()
+        {
+            Columns = new List<GridColumn>();
+            Rows = new GridRowCollection();
+            SelectedRows = new GridRowCollection();
+            AddedRows = new GridRowCollection();
+            UpdatedRows = new GridRowCollection();
+            DeletedKeys = new ArrayList();
+        }
+
+        public string ID { get; set; }
+        public List<GridColumn> Columns { get; private set; }
+        public GridRowCollection Rows { get; private set; }
+        public GridRowCollection SelectedRows { get; set; }
+        public GridRowCollection AddedRows { get; private set; }
+        public GridRowCollection UpdatedRows { get; private set; }
+        public ArrayList DeletedKeys { get; private set; }
+        public bool CanAdd { get; set; }
+        public bool CanEdit { get; set; }
+        public bool CanDelete { get; set; }
+        internal DataTable Table { get; set; }
+        internal string KeyColumn { get; set; }
+
+        public object SelectedKey { get { return SelectedRows.Count == 0 ? null : SelectedRows[0].Key; } }
+        public object[] SelectedKeys { get { return SelectedRows.All.Select(r => r.Key).ToArray(); } }
+
+        public Result Refresh(bool rebind) { return Result.Success; }
+
+        public Result AddData(DataTable table) { return AddData(table, false); }
+
+        public Result AddData(DataTable table, bool append)
+        {
+            Table = table;
+            return Result.Success;
+        }
+
+        public Result ClearSelections() { SelectedRows = new GridRowCollection(); return Result.Success; }
+
+        public class GridRowCollection : IEnumerable
+        {
+            readonly List<GridRow> rows = new List<GridRow>();
+            public int Count { get { return rows.Count; } }
+            public GridRow this[int index] { get { return rows[index]; } }
+            public void Add(GridRow row) { rows.Add(row); }
+            public IEnumerator GetEnumerator() { return rows.GetEnumerator(); }
+            internal IEnumerable<GridRow> All { get { return rows; } }
+        }
+
+        public class GridRow
+        {
+            public GridRow() { Cells = new GridCellCollection(); }
+            public GridCellCollection Cells { get; private set; }
+            public object Key { get; set; }
+            /// <summary>The component the row shows, when the grid is bound to a collection.</summary>
+            public object Item { get; set; }
+        }
+
+        public class GridCellCollection : IEnumerable
+        {
+            readonly List<GridCell> cells = new List<GridCell>();
+            public int Count { get { return cells.Count; } }
+            public GridCell this[int index] { get { return cells[index]; } }
+            public GridCell this[string idOrBind] { get { return cells.FirstOrDefault(c => c.Column.ID == idOrBind || c.Column.Bind == idOrBind); } }
+            public GridCell GetByInternalColumnID(string id) { return this[id]; }
+            public void Add(GridCell cell) { cells.Add(cell); }
+            public IEnumerator GetEnumerator() { return cells.GetEnumerator(); }
+        }
+
+        public class GridCell
+        {
+            public GridCell(GridColumn column, object value) { Column = column; Value = value; }
+            public GridColumn Column { get; private set; }
+            public object Value { get; set; }
+        }
+    }
+
+    [ParseChildren(false), PersistChildren(true)]
+    public class Grid : WelririxControl, IValueControl, IEventControl
+    {
+        readonly GridColumnCollection columns = new GridColumnCollection();
+        GridState state = new GridState();
+        DataTable table;
+
+        public GridColumnCollection Columns { get { return columns; } }
+        public bool UseBindForId { get; set; }
+        public bool MultiSelect { get; set; }
+        public bool MultiRowSelect { get { return MultiSelect; } set { MultiSelect = value; } }
+        public bool SelectEnabled { get; set; }
+        public bool HighlightRow { get; set; }
+        public bool AllowColumnSelections { get; set; }
+        public string SortColumn { get; set; }
+        public string KeyColumn { get; set; }
+        public string EventName { get; set; }
+        public int Rows { get; set; }
+        public string GridLines { get; set; }
+        public bool CanAdd { get; set; }
+        public bool CanEdit { get; set; }
+        public bool CanDelete { get; set; }
+        public int ViewAccessID { get; set; }
+        public int DeleteAccessID { get; set; }
+        public int AddAccessID { get; set; }
+
+        public class GridColumnCollection : List<GridColumn> { }
+
+        protected override void AddParsedSubObject(object obj)
+        {
+            if (obj is GridColumn) columns.Add((GridColumn)obj);
+        }
+
+        public Result AddData(DataTable data) { table = data; state.AddData(data); return Result.Success; }
+
+        public object Value
+        {
+            get { return state; }
+            set { if (value is GridState) state = (GridState)value; }
+        }
+
+        /// <summary>Reads the posted selection against the rows the grid last showed.</summary>
+        public bool LoadPosted(NameValueCollection form)
+        {
+            VisualApplet applet = WPage == null ? null : WPage.AppletObject;
+            GridState shown = applet == null ? null : applet.GetControlValue(UniqueID) as GridState;
+            if (shown != null) state = shown;
+            state.ID = UniqueID;
+            string[] picked = form.GetValues(UniqueID + "$sel") ?? new string[0];
+            state.SelectedRows = new GridState.GridRowCollection();
+            foreach (string s in picked)
+            {
+                int i;
+                if (int.TryParse(s, out i) && i >= 0 && i < state.Rows.Count) state.SelectedRows.Add(state.Rows[i]);
+            }
+            return true;
+        }
+
+        public string PostedEvent(NameValueCollection form, out object argument)
+        {
+            argument = null;
+            string zoom = form[UniqueID + "$zoom"];
+            if (zoom != null)
+            {
+                string[] rc = zoom.Split(':');
+                int r, c;
+                if (rc.Length == 2 && int.TryParse(rc[0], out r) && int.TryParse(rc[1], out c) && r < state.Rows.Count && c < state.Columns.Count)
+                {
+                    GridColumn col = state.Columns[c];
+                    GridState.GridCell keyCell = string.IsNullOrEmpty(col.ZoomColumn) ? null : state.Rows[r].Cells[col.ZoomColumn];
+                    argument = new object[] { col.Zoom, keyCell != null ? keyCell.Value : state.Rows[r].Key };
+                    return "__zoom";
+                }
+            }
+            if (form[UniqueID + "$delete"] != null)
+            {
+                state.DeletedKeys.Clear();
+                foreach (GridState.GridRow row in state.SelectedRows) state.DeletedKeys.Add(row.Key);
+                argument = state;
+                return "DeleteGridRows";
+            }
+            return null;
+        }
+
+        /// <summary>Rebuilds the rows from the table or from the bound collection.</summary>
+        internal void Fill(VisualApplet applet)
+        {
+            GridState old = applet.GetControlValue(UniqueID) as GridState;
+            DataTable data = table ?? state.Table ?? (old == null ? null : old.Table);
+            List<object> oldSelected = old == null ? new List<object>() : old.SelectedKeys.ToList();
+            GridState s = new GridState { ID = UniqueID, Table = data, KeyColumn = KeyColumn, CanAdd = CanAdd, CanEdit = CanEdit, CanDelete = CanDelete };
+            s.Columns.AddRange(columns);
+            if (data != null)
+            {
+                IEnumerable<DataRow> rows = data.Rows.Cast<DataRow>();
+                if (!string.IsNullOrEmpty(SortColumn) && data.Columns.Contains(SortColumn)) rows = rows.OrderBy(r => r[SortColumn] is DBNull ? null : r[SortColumn]);
+                foreach (DataRow dr in rows)
+                {
+                    GridState.GridRow row = new GridState.GridRow();
+                    foreach (GridColumn c in columns)
+                    {
+                        string name = UseBindForId || !data.Columns.Contains(c.ID ?? "") ? c.Bind : c.ID;
+                        row.Cells.Add(new GridState.GridCell(c, name != null && data.Columns.Contains(name) && !(dr[name] is DBNull) ? dr[name] : null));
+                    }
+                    row.Key = !string.IsNullOrEmpty(KeyColumn) && data.Columns.Contains(KeyColumn) ? dr[KeyColumn] : (data.Columns.Count > 0 ? dr[0] : null);
+                    s.Rows.Add(row);
+                }
+            }
+            else
+            {
+                foreach (object[] item in BoundItems(applet.CompList))
+                {
+                    GridState.GridRow row = new GridState.GridRow { Item = item[0] };
+                    foreach (GridColumn c in columns)
+                        row.Cells.Add(new GridState.GridCell(c, string.IsNullOrEmpty(c.Bind) ? null : PathValue.Get(item[0], Rest(c.Bind, (int)item[1]))));
+                    GridState.GridCell keyCell = string.IsNullOrEmpty(KeyColumn) ? null : row.Cells[KeyColumn];
+                    IComponent comp = item[0] as IComponent;
+                    row.Key = keyCell != null ? keyCell.Value : comp != null ? comp.PrimaryKey : null;
+                    s.Rows.Add(row);
+                }
+            }
+            foreach (GridState.GridRow row in s.Rows)
+                if (row.Key != null && oldSelected.Contains(row.Key)) s.SelectedRows.Add(row);
+            state = s;
+        }
+
+        static string Rest(string bind, int depth)
+        {
+            string[] parts = bind.Split('.');
+            return string.Join(".", parts.Skip(depth));
+        }
+
+        /// <summary>The elements of the first collection met along the first column's Bind path,
+        /// with the number of path segments that lead to it.</summary>
+        IEnumerable<object[]> BoundItems(ComponentList list)
+        {
+            GridColumn first = columns.FirstOrDefault(c => !string.IsNullOrEmpty(c.Bind));
+            if (first == null) yield break;
+            string[] parts = first.Bind.Split('.');
+            object o = list.Find(parts[0]);
+            int depth = 1;
+            while (o != null && !(o is IEnumerable) && depth < parts.Length)
+            {
+                o = PathValue.Get(o, parts[depth]);
+                depth++;
+            }
+            IEnumerable items = o as IEnumerable;
+            if (items == null || o is string) yield break;
+            foreach (object item in items) yield return new object[] { item, depth };
+        }
+
+        static string Show(object v)
+        {
+            if (v == null || v is DBNull) return "";
+            if (v is DateTime) return EditBox.FormatDate((DateTime)v);
+            if (v is bool) return (bool)v ? "Y" : "N";
+            return Convert.ToString(v, System.Globalization.CultureInfo.InvariantCulture);
+        }
+
+        protected override void Render(HtmlTextWriter w)
+        {
+            if (WPage != null && !WPage.IsShown(this)) return;
+            List<GridColumn> shown = state.Columns.Count > 0 ? state.Columns : columns;
+            w.Write("<table id=\"" + ClientID + "\" class=\"grid\" border=\"1\"><tr><th></th>");
+            foreach (GridColumn c in shown)
+                if (!c.HideAlways && c.Visible) w.Write("<th>" + Enc(c.Text) + "</th>");
+            w.Write("</tr>\n");
+            for (int i = 0; i < state.Rows.Count; i++)
+            {
+                GridState.GridRow row = state.Rows[i];
+                bool selected = state.SelectedRows.All.Contains(row);
+                w.Write("<tr><td><input type=\"" + (MultiSelect ? "checkbox" : "radio") + "\" name=\"" + UniqueID + "$sel\" value=\"" + i + "\"" + (selected ? " checked=\"checked\"" : "") + " /></td>");
+                for (int c = 0; c < shown.Count; c++)
+                {
+                    if (shown[c].HideAlways || !shown[c].Visible) continue;
+                    string text = Enc(Show(row.Cells[c].Value));
+                    if (!string.IsNullOrEmpty(shown[c].Zoom) && text.Length > 0)
+                        w.Write("<td><button type=\"submit\" name=\"" + UniqueID + "$zoom\" value=\"" + i + ":" + c + "\">" + text + "</button></td>");
+                    else
+                        w.Write("<td>" + text + "</td>");
+                }
+                w.Write("</tr>\n");
+            }
+            w.Write("</table>");
+            if (CanDelete && state.Rows.Count > 0) w.Write("<input type=\"submit\" name=\"" + UniqueID + "$delete\" value=\"Delete\" />");
+            RenderValidation(w);
+        }
+    }
+}

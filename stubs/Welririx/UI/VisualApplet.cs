@@ -1,0 +1,432 @@
+// Stand-in for the Welririx application framework (not part of this module): the applet base with
+// its lifecycle (SetDefaultValues, InitView, InitialLoad, Retrieve/Save/CleanUpStateSettings), its
+// state and control values, its windows and the calls between applets.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Web;
+using System.Web.UI;
+using Welririx.Core;
+using Welririx.Core.Business;
+using Welririx.UI.Web.Controls;
+using Welririx.UI.Web.Events;
+
+namespace Welririx.UI.Web
+{
+    public class VisualApplet
+    {
+        readonly Hashtable state = new Hashtable();
+        readonly Hashtable controlValues = new Hashtable();
+        readonly HashSet<string> forced = new HashSet<string>();
+        readonly List<string> views = new List<string>();
+        readonly HashSet<string> loaded = new HashSet<string>();
+        VisualApplet parent;
+        EventDelegate callback;
+        Controls.Page detachedPage;
+
+        public VisualApplet()
+        {
+            CompList = new ComponentList();
+            Ui = new UiState();
+            Children = new List<VisualApplet>();
+            PerformToWindow = true;
+        }
+
+        internal void Setup(string instanceId, VisualApplet parent, EventDelegate callback)
+        {
+            InstanceId = instanceId;
+            this.parent = parent;
+            this.callback = callback;
+        }
+
+        internal string InstanceId { get; private set; }
+        internal List<VisualApplet> Children { get; private set; }
+        internal UiState Ui { get; private set; }
+        internal bool Closed { get; private set; }
+
+        public string Moniker { get { return GetType().FullName; } }
+        public string AppletID { get { return Moniker + "_" + InstanceId; } }
+        public ComponentList CompList { get; private set; }
+        public VisualContext VContext { get; private set; }
+        public Context Context { get { return VContext; } }
+        public bool IsClean { get; set; }
+        public bool PerformToWindow { get; set; }
+        public PageValidationMode PageValidationMode { get; set; }
+        public string CommonID { get { return "CDR.Building"; } }
+        protected string PagePath { get { return ""; } }
+        protected virtual string PageUrl { get { return null; } }
+
+        /// <summary>The page of this applet that this request renders, or a command sink when there is none.</summary>
+        public Controls.Page Page
+        {
+            get
+            {
+                if (InViewPage) return VContext.Page;
+                if (detachedPage == null) detachedPage = new Controls.Page();
+                detachedPage.Attach(this);
+                return detachedPage;
+            }
+        }
+
+        public bool InViewPage { get { return VContext != null && VContext.Page != null && VContext.Page.AppletObject == this; } }
+
+        public VisualDelegate ParentDelegate { get { return parent == null ? null : new VisualDelegate(parent); } }
+
+        public IEnumerable<VisualDelegate> ChildDelegates { get { return Children.Select(c => new VisualDelegate(c)).ToList(); } }
+
+        // ---- lifecycle, overridden by the applets ----
+        protected virtual Result SetDefaultValues() { return Result.Success; }
+        protected virtual Result InitialLoad() { return Result.Success; }
+        protected virtual void CleanUpStateSettings() { }
+        protected virtual Result RetrieveStateSettings() { return Result.Success; }
+        protected virtual void SaveStateSettings(bool final) { }
+        protected virtual void SaveStateSettings() { }
+        public virtual Result InitView() { return PageUrl == null ? Result.Success : SetViewPage(PageUrl); }
+        public virtual Result InitView(object key) { return InitView(); }
+        public virtual Result OnValidate() { return Result.Success; }
+        public virtual Result GetMainBusObjPageCollection(out BusObjPageCollection BusObjColl) { BusObjColl = new BusObjPageCollection(); return Result.Success; }
+
+        // ---- state values ----
+        public object GetStateValue(string key) { return state[key]; }
+        public void SaveStateValue(string key, object value) { state[key] = value; }
+        public void ClearStateValue(string key) { state.Remove(key); }
+
+        // ---- control values: posted values keyed by decorated id ----
+        public object GetControlValue(string id)
+        {
+            if (id == null) return null;
+            if (controlValues.ContainsKey(id)) return controlValues[id];
+            string d = GetDecoratedName(id);
+            return d != null ? controlValues[d] : null;
+        }
+
+        public object GetControlValueContaining(string part)
+        {
+            foreach (DictionaryEntry de in controlValues)
+                if (((string)de.Key).Contains(part)) return de.Value;
+            return null;
+        }
+
+        public T GetControlValueContaining<T>(string part)
+        {
+            object v = GetControlValueContaining(part);
+            return v is T ? (T)v : default(T);
+        }
+
+        public object GetControlValContaining(string part) { return GetControlValueContaining(part); }
+        public T GetControlValContaining<T>(string part) { return GetControlValueContaining<T>(part); }
+
+        public Result SetControlValue(string id, string value)
+        {
+            string key = GetDecoratedName(id) ?? id;
+            controlValues[key] = value;
+            forced.Add(key);
+            return Result.Success;
+        }
+
+        public Result SetControlValueContaining(string part, string value)
+        {
+            foreach (string key in controlValues.Keys.Cast<string>().ToList())
+                if (key.Contains(part)) return SetControlValue(key, value);
+            return SetControlValue(part, value);
+        }
+
+        // ---- controls of the page this request renders ----
+        public Control FindControl(string id)
+        {
+            if (!InViewPage || string.IsNullOrEmpty(id)) return null;
+            return Find(VContext.Page, id);
+        }
+
+        public T FindControl<T>(string id) where T : Control { return FindControl(id) as T; }
+
+        static Control Find(Control root, string id)
+        {
+            foreach (Control c in root.Controls)
+            {
+                if (UiState.Names(c, id)) return c;
+                Control found = Find(c, id);
+                if (found != null) return found;
+            }
+            return null;
+        }
+
+        /// <summary>The decorated (unique) id of a control of this applet's pages; null when unknown.</summary>
+        public string GetDecoratedName(string shortId)
+        {
+            Control c = FindControl(shortId);
+            if (c != null) return c.UniqueID;
+            foreach (string key in controlValues.Keys)
+                if (key == shortId || key.EndsWith("$" + shortId)) return key;
+            return null;
+        }
+
+        public Result ShowControl(string id, bool visible) { Ui.SetShown(id, visible); return Result.Success; }
+
+        public Result SetControlAttribute(string id, string attribute, bool value)
+        {
+            new CmdSetControlAttribute(id, attribute, value).Apply(Ui);
+            return Result.Success;
+        }
+
+        public Result SetValidationMessage(string controlId, string message) { Ui.SetValidation(controlId, message); return Result.Success; }
+
+        // ---- windows and messages ----
+        internal string TopUrl { get { return views.Count == 0 ? null : views[views.Count - 1]; } }
+
+        internal string ViewUrl()
+        {
+            if (TopUrl.EndsWith(".ascx", StringComparison.OrdinalIgnoreCase)) return "~/AppletHost.axd?aid=" + InstanceId;
+            return "~" + TopUrl + (TopUrl.Contains("?") ? "&" : "?") + "aid=" + InstanceId;
+        }
+
+        static string Normalize(string url)
+        {
+            if (url.StartsWith("~")) url = url.Substring(1);
+            return url.StartsWith("/") ? url : "/" + url;
+        }
+
+        void Show(string url, bool replace)
+        {
+            if (replace) views.Clear();
+            url = Normalize(url);
+            views.Add(url);
+            loaded.Remove(url);
+            AppletManager.Target = this;
+        }
+
+        public Result SetViewPage(string url) { Show(url, true); return Result.Success; }
+        public Result OpenWindow(string url, int width, int height) { Show(url, false); return Result.Success; }
+        public Result OpenModalWindow(string url, int width, int height, string title) { Show(url, false); return Result.Success; }
+
+        /// <summary>Closes the top page. On an extra page of this applet a leading method name is run
+        /// after the close; on the applet's own last page the applet closes and its parent's callback
+        /// receives args.</summary>
+        public Result CloseModalView(params object[] args)
+        {
+            args = args ?? new object[0];
+            if (views.Count > 1)
+            {
+                views.RemoveAt(views.Count - 1);
+                AppletManager.Target = this;
+                if (args.Length > 0 && args[0] is string)
+                    return Invoke((string)args[0], args.Skip(1).ToArray());
+                return Result.Success;
+            }
+            return Close(args);
+        }
+
+        public Result CloseView(params object[] args) { return Close(args ?? new object[0]); }
+
+        Result Close(object[] args)
+        {
+            Closed = true;
+            CleanUpStateSettings();
+            AppletManager.Remove(this);
+            AppletManager.Target = parent;
+            if (parent == null) return Result.Success;
+            parent.Children.Remove(this);
+            if (callback == null) return Result.Success;
+            parent.BeginRequest(null, null);
+            Result r = parent.Call(() => callback(args));
+            parent.SaveStateSettings(false);
+            return r;
+        }
+
+        public void ReturnToHomePage()
+        {
+            VisualApplet top = this;
+            while (top.parent != null) top = top.parent;
+            AppletManager.Remove(top);
+            AppletManager.Target = null;
+        }
+
+        public Result OpenMessageBox(string message) { Ui.AddMessage(message); return Result.Success; }
+        public Result OpenMessageBox(string message, CmdShowMessageBox.MessageBoxType type) { return OpenMessageBox(message); }
+        public Result OpenErrorBox(Exception e) { Ui.AddMessage(e.Message); return Result.Success; }
+
+        // ---- calls between applets ----
+        public Result CallChildApplet(string appletMoniker, EventDelegate callback, params object[] args)
+        {
+            VisualApplet child;
+            return AppletManager.Create(appletMoniker, this, callback, args, out child);
+        }
+
+        public Result CallChildApplet(VisualDelegate child, string methodName, params object[] args)
+        {
+            return child == null ? Result.Fail("No child applet") : child.Applet.Invoke(methodName, args ?? new object[0]);
+        }
+
+        public VisualDelegate FindChild(string moniker)
+        {
+            VisualApplet c = Children.FirstOrDefault(x => x.Moniker == moniker);
+            return c == null ? null : new VisualDelegate(c);
+        }
+
+        public Result CallParentDelegate(string methodName, params object[] args)
+        {
+            return parent == null ? Result.Fail("No parent applet") : parent.Invoke(methodName, args ?? new object[0]);
+        }
+
+        public object GetDelegateProperty(VisualDelegate d, string propertyName)
+        {
+            if (d == null) return null;
+            PropertyInfo p = d.Applet.GetType().GetProperty(propertyName);
+            return p == null ? null : p.GetValue(d.Applet, null);
+        }
+
+        public object NewComponent(string moniker) { return ServerApplication.NewComponent(moniker, null, null); }
+        public object NewComponent(string moniker, object user) { return ServerApplication.NewComponent(moniker, null, user); }
+        public T NewComponent<T>() where T : class { return ServerApplication.NewComponent<T>(null); }
+
+        // ---- the framework's side of the request ----
+        internal void BeginRequest(Controls.Page page, string url)
+        {
+            VContext = new VisualContext(InstanceId, page, controlValues, AppletID, Moniker, null, null);
+        }
+
+        internal void RunSaveStateSettings() { SaveStateSettings(false); }
+
+        internal Result RunSetDefaultValues() { return Call(SetDefaultValues); }
+
+        internal Result DispatchInitView(object[] args) { return Invoke("InitView", args); }
+
+        /// <summary>First display of one of this applet's pages runs InitialLoad.</summary>
+        internal void PageLoaded(Controls.Page page, string url)
+        {
+            if (url != null && loaded.Add(url))
+            {
+                Result r = Call(InitialLoad);
+                if (r.HasFailed) Ui.AddMessage(r.Description);
+                SaveStateSettings(false);
+            }
+            Navigate(page, url);
+        }
+
+        internal void ValuePosted(string key, IValueControl c)
+        {
+            controlValues[key] = c.Value;
+            forced.Remove(key);
+            if (!string.IsNullOrEmpty(c.Bind) && !(c is Grid)) CompList.SetPathValue(c.Bind, c.Value);
+        }
+
+        internal void RaiseEvent(Control source, string name, object argument)
+        {
+            VContext.SourceID = source.UniqueID;
+            VContext.Data = argument;
+            Call(RetrieveStateSettings);
+            if (name == "__zoom")
+            {
+                object[] zoom = (object[])argument;
+                Result r = CallChildApplet((string)zoom[0], null, zoom[1]);
+                if (r.HasFailed) Ui.AddMessage(r.Description);
+            }
+            else if (name.Length > 0)
+            {
+                Result r = Invoke(name, argument == null ? new object[0] : new object[] { argument });
+                if (r.HasFailed && !string.IsNullOrEmpty(r.Description)) Ui.AddMessage(r.Description);
+            }
+            if (!Closed) SaveStateSettings(false);
+        }
+
+        /// <summary>Redirects when the request ends on another page than the one it came to.</summary>
+        internal void Navigate(Controls.Page page, string url)
+        {
+            VisualApplet target = AppletManager.TargetSet ? AppletManager.Target : this;
+            if (target == this && !Closed && TopUrl == url) return;
+            HttpContext.Current.Response.Redirect(target == null || target.TopUrl == null ? "~/Default.aspx" : target.ViewUrl(), false);
+            HttpContext.Current.ApplicationInstance.CompleteRequest();
+            page.Visible = false;
+        }
+
+        /// <summary>Pushes the components' values to the bound controls before the page renders.</summary>
+        internal void ToWindow(Controls.Page page)
+        {
+            List<IValueControl> values = new List<IValueControl>();
+            Controls.Page.Collect(page, values, new List<IEventControl>());
+            foreach (IValueControl c in values)
+            {
+                string key = ((Control)c).UniqueID;
+                if (forced.Contains(key)) c.Value = controlValues[key];
+                else if (c is Grid) ((Grid)c).Fill(this);
+                else if (!string.IsNullOrEmpty(c.Bind) && CompList.HasRoot(c.Bind)) c.Value = CompList.GetPathValue(c.Bind);
+                else if (controlValues.ContainsKey(key)) c.Value = controlValues[key];
+                else continue;
+                controlValues[key] = c.Value;
+            }
+            forced.Clear();
+        }
+
+        Result Call(Func<Result> f)
+        {
+            try { return f() ?? Result.Success; }
+            catch (Exception e)
+            {
+                while (e is TargetInvocationException && e.InnerException != null) e = e.InnerException;
+                OpenErrorBox(e);
+                return new Result(-1, ResultSeverity.Error, "", e);
+            }
+        }
+
+        /// <summary>Calls the public method of that name whose parameters fit args best; a lone
+        /// object[] parameter takes the whole argument list.</summary>
+        internal Result Invoke(string name, object[] args)
+        {
+            args = args ?? new object[0];
+            MethodInfo best = null; object[] bestArgs = null; int bestScore = -1;
+            foreach (MethodInfo m in GetType().GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).Where(x => x.Name == name))
+            {
+                object[] call; int score = Fit(m.GetParameters(), args, out call);
+                if (score > bestScore) { best = m; bestArgs = call; bestScore = score; }
+            }
+            if (best == null) return new Result(-1, ResultSeverity.Error, "The applet has no method " + name + ".");
+            return Call(() => best.Invoke(this, bestArgs) as Result);
+        }
+
+        static int Fit(ParameterInfo[] ps, object[] args, out object[] call)
+        {
+            call = null;
+            bool isParams = ps.Length > 0 && ps[ps.Length - 1].IsDefined(typeof(ParamArrayAttribute), false);
+            if (ps.Length == args.Length)
+            {
+                int score = 1000;
+                for (int i = 0; i < ps.Length && score > 0; i++)
+                {
+                    Type t = ps[i].ParameterType;
+                    if (args[i] == null) score = t.IsValueType ? 0 : score + 1;
+                    else if (args[i].GetType() == t) score += 3;
+                    else if (t.IsInstanceOfType(args[i])) score += t == typeof(object) ? 1 : 2;
+                    else score = 0;
+                }
+                if (score > 0) { call = args; return score; }
+            }
+            if (isParams && args.Length >= ps.Length - 1)
+            {
+                Type el = ps[ps.Length - 1].ParameterType.GetElementType();
+                int fixedCount = ps.Length - 1;
+                if (args.Skip(fixedCount).All(a => a == null ? !el.IsValueType : el.IsInstanceOfType(a))
+                    && args.Take(fixedCount).Select((a, i) => a == null || ps[i].ParameterType.IsInstanceOfType(a)).All(ok => ok))
+                {
+                    Array rest = Array.CreateInstance(el, args.Length - fixedCount);
+                    Array.Copy(args, fixedCount, rest, 0, rest.Length);
+                    call = args.Take(fixedCount).Concat(new object[] { rest }).ToArray();
+                    return 500;
+                }
+            }
+            if (ps.Length == 1 && ps[0].ParameterType == typeof(object[])) { call = new object[] { args }; return 100; }
+            if (ps.Length == 1 && args.Length == 0 && !ps[0].ParameterType.IsValueType) { call = new object[] { null }; return 10; }
+            return -1;
+        }
+    }
+
+    public class ChildVisualApplet : VisualApplet
+    {
+        protected virtual Result DeleteGridRows(GridState gs) { return Result.Success; }
+    }
+
+    public class ContainedVisualApplet : VisualApplet { }
+
+    public class InfoViewerApplet : ChildVisualApplet { }
+}
