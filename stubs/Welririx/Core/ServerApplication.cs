@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 using Welririx.Core.Business;
+using Welririx.Core.Data;
 
 namespace Welririx.Core
 {
@@ -27,7 +28,7 @@ namespace Welririx.Core
         {
             Type t = FindType(moniker);
             if (t == null || t.IsAbstract || t.GetConstructor(Type.EmptyTypes) == null) return null;
-            return Activator.CreateInstance(t);
+            return AttachUser(Activator.CreateInstance(t), user);
         }
 
         /// <summary>Creates the component class that implements the interface T.</summary>
@@ -41,23 +42,29 @@ namespace Welririx.Core
                 try { types = a.GetTypes(); } catch (ReflectionTypeLoadException e) { types = e.Types; }
                 foreach (Type t in types)
                     if (t != null && t.IsClass && !t.IsAbstract && iface.IsAssignableFrom(t) && t.GetConstructor(Type.EmptyTypes) != null)
-                        return (T)Activator.CreateInstance(t);
+                        return (T)AttachUser(Activator.CreateInstance(t), user);
             }
             return null;
         }
 
+        /// <summary>Gives a business component or collection the user it works for (a UserInfo is
+        /// taken as it is).</summary>
+        static object AttachUser(object component, object user)
+        {
+            if (user == null) return component;
+            UserInfo info = user as UserInfo ?? new UserInfo(user);
+            BusinessComponent bc = component as BusinessComponent;
+            if (bc != null) bc.UserInfo = info;
+            System.Reflection.PropertyInfo p = bc != null ? null : component.GetType().GetProperty("UserInfo", typeof(UserInfo));
+            if (p != null && p.CanWrite) p.SetValue(component, info, null);
+            return component;
+        }
+
+        /// <summary>The loader of flat-select schemas for the provider.</summary>
+        public static SchemaLoader GetSchemaLoader(IDBProvider provider) { return new SchemaLoader(provider); }
+
         public static DateTime GetDateToday() { return DateTime.Today; }
 
         public static DateTime GetDateNow() { return DateTime.Now; }
-    }
-}
-
-namespace Welririx.Core.Business
-{
-    /// <summary>The base of every business component and collection.</summary>
-    public interface IComponent
-    {
-        object PrimaryKey { get; set; }
-        Result LoadByKey();
     }
 }

@@ -30,6 +30,7 @@ namespace Welririx.UI.Web.Controls
         string PostedEvent(NameValueCollection form, out object argument);
     }
 
+    [ParseChildren(false), PersistChildren(true)]
     public abstract class WelririxControl : WebControl
     {
         protected WelririxControl() : base(HtmlTextWriterTag.Span) { }

@@ -9,6 +9,7 @@ using System.Reflection;
 using System.Web;
 using System.Web.UI;
 using Welririx.Core;
+using Welririx.Core.AccessControl;
 using Welririx.Core.Business;
 using Welririx.UI.Web.Controls;
 using Welririx.UI.Web.Events;
@@ -277,9 +278,11 @@ namespace Welririx.UI.Web
             return p == null ? null : p.GetValue(d.Applet, null);
         }
 
-        public object NewComponent(string moniker) { return ServerApplication.NewComponent(moniker, null, null); }
+        public IAccessUser CurrentUser { get { return AccessUser.Current; } }
+
+        public object NewComponent(string moniker) { return ServerApplication.NewComponent(moniker, null, CurrentUser); }
         public object NewComponent(string moniker, object user) { return ServerApplication.NewComponent(moniker, null, user); }
-        public T NewComponent<T>() where T : class { return ServerApplication.NewComponent<T>(null); }
+        public T NewComponent<T>() where T : class { return ServerApplication.NewComponent<T>(CurrentUser); }
 
         // ---- the framework's side of the request ----
         internal void BeginRequest(Controls.Page page, string url)
