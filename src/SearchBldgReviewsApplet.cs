@@ -7,7 +7,6 @@ using System.Linq;
 using Welririx.Core;
 using Welririx.Core.Data;
 using Welririx.Core.Business;
-using Welririx.Core.Collections;
 
 using Welririx.UI.Web.Controls;
 using Welririx.UI.Web.Events;

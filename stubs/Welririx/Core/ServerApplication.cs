@@ -63,6 +63,10 @@ namespace Welririx.Core
         /// <summary>The loader of flat-select schemas for the provider.</summary>
         public static SchemaLoader GetSchemaLoader(IDBProvider provider) { return new SchemaLoader(provider); }
 
+        static readonly LocalStrings strings = new LocalStrings();
+
+        public static LocalStrings Strings { get { return strings; } }
+
         public static DateTime GetDateToday() { return DateTime.Today; }
 
         public static DateTime GetDateNow() { return DateTime.Now; }

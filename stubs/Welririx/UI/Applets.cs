@@ -147,6 +147,7 @@ namespace Welririx.UI.Web
         protected override void FrameworkInitialize()
         {
             base.FrameworkInitialize();
+            AppRelativeVirtualPath = "~/AppletHost.axd";
             VisualApplet applet = AppletManager.Get(Request.QueryString["aid"] ?? "");
             url = applet == null ? null : applet.TopUrl;
             System.Web.UI.HtmlControls.HtmlForm form = new System.Web.UI.HtmlControls.HtmlForm();

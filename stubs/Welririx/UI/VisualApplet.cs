@@ -40,7 +40,11 @@ namespace Welririx.UI.Web
             InstanceId = instanceId;
             this.parent = parent;
             this.callback = callback;
+            openerSource = parent == null || parent.VContext == null ? null : parent.VContext.SourceID;
         }
+
+        /// <summary>The control whose event opened this applet; the parent's callback runs with it as its source.</summary>
+        string openerSource;
 
         internal string InstanceId { get; private set; }
         internal List<VisualApplet> Children { get; private set; }
@@ -231,6 +235,7 @@ namespace Welririx.UI.Web
             parent.Children.Remove(this);
             if (callback == null) return Result.Success;
             parent.BeginRequest(null, null);
+            parent.VContext.SourceID = openerSource ?? "";
             Result r = parent.Call(() => callback(args));
             parent.SaveStateSettings(false);
             return r;
@@ -284,6 +289,18 @@ namespace Welririx.UI.Web
         public object NewComponent(string moniker, object user) { return ServerApplication.NewComponent(moniker, null, user); }
         public T NewComponent<T>() where T : class { return ServerApplication.NewComponent<T>(CurrentUser); }
 
+        // ---- messages by name ----
+        public Result LoadLocalString(ref string text, string id) { return ServerApplication.Strings.LoadLocalString(ref text, this, id); }
+        public Result LoadLocalString(ref string text, string id, string[] args) { return ServerApplication.Strings.LoadLocalString(ref text, this, id, args); }
+
+        /// <summary>The text of id formatted with args, or id itself when there is none.</summary>
+        public string LoadLocalString(string id, params string[] args)
+        {
+            string text = id;
+            ServerApplication.Strings.LoadLocalString(ref text, this, id, args);
+            return text;
+        }
+
         // ---- the framework's side of the request ----
         internal void BeginRequest(Controls.Page page, string url)
         {
@@ -317,7 +334,8 @@ namespace Welririx.UI.Web
 
         internal void RaiseEvent(Control source, string name, object argument)
         {
-            VContext.SourceID = source.UniqueID;
+            // A lookup button belongs to its edit box, which is the event's source.
+            VContext.SourceID = (source.Parent is EditBox ? source.Parent : source).UniqueID;
             VContext.Data = argument;
             Call(RetrieveStateSettings);
             if (name == "__zoom")

@@ -1,0 +1,44 @@
+-- Reference data and a few applications and reviews to work with.
+
+INSERT INTO EMPLOYEE VALUES ('JSMITH', 'John Smith'), ('MJONES', 'Mary Jones'), ('BLEE', 'Bob Lee');
+INSERT INTO DEPARTMENT VALUES (2, 'PLAN', 'Plan Review'), (3, 'FIRE', 'Fire Prevention');
+
+INSERT INTO ACCESSRIGHT VALUES ('JSMITH', 'CDR/Building');
+INSERT INTO ACCESSRIGHT VALUES ('MJONES', 'CDR/Building/Application Types');
+
+INSERT INTO TEMPLATESETUP VALUES (1, 'Y');
+
+INSERT INTO APPLICATIONTYPE VALUES (1, 'GENERAL', 'General'), (2, 'COMMERCIAL', 'Commercial'), (3, 'RESIDENTIAL', 'Residential');
+INSERT INTO BLDGAPPSTATUS VALUES ('OPEN', 'Open'), ('ISSUED', 'Issued'), ('CLOSED', 'Closed');
+INSERT INTO BLDGAPP VALUES
+    (2, 'B24-0001', 'Smith house addition', 'Normal', 3, 'OPEN', NULL),
+    (3, 'B24-0002', 'Main Street offices', 'High', 2, 'OPEN', '2030-12-31 00:00:00'),
+    (4, 'B24-0003', 'Old warehouse', 'Low', 2, 'CLOSED', '2025-01-01 00:00:00');
+
+INSERT INTO BLDGREVIEWTYPE VALUES
+    (2, 'STRUCT', 'Structural review', 2), (3, 'ELEC', 'Electrical review', 2),
+    (4, 'ELECSVC', 'Electrical service review', 2), (5, 'STRUCT', 'Structural review', 3),
+    (6, 'PLUMB', 'Plumbing review', 3);
+
+INSERT INTO PROBLEMRESOLUTION VALUES ('FX', 'Fixed'), ('WV', 'Waived');
+INSERT INTO BLDGREVIEWRESULT VALUES
+    ('AP', 'Approved', 0, ' ', NULL, NULL),
+    ('DN', 'Denied', 0, ' ', NULL, NULL),
+    ('RR', 'Re-review required', 1, ' ', NULL, NULL),
+    ('RI', 'Request re-inspection', 2, ' ', NULL, NULL),
+    ('RP', 'Reschedule pending', 3, ' ', NULL, NULL),
+    ('CF', 'Corrections confirmed', 4, ' ', NULL, NULL),
+    ('CA', 'Corrections confirmed, problems fixed', 4, 'FX', NULL, NULL),
+    ('RS', 'Resolved', 5, ' ', NULL, NULL),
+    ('APX', 'Approved (old code)', 0, ' ', '2020-01-01 00:00:00', '2024-01-01 00:00:00');
+
+INSERT INTO BLDGREVIEW (APBLDGREVIEWKEY, APBLDGKEY, REVIEWTYPEKEY, TYPENO, RESULT, ASSIGNEDTO, RESULTBY,
+    SCHEDULEDBY, DEPARTMENTKEY, ISASSIGNED, SUSPDT, ISSDTTM, RESULTDTTM, ACTUALTIME, DESCRIPTION, COMMENTS) VALUES
+    (2, 2, 5, 1, ' ', 'JSMITH', ' ', 'BLEE', 2, 'Y', '2026-12-18 00:00:00', '2026-12-01 09:00:00', NULL, 0, 'Framing', ''),
+    (3, 2, 6, 1, ' ', ' ', ' ', 'BLEE', 2, 'N', '2026-12-22 00:00:00', '2026-12-01 09:30:00', NULL, 0, 'Plumbing rough-in', ''),
+    (4, 3, 2, 1, 'AP', 'MJONES', 'MJONES', 'BLEE', 2, 'Y', '2026-12-10 00:00:00', '2026-11-20 10:00:00', '2026-12-09 15:00:00', 2, 'Foundations', ''),
+    (5, 3, 3, 1, ' ', 'JSMITH', ' ', 'BLEE', 3, 'Y', '2026-12-16 00:00:00', '2026-11-25 11:00:00', NULL, 0, 'Service panel', ''),
+    (6, 4, 2, 1, ' ', 'JSMITH', ' ', 'BLEE', 2, 'Y', '2026-12-31 00:00:00', '2024-10-01 08:00:00', NULL, 0, 'Roof structure', ''),
+    (7, 3, 4, 1, ' ', ' ', ' ', 'BLEE', 3, 'N', '2027-01-08 00:00:00', '2026-12-02 08:00:00', NULL, 0, 'Service upgrade', '');
+
+INSERT INTO APPGROUP VALUES (2, 'Downtown projects', 1), (3, 'Residential additions', 1);

@@ -1,0 +1,36 @@
+using System;
+using Welririx.Core;
+using Welririx.Core.Business;
+
+namespace Welririx.CDR.Building
+{
+    public interface IReviewTypeBase : IComponent
+    {
+        int ReviewTypeKey { get; }
+    }
+
+    public interface IReviewType : IReviewTypeBase
+    {
+        new int ReviewTypeKey { get; set; }
+        string Code { get; set; }
+        string Description { get; }
+        BuildingApplicationType ApplicationType { get; }
+    }
+
+    /// <summary>A kind of review, defined per application type.</summary>
+    [Table("BLDGREVIEWTYPE", "REVIEWTYPEKEY")]
+    public class ReviewType : BusinessComponent, IReviewType
+    {
+        [Column("REVIEWTYPEKEY")] public int ReviewTypeKey { get; set; }
+        [Column("CODE")] public string Code { get; set; }
+        [Column("DESCRIPTION")] public string Description { get; set; }
+        [Reference("APTYPEKEY")] public BuildingApplicationType ApplicationType { get; set; }
+    }
+
+    public interface IReviewTypeCollection : IComponent
+    {
+        int Count { get; }
+    }
+
+    public class ReviewTypeCollection : BusinessCollection<ReviewType>, IReviewTypeCollection { }
+}
