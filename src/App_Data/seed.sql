@@ -42,3 +42,10 @@ INSERT INTO BLDGREVIEW (APBLDGREVIEWKEY, APBLDGKEY, REVIEWTYPEKEY, TYPENO, RESUL
     (7, 3, 4, 1, ' ', ' ', ' ', 'BLEE', 3, 'N', '2027-01-08 00:00:00', '2026-12-02 08:00:00', NULL, 0, 'Service upgrade', '');
 
 INSERT INTO APPGROUP VALUES (2, 'Downtown projects', 1), (3, 'Residential additions', 1);
+
+INSERT INTO CODEVIOLATION VALUES
+    ('IBC-1604', 'Structural design loads', 'Buildings shall be designed for the loads of this chapter.', NULL, NULL),
+    ('NEC-110', 'Electrical installation requirements', 'Equipment shall be installed in a neat manner.', NULL, NULL),
+    ('IPC-305', 'Protection of pipes', 'Piping shall be protected from damage.', NULL, NULL);
+INSERT INTO BLDGREVPROBLEM VALUES
+    (2, 5, 'NEC-110', '2026-12-05 10:00:00', 'JSMITH', 'V1', ' ', NULL, ' ', NULL, 'Panel clearance too small');

@@ -13,6 +13,7 @@ namespace Welririx.CDR.Building
         DateTime? ExpireDateTime { get; }
         ReviewCollection Reviews { get; }
         Result LoadByID();
+        Result AddReview(IReview review);
         Result DeleteReview(IReview review);
     }
 
@@ -28,6 +29,29 @@ namespace Welririx.CDR.Building
         [Reference("STATUS")] public BuildingApplicationStatus BuildingApplicationStatus { get; set; }
         [Column("EXPDTTM")] public DateTime? ExpireDateTime { get; set; }
         [Children("APBLDGKEY")] public ReviewCollection Reviews { get; set; }
+
+        /// <summary>The code AddReview fails with when the review type is not one of this application's type.</summary>
+        public const long InvalidReviewType = 2943004L;
+
+        /// <summary>Adds the review to this application: its type must belong to the application's
+        /// type; it is numbered within its type and issued now unless an issue date is set.</summary>
+        public Result AddReview(IReview review)
+        {
+            ReviewType type = review.ReviewType;
+            if (type.ReviewTypeKey > 1 && !type.IsLoaded) type.LoadByKey();
+            if (type.ReviewTypeKey <= 1 || type.ApplicationType.ApplicationTypeKey != ApplicationType.ApplicationTypeKey)
+                return new Result(InvalidReviewType, ResultSeverity.Error, "The review type is not valid for application " + ApplicationNumber + ".");
+            Review added = (Review)review;
+            added.BuildingApplication = this;
+            Reviews.Load();
+            added.ReviewTypeNumber = 1;
+            foreach (Review other in Reviews)
+                if (other.ReviewType.ReviewTypeKey == type.ReviewTypeKey) added.ReviewTypeNumber = Math.Max(added.ReviewTypeNumber, other.ReviewTypeNumber + 1);
+            if (added.IssuedDateTime == DateTime.MinValue) added.IssuedDateTime = ServerApplication.GetDateNow();
+            added.IsAssigned = added.AssignedTo.EmployeeID != null && added.AssignedTo.EmployeeID.Trim().Length > 0;
+            added.LastModifiedDateTime = ServerApplication.GetDateNow();
+            return added.Add();
+        }
 
         /// <summary>Deletes a review of this application.</summary>
         public Result DeleteReview(IReview review)

@@ -1,0 +1,72 @@
+using System;
+using System.Linq;
+using Welririx.Core;
+using Welririx.Core.Business;
+using Welririx.Resources;
+
+namespace Welririx.CDR.Building
+{
+    public interface IReviewProblem : IComponent
+    {
+        int ReviewProblemKey { get; set; }
+        Review Review { get; set; }
+        CodeViolation CodeViolation { get; }
+        DateTime RecordedDate { get; set; }
+        Employee RecordedBy { get; }
+        string RecordedVersion { get; set; }
+        ProblemResolution Resolution { get; }
+        DateTime ResolutionDate { get; set; }
+        Employee ResolvedBy { get; }
+        string ResolutionVersion { get; set; }
+        string Comments { get; set; }
+    }
+
+    /// <summary>A problem (code violation) found by a review; open while its resolution code is blank.</summary>
+    [Table("BLDGREVPROBLEM", "REVIEWPROBLEMKEY")]
+    public class ReviewProblem : BusinessComponent, IReviewProblem
+    {
+        public ReviewProblem() { Comments = ""; }
+
+        [Column("REVIEWPROBLEMKEY")] public int ReviewProblemKey { get; set; }
+        [Reference("APBLDGREVIEWKEY")] public Review Review { get; set; }
+        [Reference("CODEVIOLATION")] public CodeViolation CodeViolation { get; set; }
+        [Column("RECORDEDDATE")] public DateTime RecordedDate { get; set; }
+        [Reference("RECORDEDBY")] public Employee RecordedBy { get; set; }
+        [Column("RECORDEDVERSION")] public string RecordedVersion { get; set; }
+        [Reference("RESOLUTIONCODE")] public ProblemResolution Resolution { get; set; }
+        [Column("RESOLUTIONDATE")] public DateTime ResolutionDate { get; set; }
+        [Reference("RESOLVEDBY")] public Employee ResolvedBy { get; set; }
+        [Column("RESOLUTIONVERSION")] public string ResolutionVersion { get; set; }
+        [Column("COMMENTS")] public string Comments { get; set; }
+
+        public bool IsOpen { get { return Resolution == null || Resolution.Code == null || Resolution.Code.Trim().Length == 0; } }
+    }
+
+    /// <summary>A code that a problem can be recorded against.</summary>
+    [Table("CODEVIOLATION", "CODE")]
+    public class CodeViolation : BusinessComponent
+    {
+        public CodeViolation() { Code = " "; }
+
+        [Column("CODE")] public string Code { get; set; }
+        [Column("DESCRIPTION")] public string Description { get; set; }
+        [Column("CODETEXT")] public string CodeText { get; set; }
+    }
+
+    public interface IReviewProblemCollectionBase : IComponent
+    {
+        int Review { set; }
+    }
+
+    public interface IReviewProblemCollection : IReviewProblemCollectionBase
+    {
+        int Count { get; }
+    }
+
+    public class ReviewProblemCollection : BusinessCollection<ReviewProblem>, IReviewProblemCollection
+    {
+        [Column("APBLDGREVIEWKEY")] public int Review { get; set; }
+
+        public int OpenCount { get { return this.Cast<ReviewProblem>().Count(p => p.IsOpen); } }
+    }
+}
