@@ -10,23 +10,11 @@ using System.Web.UI.HtmlControls;
 using Welririx.Core;
 using Welririx.Core.Calendar;
 using Welririx.Core.Data;
-using Welririx.Core.Localization;
-using Welririx.Core.Messages;
-using Welririx.Core.Search;
-using Welririx.Core.Security;
-using Welririx.Core.Text;
-using Welririx.Core.UserSettings;
 using Welririx.UI;
-using Welririx.UI.Applets;
-using Welririx.UI.Applets.Events;
 using Welririx.UI.Web.Controls;
 using Welririx.UI.Web.Events;
 using Welririx.Core.Business;
-using Welririx.UI.CdrSearch;
-using Welririx.UI.Web.Data;
 using Welririx.UI.Web;
-using Welririx.Security.AccessControl;
-using CDR.Utilities;
 
 namespace Welririx.CDR.Building
 {

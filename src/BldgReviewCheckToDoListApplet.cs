@@ -2,7 +2,6 @@ using System;
 using Welririx.Core.Data.Paging;
 using Welririx.Core.Data;
 using Welririx.Core;
-using Welririx.Core.ErrorHandling;
 using Welririx.Property;
 using Welririx.UI.Web.Events;
 using Welririx.UI.Web.Controls;

@@ -7,6 +7,8 @@
 <% if (Request.QueryString["error"] != null) { %><div class="message"><%= HttpUtility.HtmlEncode(Request.QueryString["error"]) %></div><% } %>
 <ul>
 <li><a href="Open.axd?applet=Welririx.CDR.Building.SearchBldgReviewsApplet">Search building reviews</a></li>
+<li><a href="Open.axd?applet=Welririx.CDR.Building.BldgReviewCheckToDoListApplet">To-do list</a></li>
+<li><a href="Calendar.axd?applet=Welririx.CDR.Building.BldgReviewCalendarApplet">Review calendar</a></li>
 </ul>
 </body>
 </html>

@@ -11,9 +11,9 @@ INSERT INTO TEMPLATESETUP VALUES (1, 'Y');
 INSERT INTO APPLICATIONTYPE VALUES (1, 'GENERAL', 'General'), (2, 'COMMERCIAL', 'Commercial'), (3, 'RESIDENTIAL', 'Residential');
 INSERT INTO BLDGAPPSTATUS VALUES ('OPEN', 'Open'), ('ISSUED', 'Issued'), ('CLOSED', 'Closed');
 INSERT INTO BLDGAPP VALUES
-    (2, 'B24-0001', 'Smith house addition', 'Normal', 3, 'OPEN', NULL),
-    (3, 'B24-0002', 'Main Street offices', 'High', 2, 'OPEN', '2030-12-31 00:00:00'),
-    (4, 'B24-0003', 'Old warehouse', 'Low', 2, 'CLOSED', '2025-01-01 00:00:00');
+    (2, 'B24-0001', 'Smith house addition', 'Normal', 3, 'OPEN', NULL, 2),
+    (3, 'B24-0002', 'Main Street offices', 'High', 2, 'OPEN', '2030-12-31 00:00:00', 3),
+    (4, 'B24-0003', 'Old warehouse', 'Low', 2, 'CLOSED', '2025-01-01 00:00:00', 4);
 
 INSERT INTO BLDGREVIEWTYPE VALUES
     (2, 'STRUCT', 'Structural review', 2), (3, 'ELEC', 'Electrical review', 2),
@@ -49,3 +49,5 @@ INSERT INTO CODEVIOLATION VALUES
     ('IPC-305', 'Protection of pipes', 'Piping shall be protected from damage.', NULL, NULL);
 INSERT INTO BLDGREVPROBLEM VALUES
     (2, 5, 'NEC-110', '2026-12-05 10:00:00', 'JSMITH', 'V1', ' ', NULL, ' ', NULL, 'Panel clearance too small');
+
+INSERT INTO ADDRESS VALUES (2, '12', 'Elm St', 'Springfield'), (3, '200', 'Main St', 'Springfield'), (4, '5', 'Dock Rd', 'Springfield');

@@ -31,3 +31,8 @@ namespace Welririx.Resources
         [Column("DESCRIPTION")] public string Description { get; set; }
     }
 }
+
+namespace Welririx.Resources
+{
+    public class EmployeeCollection : BusinessCollection<Employee> { }
+}

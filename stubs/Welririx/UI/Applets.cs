@@ -111,11 +111,15 @@ namespace Welririx.UI.Web
             foreach (VisualApplet child in applet.Children.ToArray()) Remove(child);
         }
 
-        /// <summary>Opens an entry applet from the start page and goes to its page.</summary>
-        public static void Open(string moniker)
+        /// <summary>Opens an entry applet from the start page and goes to its page; an applet that asks
+        /// for none is shown on its main business-object page.</summary>
+        public static void Open(string moniker, params object[] args)
         {
             VisualApplet applet;
-            Result r = Create(moniker, null, null, null, out applet);
+            Result r = Create(moniker, null, null, args, out applet);
+            BusObjPageCollection pages;
+            if (r.IsSuccess && Target != null && Target.TopUrl == null && Target.GetMainBusObjPageCollection(out pages).IsSuccess && pages.Count > 0)
+                Target.SetViewPage(pages[0].PageFile);
             HttpContext ctx = HttpContext.Current;
             if (Target == null || Target.TopUrl == null)
                 ctx.Response.Redirect("~/Default.aspx?error=" + HttpUtility.UrlEncode(r.HasFailed ? r.Description : "The applet opened no page."), true);

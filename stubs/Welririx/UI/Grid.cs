@@ -39,6 +39,12 @@ namespace Welririx.UI.Web.Controls
         protected override void Render(HtmlTextWriter w) { }
     }
 
+    /// <summary>The class a GridColumn.SourceMoniker names: it makes the column's cells from their rows.</summary>
+    public interface IGridColumnSource
+    {
+        object CellValue(GridColumn column, DataRow row);
+    }
+
     public class GridState
     {
         public GridState()
@@ -218,8 +224,10 @@ namespace Welririx.UI.Web.Controls
                     GridState.GridRow row = new GridState.GridRow();
                     foreach (GridColumn c in columns)
                     {
-                        string name = UseBindForId || !data.Columns.Contains(c.ID ?? "") ? c.Bind : c.ID;
-                        row.Cells.Add(new GridState.GridCell(c, name != null && data.Columns.Contains(name) && !(dr[name] is DBNull) ? dr[name] : null));
+                        string name = UseBindForId && data.Columns.Contains(c.Bind ?? "") || !data.Columns.Contains(c.ID ?? "") ? c.Bind : c.ID;
+                        IGridColumnSource source = string.IsNullOrEmpty(c.SourceMoniker) ? null : ServerApplication.NewComponent(c.SourceMoniker, null, null) as IGridColumnSource;
+                        row.Cells.Add(new GridState.GridCell(c, source != null ? source.CellValue(c, dr)
+                            : name != null && data.Columns.Contains(name) && !(dr[name] is DBNull) ? dr[name] : null));
                     }
                     row.Key = !string.IsNullOrEmpty(KeyColumn) && data.Columns.Contains(KeyColumn) ? dr[KeyColumn] : (data.Columns.Count > 0 ? dr[0] : null);
                     s.Rows.Add(row);

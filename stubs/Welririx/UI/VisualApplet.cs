@@ -283,6 +283,13 @@ namespace Welririx.UI.Web
             return p == null ? null : p.GetValue(d.Applet, null);
         }
 
+        /// <summary>The lookup callback: writes the key picked in the popup into the control that opened it.</summary>
+        public Result SystemPopupClosed(params object[] info)
+        {
+            GridState picked = info != null && info.Length > 0 ? info[0] as GridState : null;
+            return picked == null || picked.SelectedKey == null ? Result.Success : SetControlValue(VContext.SourceID, Converter.CastToString(picked.SelectedKey));
+        }
+
         public IAccessUser CurrentUser { get { return AccessUser.Current; } }
 
         public object NewComponent(string moniker) { return ServerApplication.NewComponent(moniker, null, CurrentUser); }

@@ -28,6 +28,7 @@ namespace Welririx.CDR.Building
         [Reference("APTYPEKEY")] public BuildingApplicationType ApplicationType { get; set; }
         [Reference("STATUS")] public BuildingApplicationStatus BuildingApplicationStatus { get; set; }
         [Column("EXPDTTM")] public DateTime? ExpireDateTime { get; set; }
+        [Reference("ADDRKEY")] public Welririx.Property.Address Address { get; set; }
         [Children("APBLDGKEY")] public ReviewCollection Reviews { get; set; }
 
         /// <summary>The code AddReview fails with when the review type is not one of this application's type.</summary>

@@ -176,7 +176,7 @@ namespace Welririx.CDR.Building
         }
     }
 
-    public interface IReviewCollection : IComponent
+    public interface IReviewCollection : IComponent, System.Collections.IEnumerable
     {
         int Count { get; }
     }

@@ -22,7 +22,7 @@ namespace Welririx.CDR.Building
     public class ReviewType : BusinessComponent, IReviewType
     {
         [Column("REVIEWTYPEKEY")] public int ReviewTypeKey { get; set; }
-        [Column("CODE")] public string Code { get; set; }
+        [Column("REVIEWTYPE")] public string Code { get; set; }
         [Column("DESCRIPTION")] public string Description { get; set; }
         [Reference("APTYPEKEY")] public BuildingApplicationType ApplicationType { get; set; }
     }
