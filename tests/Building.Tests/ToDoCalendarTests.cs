@@ -30,7 +30,9 @@ namespace Building.Tests
         [Fact]
         public void ReviewerLookupShowsThatReviewersOpenReviewsAndRefreshShowsMineAgain()
         {
-            var s = Open("Open.axd?applet=Welririx.CDR.Building.BldgReviewCheckToDoListApplet").Post("btnReviewerLookup");
+            var s = Open("Open.axd?applet=Welririx.CDR.Building.BldgReviewCheckToDoListApplet");
+            Assert.Equal("JSMITH", s.Value("ebReviewer"));
+            s.Post("btnReviewerLookup");
             int row = Keys(s, "gInspectors").ToList().IndexOf("MJONES");
             s.Post("btnSelect", "gInspectors$sel", row.ToString());
             Assert.Equal("MJONES", s.Value("ebReviewer"));

@@ -38,7 +38,7 @@ namespace Welririx.UI.Web
             todo = AppletObject as IToDoList;
             if (todo == null) return;
             Form.Controls.Add(grid);
-            bool shown = AppletObject.GetControlValue(grid.UniqueID) is GridState;
+            bool shown = AppletObject.VContext.ControlValues[grid.UniqueID] is GridState;
             todo.SetToDoListGridId(grid.UniqueID);
             todo.InitializeToDoListGrid(grid, AppletObject.CurrentUser, null);
             // Once shown, the grid keeps the rows last loaded into its state.
