@@ -14,7 +14,7 @@ namespace Welririx.CDR.Building
 
         protected Welririx.UI.Web.Controls.NavigationBar NavigationBar1;
         protected Welririx.UI.Web.Controls.GroupBox GroupBox1;
-        protected Welririx.UI.Web.Controls.TextButton tbBldgDeleteConfirm;
+        protected Welririx.UI.Web.Controls.Label lblBldgDeleteConfirm;
 
         #endregion
 

@@ -327,7 +327,7 @@ namespace Welririx.CDR.Building
 
         public Result OnDeleteConfirmCancel()
         {
-            return CloseView(false);
+            return CloseModalView(false);
         }
 
         public Result OnDeleteConfirmOK()

@@ -1,4 +1,6 @@
+using System.IO;
 using System.Linq;
+using Mono.Data.Sqlite;
 using Xunit;
 
 namespace Building.Tests
@@ -29,6 +31,53 @@ namespace Building.Tests
             Assert.DoesNotContain("4", ReviewKeys(s.Post("btnSearch", "cbUnassignedOnly", null, "cbNoResultRecorded", "on")));
             Assert.Equal(6, ReviewKeys(s.Post("btnSearch", "cbNoResultRecorded", null)).Length);
             Assert.Empty(ReviewKeys(s.Post("btnSearch", "ebApNumber", "NOSUCH")));
+        }
+
+        static int Sql(string sql)
+        {
+            using (var c = new SqliteConnection("Data Source=" + Path.Combine(WebSession.Root, "App_Data", "building.db")))
+            using (var cmd = new SqliteCommand(sql, c)) { c.Open(); return System.Convert.ToInt32(cmd.ExecuteScalar() ?? 0); }
+        }
+
+        /// <summary>Adds reviews with the given keys (80 and up, seen by no other test) and searches for them.</summary>
+        static WebSession SearchAdded(params int[] keys)
+        {
+            var s = OpenSearch();
+            Sql("INSERT INTO BLDGREVIEW (APBLDGREVIEWKEY, APBLDGKEY, REVIEWTYPEKEY, SUSPDT) VALUES " + string.Join(",", keys.Select(k => "(" + k + ", 2, 5, '2031-01-01')")));
+            return s.Post("btnSearch", "srReviewNo$from", "80");
+        }
+
+        static string[] AssignedAndDepartment(WebSession s) { return s.Rows("gBldgReviews").Select(r => r.Split('|')[3] + "|" + r.Split('|')[4]).ToArray(); }
+
+        [Fact]
+        public void AssignTwoReviewsToAnEmployeeThenOneToADepartment()
+        {
+            var s = SearchAdded(81, 82).Post("mcReviewAssignTo", "gBldgReviews$sel", "0\n1").Post("btnSave", "ebAssignedTo", "BLEE", "cbAssignToEmp", "on");
+            Assert.Contains("Reviews assigned successfully", s.Html);
+            Assert.Equal(new[] { "BLEE|", "BLEE|" }, AssignedAndDepartment(s.Post("btnSearch")));
+            s.Post("mcReviewAssignTo", "gBldgReviews$sel", "1").Post("btnSave", "ebDepartment", "FIRE", "cbAssignToDepartment", "on");
+            Assert.Equal(new[] { "BLEE|", "BLEE|FIRE" }, AssignedAndDepartment(s.Post("btnSearch")));
+            Sql("DELETE FROM BLDGREVIEW WHERE APBLDGREVIEWKEY IN (81, 82)");
+        }
+
+        [Fact]
+        public void DeleteAReviewAfterCancellingOnce()
+        {
+            var s = SearchAdded(83).Post("mcDeleteReview", "gBldgReviews$sel", "0");
+            Assert.Contains("Delete Review # 83?", s.Html);
+            Assert.Equal(new[] { "83" }, ReviewKeys(s.Post("btnCancel")));
+            s.Post("mcDeleteReview", "gBldgReviews$sel", "0").Post("btnOK");
+            Assert.Contains("Review # 83 was deleted.", s.Html);
+            Assert.Empty(ReviewKeys(s));
+            Assert.Equal(0, Sql("SELECT COUNT(*) FROM BLDGREVIEW WHERE APBLDGREVIEWKEY = 83"));
+        }
+
+        [Fact]
+        public void AssignAndDeleteNeedASelection()
+        {
+            var s = OpenSearch().Post("btnSearch").Post("mcReviewAssignTo");
+            Assert.Contains("Select at least one entry from the grid.", s.Html);
+            Assert.Contains("Select exactly one entry from the grid.", s.Post("mcDeleteReview", "gBldgReviews$sel", "0\n1").Html);
         }
     }
 }

@@ -143,7 +143,11 @@ namespace Welririx.UI.Web.Controls
     {
         public string From { get; set; }
         public string To { get; set; }
-        public object Value { get { return (From ?? "") + "|" + (To ?? ""); } set { } }
+        public object Value
+        {
+            get { return (From ?? "") + "|" + (To ?? ""); }
+            set { string[] p = (Converter.CastToString(value) + "|").Split('|'); From = p[0]; To = p[1]; }
+        }
 
         public bool LoadPosted(NameValueCollection form)
         {

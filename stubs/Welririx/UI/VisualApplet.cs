@@ -178,6 +178,18 @@ namespace Welririx.UI.Web
 
         public Result SetValidationMessage(string controlId, string message) { Ui.SetValidation(controlId, message); return Result.Success; }
 
+        /// <summary>Marks each empty required edit box of the shown page; false when there is one.</summary>
+        public bool ValidatePageControls()
+        {
+            List<IValueControl> values = new List<IValueControl>();
+            if (InViewPage) Controls.Page.Collect(VContext.Page, values, new List<IEventControl>());
+            bool ok = true;
+            foreach (EditBox e in values.OfType<EditBox>())
+                if (string.Equals(e.Read, "required", StringComparison.OrdinalIgnoreCase) && Converter.CastToString(e.Value).Trim().Length == 0)
+                { SetValidationMessage(e.UniqueID, "A value is required."); ok = false; }
+            return ok;
+        }
+
         // ---- windows and messages ----
         internal string TopUrl { get { return views.Count == 0 ? null : views[views.Count - 1]; } }
 
@@ -206,8 +218,10 @@ namespace Welririx.UI.Web
         public Result OpenWindow(string url, int width, int height) { Show(url, false); return Result.Success; }
         public Result OpenModalWindow(string url, int width, int height, string title) { Show(url, false); return Result.Success; }
 
+        object[] afterClose;
+
         /// <summary>Closes the top page. On an extra page of this applet a leading method name is run
-        /// after the close; on the applet's own last page the applet closes and its parent's callback
+        /// after the close, when the page below shows; on the applet's own last page the applet closes and its parent's callback
         /// receives args.</summary>
         public Result CloseModalView(params object[] args)
         {
@@ -216,8 +230,7 @@ namespace Welririx.UI.Web
             {
                 views.RemoveAt(views.Count - 1);
                 AppletManager.Target = this;
-                if (args.Length > 0 && args[0] is string)
-                    return Invoke((string)args[0], args.Skip(1).ToArray());
+                if (args.Length > 0 && args[0] is string) afterClose = args;
                 return Result.Success;
             }
             return Close(args);
@@ -232,6 +245,7 @@ namespace Welririx.UI.Web
             AppletManager.Remove(this);
             AppletManager.Target = parent;
             if (parent == null) return Result.Success;
+            foreach (string m in Ui.TakeMessages()) parent.Ui.AddMessage(m);
             parent.Children.Remove(this);
             if (callback == null) return Result.Success;
             parent.BeginRequest(null, null);
@@ -322,6 +336,15 @@ namespace Welririx.UI.Web
                 if (r.HasFailed) Ui.AddMessage(r.Description);
                 SaveStateSettings(false);
             }
+            if (afterClose != null && TopUrl == url)
+            {
+                object[] a = afterClose;
+                afterClose = null;
+                ToWindow(page);
+                Result r = Invoke((string)a[0], a.Skip(1).ToArray());
+                if (r.HasFailed && !string.IsNullOrEmpty(r.Description)) Ui.AddMessage(r.Description);
+                SaveStateSettings(false);
+            }
             Navigate(page, url);
         }
 
@@ -372,7 +395,7 @@ namespace Welririx.UI.Web
                 string key = ((Control)c).UniqueID;
                 if (forced.Contains(key)) c.Value = controlValues[key];
                 else if (c is Grid) ((Grid)c).Fill(this);
-                else if (!string.IsNullOrEmpty(c.Bind) && CompList.HasRoot(c.Bind)) c.Value = CompList.GetPathValue(c.Bind);
+                else if (!string.IsNullOrEmpty(c.Bind) && CompList.HasRoot(c.Bind) && !(CompList.Find(c.Bind.Split('.')[0]) is IEnumerable)) c.Value = CompList.GetPathValue(c.Bind);
                 else if (controlValues.ContainsKey(key)) c.Value = controlValues[key];
                 else continue;
                 controlValues[key] = c.Value;
