@@ -221,8 +221,8 @@ namespace Welririx.UI.Web
         object[] afterClose;
 
         /// <summary>Closes the top page. On an extra page of this applet a leading method name is run
-        /// after the close, when the page below shows; on the applet's own last page the applet closes and its parent's callback
-        /// receives args.</summary>
+        /// when the page below shows again; on the applet's own last page the applet closes and its
+        /// parent's callback receives args.</summary>
         public Result CloseModalView(params object[] args)
         {
             args = args ?? new object[0];
