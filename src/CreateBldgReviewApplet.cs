@@ -3,7 +3,6 @@ using Welririx.Core;
 using Welririx.Core.Business;
 using Welririx.Core.Data;
 using Welririx.UI.Web.Controls;
-using Welririx.CDR.Workflow;
 
 namespace Welririx.CDR.Building
 {
@@ -314,6 +313,7 @@ namespace Welririx.CDR.Building
 					if (res.IsSuccess && !res.IsNoDataFound && !failed)
 					{	
 						// re-review
+						oBldgReview.ReviewResult.LoadByKey();
 						if (strFlag.CompareTo("true") != 0 && oBldgReview.ReviewResult.ResultAction == BuildingReviewResultAction.ReReview)
 						{
 							// Returns without saving. The dialog edits the ReReview component, and
@@ -629,7 +629,7 @@ namespace Welririx.CDR.Building
 				objBldgReview.BuildingApplication.ApplicationNumber = (String) GetControlValue("ebApplicationNumber");
 				objBldgReview.BuildingApplication.LoadByID();
 			}
-			VContext.Session[SessionPopupSource] = VContext.SourceID;
+			VContext.Session[SessionPopupSource] = GetDecoratedName("ebReviewType");
 
 			res = CallChildApplet("Welririx.CDR.Building.BldgReviewTypePopupApplet",
 				new Welririx.UI.Web.Events.EventDelegate(PopupClosed), true, objBldgReview, true, strReviewTypeKey, strDescription);

@@ -6,6 +6,7 @@
 <h1>Building reviews</h1>
 <% if (Request.QueryString["error"] != null) { %><div class="message"><%= HttpUtility.HtmlEncode(Request.QueryString["error"]) %></div><% } %>
 <ul>
+<li><a href="CreateBldgReview.aspx">Create building review</a></li>
 <li><a href="Open.axd?applet=Welririx.CDR.Building.SearchBldgReviewsApplet">Search building reviews</a></li>
 </ul>
 </body>

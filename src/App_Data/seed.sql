@@ -5,11 +5,12 @@ INSERT INTO DEPARTMENT VALUES (2, 'PLAN', 'Plan Review'), (3, 'FIRE', 'Fire Prev
 
 INSERT INTO ACCESSRIGHT VALUES ('JSMITH', 'CDR/Building');
 INSERT INTO ACCESSRIGHT VALUES ('MJONES', 'CDR/Building/Application Types');
+INSERT INTO ACCESSITEM VALUES (2, 'CDR/Building/Application Types'), (3, 'CDR/Building/Status Codes');
 
 INSERT INTO TEMPLATESETUP VALUES (1, 'Y');
 
 INSERT INTO APPLICATIONTYPE VALUES (1, 'GENERAL', 'General'), (2, 'COMMERCIAL', 'Commercial'), (3, 'RESIDENTIAL', 'Residential');
-INSERT INTO BLDGAPPSTATUS VALUES ('OPEN', 'Open'), ('ISSUED', 'Issued'), ('CLOSED', 'Closed');
+INSERT INTO BLDGAPPSTATUS VALUES ('OPEN', 'Open', 'ISSUED'), ('ISSUED', 'Issued', NULL), ('CLOSED', 'Closed', NULL);
 INSERT INTO BLDGAPP VALUES
     (2, 'B24-0001', 'Smith house addition', 'Normal', 3, 'OPEN', NULL),
     (3, 'B24-0002', 'Main Street offices', 'High', 2, 'OPEN', '2030-12-31 00:00:00'),

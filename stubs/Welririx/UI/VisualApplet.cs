@@ -26,6 +26,8 @@ namespace Welririx.UI.Web
         VisualApplet parent;
         EventDelegate callback;
         Controls.Page detachedPage;
+        /// <summary>The method (and its arguments) named by CloseModalView, run after the handler.</summary>
+        object[] afterClose;
 
         public VisualApplet()
         {
@@ -178,6 +180,18 @@ namespace Welririx.UI.Web
 
         public Result SetValidationMessage(string controlId, string message) { Ui.SetValidation(controlId, message); return Result.Success; }
 
+        /// <summary>Marks each empty required edit box of the shown page; false when there is one.</summary>
+        public bool ValidatePageControls()
+        {
+            List<IValueControl> values = new List<IValueControl>();
+            if (InViewPage) Controls.Page.Collect(VContext.Page, values, new List<IEventControl>());
+            bool ok = true;
+            foreach (EditBox e in values.OfType<EditBox>())
+                if (string.Equals(e.Read, "required", StringComparison.OrdinalIgnoreCase) && Converter.CastToString(e.Value).Trim().Length == 0)
+                { SetValidationMessage(e.UniqueID, "A value is required."); ok = false; }
+            return ok;
+        }
+
         // ---- windows and messages ----
         internal string TopUrl { get { return views.Count == 0 ? null : views[views.Count - 1]; } }
 
@@ -207,8 +221,8 @@ namespace Welririx.UI.Web
         public Result OpenModalWindow(string url, int width, int height, string title) { Show(url, false); return Result.Success; }
 
         /// <summary>Closes the top page. On an extra page of this applet a leading method name is run
-        /// after the close; on the applet's own last page the applet closes and its parent's callback
-        /// receives args.</summary>
+        /// once the current handler has returned; on the applet's own last page the applet closes and
+        /// its parent's callback receives args.</summary>
         public Result CloseModalView(params object[] args)
         {
             args = args ?? new object[0];
@@ -216,8 +230,7 @@ namespace Welririx.UI.Web
             {
                 views.RemoveAt(views.Count - 1);
                 AppletManager.Target = this;
-                if (args.Length > 0 && args[0] is string)
-                    return Invoke((string)args[0], args.Skip(1).ToArray());
+                if (args.Length > 0 && args[0] is string) afterClose = args;
                 return Result.Success;
             }
             return Close(args);
@@ -347,6 +360,12 @@ namespace Welririx.UI.Web
             else if (name.Length > 0)
             {
                 Result r = Invoke(name, argument == null ? new object[0] : new object[] { argument });
+                if (r.HasFailed && !string.IsNullOrEmpty(r.Description)) Ui.AddMessage(r.Description);
+            }
+            for (object[] a = afterClose; a != null; a = afterClose)
+            {
+                afterClose = null;
+                Result r = Invoke((string)a[0], a.Skip(1).ToArray());
                 if (r.HasFailed && !string.IsNullOrEmpty(r.Description)) Ui.AddMessage(r.Description);
             }
             if (!Closed) SaveStateSettings(false);

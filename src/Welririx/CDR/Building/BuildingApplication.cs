@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Welririx.Core;
 using Welririx.Core.Business;
 
@@ -15,12 +16,15 @@ namespace Welririx.CDR.Building
         Result LoadByID();
         Result AddReview(IReview review);
         Result DeleteReview(IReview review);
+        Result ProcessNextState();
     }
 
     /// <summary>A building permit application; its reviews hang off it.</summary>
     [Table("BLDGAPP", "APBLDGKEY", IdColumn = "APNO")]
     public class BuildingApplication : BusinessComponent, IBuildingApplication
     {
+        public BuildingApplication() { ApplicationNumber = " "; }
+
         [Column("APBLDGKEY")] public int BuildingApplicationKey { get; set; }
         [Column("APNO")] public string ApplicationNumber { get; set; }
         [Column("APNAME")] public string ApplicationName { get; set; }
@@ -33,11 +37,20 @@ namespace Welririx.CDR.Building
         /// <summary>The code AddReview fails with when the review type is not one of this application's type.</summary>
         public const long InvalidReviewType = 2943004L;
 
-        /// <summary>Adds the review to this application: its type must belong to the application's
-        /// type; it is numbered within its type and issued now unless an issue date is set.</summary>
+        /// <summary>Adds the review to this application (found by its number when not loaded): its type,
+        /// found by its code when it has no key, must belong to the application's type; its department
+        /// is found by its code; it is numbered within its type and issued now unless an issue date is set.</summary>
         public Result AddReview(IReview review)
         {
+            if (!IsLoaded) LoadByID();
+            if (!IsLoaded) return new Result(-1, ResultSeverity.Error, "There is no application " + ApplicationNumber + ".");
             ReviewType type = review.ReviewType;
+            if (type.ReviewTypeKey <= 1 && !string.IsNullOrWhiteSpace(type.Code))
+            {
+                type.ApplicationType.ApplicationTypeKey = ApplicationType.ApplicationTypeKey;
+                type.Load();
+            }
+            if (review.Department.DepartmentKey <= 1 && !string.IsNullOrWhiteSpace(review.Department.Code)) review.Department.LoadByID();
             if (type.ReviewTypeKey > 1 && !type.IsLoaded) type.LoadByKey();
             if (type.ReviewTypeKey <= 1 || type.ApplicationType.ApplicationTypeKey != ApplicationType.ApplicationTypeKey)
                 return new Result(InvalidReviewType, ResultSeverity.Error, "The review type is not valid for application " + ApplicationNumber + ".");
@@ -60,6 +73,17 @@ namespace Welririx.CDR.Building
             if (review.BuildingApplication.BuildingApplicationKey != BuildingApplicationKey)
                 return new Result(-1, ResultSeverity.Error, "Review # " + review.ReviewKey + " does not belong to application " + ApplicationNumber + ".");
             return ((Review)review).Delete();
+        }
+
+        /// <summary>Moves the application on to its status's next status once every review of it has a result.</summary>
+        public Result ProcessNextState()
+        {
+            Result r = Reviews.Load();
+            if (r.HasFailed || Reviews.Cast<Review>().Any(x => string.IsNullOrWhiteSpace(x.ReviewResult.Code))) return r;
+            BuildingApplicationStatus.LoadByKey();
+            if (string.IsNullOrWhiteSpace(BuildingApplicationStatus.NextStatus)) return Result.Success;
+            BuildingApplicationStatus.Code = BuildingApplicationStatus.NextStatus;
+            return Update();
         }
     }
 
@@ -88,5 +112,6 @@ namespace Welririx.CDR.Building
 
         [Column("CODE")] public string Code { get; set; }
         [Column("DESCRIPTION")] public string Description { get; set; }
+        [Column("NEXTSTATUS")] public string NextStatus { get; set; }
     }
 }

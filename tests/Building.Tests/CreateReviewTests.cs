@@ -1,0 +1,66 @@
+using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace Building.Tests
+{
+    public class CreateReviewTests
+    {
+        static WebSession OpenCreate()
+        {
+            var s = new WebSession().Get("/Default.aspx");
+            Assert.Contains("href=\"CreateBldgReview.aspx\">Create building review", s.Html);
+            return s.Get("/CreateBldgReview.aspx");
+        }
+
+        static WebSession Save(WebSession s, string type, params string[] more)
+        {
+            return s.Post("btnSave", new[] { "ebApplicationNumber", "B24-0002", "ebReviewType", type, "ebAssignedTo", "BLEE", "ebDueDate", "06/02/2031" }.Concat(more).ToArray());
+        }
+
+        static string Created(WebSession s)
+        {
+            Match m = Regex.Match(s.Html, "Successfully created Review #(\\d+)");
+            Assert.True(m.Success, s.Html);
+            return m.Groups[1].Value;
+        }
+
+        [Fact]
+        public void CreatedReviewIsSavedAndFoundBySearch()
+        {
+            string key = Created(Save(OpenCreate(), "STRUCT", "ebDepartment", "PLAN"));
+            var search = new WebSession().Get("/Open.axd?applet=Welririx.CDR.Building.SearchBldgReviewsApplet")
+                .Post("btnSearch", "srReviewNo$from", key, "srReviewNo$to", key);
+            Assert.Equal(new[] { key + "|B24-0002|STRUCT|BLEE|PLAN| |06/02/2031|" }, search.Rows("gBldgReviews"));
+        }
+
+        [Fact]
+        public void TypeMatchingTwoOpensThePickerAndThePickedTypeIsUsed()
+        {
+            var s = Save(OpenCreate(), "ELEC");
+            Assert.Equal(new[] { "ELEC|Electrical review|COMMERCIAL", "ELECSVC|Electrical service review|COMMERCIAL" }, s.Rows("gReviewTypes"));
+            s.Post("btnSelect", "gReviewTypes$sel", "1").Post("btnSave");
+            string key = Created(s);
+            Assert.Contains(key + "|ELECSVC|BLEE|06/02/2031| ", s.Rows("gReviews"));
+        }
+
+        [Fact]
+        public void ReReviewResultOpensTheDialogAndSavesBothReviews()
+        {
+            var s = Save(OpenCreate(), "STRUCT", "ebReviewResult", "RR");
+            Assert.Contains("<h1>Re-Review</h1>", s.Html);
+            s.Post("btnOkay", "ebDueDate", "07/01/2031", "ebAssign", "BLEE");
+            string key = Created(s);
+            Assert.Contains(key + "|STRUCT|BLEE|06/02/2031|RR", s.Rows("gReviews"));
+            Assert.Contains(s.Rows("gReviews"), r => r.EndsWith("|STRUCT|BLEE|07/01/2031| "));
+        }
+
+        [Fact]
+        public void NegativeActualTimeIsRefusedUnderTheField()
+        {
+            var s = Save(OpenCreate(), "STRUCT", "ebReviewActualTime", "-2");
+            Assert.Contains("id=\"ebReviewActualTime_msg\">The actual time cannot be negative.", s.Html);
+            Assert.DoesNotContain("Successfully created", s.Html);
+        }
+    }
+}
