@@ -9,6 +9,9 @@ using System.Text;
 using System.Text.RegularExpressions;
 using WebHost;
 
+// The tests share one database, so they run one at a time.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Building.Tests
 {
     public class WebSession
