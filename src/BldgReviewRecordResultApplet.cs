@@ -3,7 +3,6 @@ using System.Collections;
 using Welririx.Core;
 using Welririx.Core.AccessControl;
 using Welririx.Core.Business;
-using Welririx.Core.Collections;
 using Welririx.Resources;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
@@ -546,7 +545,7 @@ namespace Welririx.CDR.Building
                 VContext.Session[SessionPopupSource] = VContext.SourceID;
                 // The popup is filtered to result codes for this review type and starts at the
                 // code already typed in.
-                oResult = CallChildApplet("Welririx.CDR.Building.BldgFilterCodePopupApplet",
+                oResult = CallChildApplet("Welririx.CDR.Building.BldgReviewResultCodePopupApplet",
                                             new EventDelegate(PopupClosed),
                                             new object[] { CDRFilterCodeGroupType.Result,
                                             oReview.ReviewType.ReviewTypeKey,
@@ -779,6 +778,7 @@ namespace Welririx.CDR.Building
             {
                 // The resolve remark is taken from the ReviewProblem component filled in by the
                 // popup and is saved through SaveReview.
+                SaveStateValue(UPDATED, true);
                 oResult = CloseModalView("SaveReview", false, false);
             }
 

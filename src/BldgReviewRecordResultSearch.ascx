@@ -2,7 +2,7 @@
 <%@ Register TagPrefix="radG" Namespace="Welririx.UI.Web.Controls" %>
 <radG:GroupBox runat="server" HeaderText="Search Building Reviews" ID="gbSearchCriteria"
     HasAccessKey="false" StyleRow1="TextTemplate2">
-    <radG:EditBox ID="ebReviewer" runat="server" Width="119px" LabelText="Reviewer:" Read="required">
+    <radG:EditBox ID="ebReviewer" runat="server" Width="119px" LabelText="Reviewer:" Read="required" Bind="Review.AssignedTo.EmployeeID">
         <radG:Button runat="server" ID="button5" DisplayType="PopUp" Width="14px" EventName="PopupShow"
             Height="14px">
             <PopupScreen DialogResizable="yes" DialogScrollbars="yes" DialogWidth="450px" DialogTitle="Search"
@@ -11,7 +11,7 @@
     </radG:EditBox>
     <radG:EditBox ID="ebGroupName" runat="server" Width="119px" LabelText="Application Group:"
         ReadOnly="false" DisplayType="lov">
-        <radG:Button runat="server" ID="button1" DisplayType="PopUp" Width="14px" EventName="PopupShow"
+        <radG:Button runat="server" ID="button1" DisplayType="PopUp" Width="14px" EventName="OnGroupNamePopup"
             Height="14px">
             <PopupScreen DialogResizable="yes" DialogScrollbars="yes" DialogWidth="450px" DialogTitle="Search"
                 DialogHeight="200px" CenterOnParent="false" PanelID="Panel0"></PopupScreen>
@@ -38,21 +38,15 @@
         CssClass="RecordMaintenanceGrid" GridLines="Both" HighlightRow="true" EventName="OnRecordResultFromGIS"
         AllowColumnSelections="True" MultiRowSelect="True">
         <radG:GridColumn ColumnType="Custom" Text="Application #" runat="server" UseCurrentCulture="True"
-            ID="gcReviewRequestNo" Bind="Review.ReviewRequestNo" Wrap="False">
-            <Template>
-                <%# ((Welririx.CDR.Building.BldgReviewSearchContainer)DataItemContainer).ReviewRequestNo %>
-            </Template>
+            ID="gcReviewRequestNo" Bind="Review.BuildingApplication.ApplicationNumber" Wrap="False">
         </radG:GridColumn>
         <radG:GridColumn ColumnType="Custom" Text="Review" runat="server" UseCurrentCulture="True"
-            ID="gcReview" Bind="Review.ReviewSetNo" Wrap="False" DataType="String">
-            <Template>
-                <%# ((Welririx.CDR.Building.BldgReviewSearchContainer)DataItemContainer).ReviewNo %>
-            </Template>
+            ID="gcReview" Bind="Review.ReviewKey" Wrap="False" DataType="String">
         </radG:GridColumn>
         <radG:GridColumn ColumnType="Field" Text="Review Type #" runat="server" UseCurrentCulture="True"
-            ID="gcReviewTypeNo" Bind="Review.ReviewSetNo" Wrap="False" DataType="Int64"></radG:GridColumn>
+            ID="gcReviewTypeNo" Bind="Review.ReviewTypeNumber" Wrap="False" DataType="Int64"></radG:GridColumn>
         <radG:GridColumn ColumnType="Field" Text="Review Type" runat="server" UseCurrentCulture="True"
-            ID="gcRC_Desc" Bind="Review.ReviewSet.RC_Desc" Wrap="False" DataType="String">
+            ID="gcRC_Desc" Bind="Review.ReviewType.Description" Wrap="False" DataType="String">
         </radG:GridColumn>
         <radG:GridColumn ColumnType="Field" Text="Reviewer" runat="server" UseCurrentCulture="True"
             ID="gcAssignedToStaffID" Bind="Review.AssignedTo.EmployeeID" Wrap="False" DataType="String">
@@ -61,17 +55,17 @@
             ID="Field1" Bind="Review.AssignedTo.EmployeeDisplayName" Wrap="False" DataType="String">
         </radG:GridColumn>
         <radG:GridColumn ColumnType="Field" Text="Date Due" runat="server" UseCurrentCulture="True"
-            ID="gcReviewDueDate" Bind="Review.ReviewDueDate" Wrap="False" DataType="Date">
+            ID="gcReviewDueDate" Bind="Review.DueDate" Wrap="False" DataType="Date">
         </radG:GridColumn>
         <radG:GridColumn ColumnType="Field" Text="Application Status" runat="server" UseCurrentCulture="True"
-            ID="gcStatus" Bind="Review.ApplicationStatus.ASI_Desc" Wrap="False" DataType="String">
+            ID="gcStatus" Bind="Review.BuildingApplication.BuildingApplicationStatus.Description" Wrap="False" DataType="String">
         </radG:GridColumn>
         <radG:GridColumn ColumnType="Field" Text="Current Status" runat="server" Secured="CDR4BLDGAPP_CDR_UPDATE_STATUS_SOURCE"
-            UseCurrentCulture="True" ID="gcCurSTatus" Bind="Review.ReviewStatus.RS_ShortDesc" Wrap="False"
+            UseCurrentCulture="True" ID="gcCurSTatus" Bind="Review.ReviewResult.Code" Wrap="False"
             DataType="String">
         </radG:GridColumn>
         <radG:GridColumn ColumnType="Role" Text="Assigned Group" runat="server" UseCurrentCulture="True"
-            ID="gcAssignedGroup" Bind="Review.AssignedGroup.GA_Desc" Wrap="False" DataType="String">
+            ID="gcAssignedGroup" Bind="Review.Department.Description" Wrap="False" DataType="String">
         </radG:GridColumn>
         <radG:GridColumn ColumnType="Field" Text="Application Group" runat="server" UseCurrentCulture="True"
             ID="gcGroupName" Bind="ApplicationGroup.ApplicationGroupName" Wrap="False" DataType="String">

@@ -137,7 +137,7 @@ namespace Welririx.CDR.Building
 
             // The nested group joins the outer filters with And while its members join each other
             // with Or, giving "... AND (null OR '' OR ' ')".
-            andOps.Add(new IDOpNestCollection(orOp, Concatinator.And, Concatinator.Or));
+            andOps.Add(new IDOpNestCollection(orOp, Concatinator.Or, Concatinator.And));
 
             retVal = PerformSearchAddingWhereOps(andOps);
 			return retVal;

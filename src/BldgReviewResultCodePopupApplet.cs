@@ -3,8 +3,6 @@ using System.Collections;
 using Welririx.Core;
 using Welririx.Core.Business;
 using Welririx.Core.Data;
-using Welririx.Core.Search;
-using Welririx.Core.Server;
 using Welririx.UI;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
@@ -179,6 +177,19 @@ namespace Welririx.CDR.Building {
         }
 
         /// <summary>
+        /// The result-code picker of one review: its type's filter groups restrict the codes, starting at the typed code.
+        /// </summary>
+        public Result InitView(CDRFilterCodeGroupType groupType, int reviewTypeKey, string code) {
+            IReviewResult typed = NewComponent<IReviewResult>();
+            typed.Code = code;
+            Review review = new Review();
+            review.ReviewType.ReviewTypeKey = reviewTypeKey;
+            ReviewCollection reviews = new ReviewCollection();
+            reviews.Add(review);
+            return InitView(typed, reviews);
+        }
+
+        /// <summary>
         /// Loads the reviews that use the result code marked for deletion
         /// </summary>
         /// <returns>A Result object</returns>
@@ -317,7 +328,7 @@ namespace Welririx.CDR.Building {
                                     + "." + mainTableNm + ".Description",
                                     ComparisonOperator.StartsWithIgnoreCase, objRevResult.Description));
                             }
-                            string strEffectiveOnly = GetDecoratedName("cbEffectiveOnly");
+                            string strEffectiveOnly = GetDecoratedName("ckEffectiveOnly");
                             if (null == strEffectiveOnly || (bool)GetControlValue(strEffectiveOnly)) {
 
                                 DBOperativeCollection objDBColl1 = new DBOperativeCollection();

@@ -727,7 +727,7 @@ namespace Welririx.CDR.Building
 			{
 				VContext.Session[SessionPopupSource] = VContext.SourceID;
 
-				res = CallChildApplet("Welririx.CDR.Building.BldgFilterCodePopupApplet",
+				res = CallChildApplet("Welririx.CDR.Building.BldgReviewResultCodePopupApplet",
 					new Welririx.UI.Web.Events.EventDelegate(PopupClosed), CDRFilterCodeGroupType.BUILDING_REVIEW, objBldgReview.ReviewType.ReviewTypeKey, objBldgReivewResult.Code);
 			}
 			return res;

@@ -7,6 +7,7 @@
 <% if (Request.QueryString["error"] != null) { %><div class="message"><%= HttpUtility.HtmlEncode(Request.QueryString["error"]) %></div><% } %>
 <ul>
 <li><a href="Open.axd?applet=Welririx.CDR.Building.SearchBldgReviewsApplet">Search building reviews</a></li>
+<li><a href="Open.axd?applet=Welririx.CDR.Building.BldgReviewRecordResultSearchApplet">Record review results</a></li>
 </ul>
 </body>
 </html>

@@ -49,3 +49,8 @@ INSERT INTO CODEVIOLATION VALUES
     ('IPC-305', 'Protection of pipes', 'Piping shall be protected from damage.', NULL, NULL);
 INSERT INTO BLDGREVPROBLEM VALUES
     (2, 5, 'NEC-110', '2026-12-05 10:00:00', 'JSMITH', 'V1', ' ', NULL, ' ', NULL, 'Panel clearance too small');
+
+-- Result codes of structural reviews on residential applications (a review-result filter group).
+INSERT INTO FILTERGROUP VALUES (2, 'Structural results', 1, 'N');
+INSERT INTO FILTERGROUPREVTYPE VALUES (2, 2, 5);
+INSERT INTO RESULTGROUPLINK VALUES (2, 2, 'AP'), (3, 2, 'RI'), (4, 2, 'APX');

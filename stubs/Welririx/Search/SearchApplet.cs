@@ -41,6 +41,8 @@ namespace Welririx.Search
         protected override Result InitialLoad()
         {
             Result r = base.InitialLoad();
+            Grid grid = Controls().OfType<Grid>().FirstOrDefault();
+            if (grid != null) VContext.ControlValues[EditBoxGridName] = grid.UniqueID;
             if (searchOnLoad) { searchOnLoad = false; r += PerformSearch(); }
             return r;
         }
@@ -92,11 +94,15 @@ namespace Welririx.Search
             return CallChildApplet(typeof(CustomSearchApplet).FullName, callback, performSearch, ascxUrl);
         }
 
+        /// <summary>The search page last shown; a search run from a callback uses its criteria and grid.</summary>
+        Control shown;
+
         IEnumerable<Control> Controls()
         {
-            if (!InViewPage) yield break;
+            if (InViewPage) shown = VContext.Page;
+            if (shown == null) yield break;
             Stack<Control> todo = new Stack<Control>();
-            todo.Push(VContext.Page);
+            todo.Push(shown);
             while (todo.Count > 0)
             {
                 Control c = todo.Pop();

@@ -14,6 +14,8 @@ namespace Welririx.UI.Web.Controls
         readonly Dictionary<string, bool> shown = new Dictionary<string, bool>();
         readonly Dictionary<string, string> validation = new Dictionary<string, string>();
         readonly List<string> messages = new List<string>();
+        /// <summary>The user control loaded into a container, and the tab selected in a tab pane.</summary>
+        readonly Dictionary<string, string> content = new Dictionary<string, string>();
 
         static string Norm(string id)
         {
@@ -42,6 +44,13 @@ namespace Welririx.UI.Web.Controls
         public void SetShown(string id, bool value) { shown[Norm(id)] = value; }
         public void SetValidation(string id, string message) { validation[Norm(id)] = message; }
         public void AddMessage(string message) { messages.Add(message); }
+        public void SetContent(string id, string value) { content[Norm(id)] = value; }
+
+        public string ContentFor(Control c)
+        {
+            string v;
+            return c.ID != null && (content.TryGetValue(c.UniqueID, out v) || content.TryGetValue(c.ClientID, out v) || content.TryGetValue(c.ID, out v)) ? v : null;
+        }
 
         public bool IsDisabled(Control c) { return Lookup(disabled, c, false); }
         public bool IsShown(Control c) { return Lookup(shown, c, true); }
@@ -112,6 +121,13 @@ namespace Welririx.UI.Web.Controls
         readonly string tabPageId; readonly bool show;
         public CmdShowTab(string tabPaneId, string tabPageId, bool show) { this.tabPageId = tabPageId; this.show = show; }
         public override void Apply(UiState ui) { ui.SetShown(tabPageId, show); }
+    }
+
+    /// <summary>Runs a client-side method of a control; the stand-in's controls have none.</summary>
+    public class CmdInvokeMethod : ClientCommand
+    {
+        public CmdInvokeMethod(string controlId, string methodName) { }
+        public override void Apply(UiState ui) { }
     }
 
     public class CmdSwapView : ClientCommand

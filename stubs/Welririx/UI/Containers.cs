@@ -4,6 +4,7 @@ using System;
 using System.Linq;
 using System.Web.UI;
 using Welririx.Core;
+using Welririx.UI.Web;
 
 namespace Welririx.UI.Web.Controls
 {
@@ -14,12 +15,35 @@ namespace Welririx.UI.Web.Controls
         public string AppletMoniker { get; set; }
         public string Src { get; set; }
 
+        /// <summary>Loads the user control; the applet keeps it for later requests and runs its InitialLoad(ID).</summary>
         public Result LoadContent(string url)
+        {
+            Fill(url);
+            VisualApplet applet = WPage == null ? null : WPage.AppletObject;
+            if (applet == null) return Result.Success;
+            applet.Ui.SetContent(UniqueID, url);
+            return applet.ContentLoaded(ID);
+        }
+
+        internal void Fill(string url)
         {
             Controls.Clear();
             Src = url;
-            Controls.Add(Page.LoadControl("~" + (url.StartsWith("/") ? url : "/" + url)));
-            return Result.Success;
+            Control c = Page.LoadControl("~" + (url.StartsWith("/") ? url : "/" + url));
+            c.ID = ID + "_c";
+            Controls.Add(c);
+        }
+
+        /// <summary>Reloads into each container under root the user control the applet loaded there before.</summary>
+        internal static void Restore(Control root, UiState ui)
+        {
+            foreach (Control c in root.Controls.Cast<Control>().ToArray())
+            {
+                UserControlContainer u = c as UserControlContainer;
+                string url = u == null || u.Controls.Count > 0 ? null : ui.ContentFor(u);
+                if (url != null) u.Fill(url);
+                Restore(c, ui);
+            }
         }
 
         protected override void OnInit(EventArgs e)
@@ -34,6 +58,8 @@ namespace Welririx.UI.Web.Controls
     {
         public string Moniker { get; set; }
         public string Method { get; set; }
+
+        protected override void RenderBody(HtmlTextWriter w) { RenderChildren(w); }
     }
 
     /// <summary>Shows its tab pages' titles as buttons and the selected page below them.</summary>
@@ -41,6 +67,9 @@ namespace Welririx.UI.Web.Controls
     {
         public string SelectedTab { get; set; }
 
+        protected override void AddParsedSubObject(object obj) { if (obj is TabPage) base.AddParsedSubObject(obj); }
+
+        /// <summary>Selecting a tab whose content is not loaded yet raises its Method with the tab's id.</summary>
         public string PostedEvent(System.Collections.Specialized.NameValueCollection form, out object argument)
         {
             argument = null;
@@ -48,8 +77,9 @@ namespace Welririx.UI.Web.Controls
                 if (form[UniqueID + "$" + p.ID] != null)
                 {
                     SelectedTab = p.ID;
+                    if (WPage != null && WPage.AppletObject != null) WPage.AppletObject.Ui.SetContent(UniqueID, p.ID);
                     argument = p.ID;
-                    return p.Method ?? "";
+                    return p.Controls.Count > 0 ? "" : p.Method ?? "";
                 }
             return null;
         }
@@ -58,7 +88,8 @@ namespace Welririx.UI.Web.Controls
         {
             if (WPage != null && !WPage.IsShown(this)) return;
             TabPage[] pages = Controls.OfType<TabPage>().Where(p => WPage == null || WPage.IsShown(p)).ToArray();
-            if (SelectedTab == null && pages.Length > 0) SelectedTab = pages[0].ID;
+            if (SelectedTab == null && WPage != null && WPage.AppletObject != null) SelectedTab = WPage.AppletObject.Ui.ContentFor(this);
+            if (!pages.Any(p => p.ID == SelectedTab) && pages.Length > 0) SelectedTab = pages[0].ID;
             w.Write("<div id=\"" + ClientID + "\" class=\"tabs\">");
             foreach (TabPage p in pages)
                 w.Write("<input type=\"submit\" name=\"" + UniqueID + "$" + p.ID + "\" value=\"" + Enc(p.Text ?? p.ID) + "\"" + (p.ID == SelectedTab ? " class=\"selected\"" : "") + " />");

@@ -43,7 +43,9 @@ namespace Welririx.UI.Web.Controls
                 AppletManager.Open(Applet);
                 return;
             }
-            if (applet != null) applet.BeginRequest(this, AppletUrl);
+            if (applet == null) return;
+            applet.BeginRequest(this, AppletUrl);
+            UserControlContainer.Restore(this, applet.Ui);
         }
 
         /// <summary>The page url of the applet that this request shows.</summary>

@@ -84,6 +84,8 @@ namespace Welririx.UI.Web
         // ---- lifecycle, overridden by the applets ----
         protected virtual Result SetDefaultValues() { return Result.Success; }
         protected virtual Result InitialLoad() { return Result.Success; }
+        /// <summary>Runs when the user control of a tab (or container) with that id is loaded.</summary>
+        protected virtual Result InitialLoad(string id) { return Result.Success; }
         protected virtual void CleanUpStateSettings() { }
         protected virtual Result RetrieveStateSettings() { return Result.Success; }
         protected virtual void SaveStateSettings(bool final) { }
@@ -104,7 +106,9 @@ namespace Welririx.UI.Web
             if (id == null) return null;
             if (controlValues.ContainsKey(id)) return controlValues[id];
             string d = GetDecoratedName(id);
-            return d != null ? controlValues[d] : null;
+            if (d != null && controlValues.ContainsKey(d)) return controlValues[d];
+            IValueControl c = FindControl(id) as IValueControl;
+            return c == null ? null : c.Value;
         }
 
         public object GetControlValueContaining(string part)
@@ -177,6 +181,18 @@ namespace Welririx.UI.Web
         }
 
         public Result SetValidationMessage(string controlId, string message) { Ui.SetValidation(controlId, message); return Result.Success; }
+
+        /// <summary>Marks each empty required edit box of the shown page; false when there is one.</summary>
+        public bool ValidatePageControls()
+        {
+            List<IValueControl> values = new List<IValueControl>();
+            if (InViewPage) Controls.Page.Collect(VContext.Page, values, new List<IEventControl>());
+            bool ok = true;
+            foreach (EditBox e in values.OfType<EditBox>())
+                if (string.Equals(e.Read, "required", StringComparison.OrdinalIgnoreCase) && Converter.CastToString(e.Value).Trim().Length == 0)
+                { SetValidationMessage(e.UniqueID, "A value is required."); ok = false; }
+            return ok;
+        }
 
         // ---- windows and messages ----
         internal string TopUrl { get { return views.Count == 0 ? null : views[views.Count - 1]; } }
@@ -271,6 +287,13 @@ namespace Welririx.UI.Web
             return c == null ? null : new VisualDelegate(c);
         }
 
+        /// <summary>Runs the method of the open applet that the context names by its AppletID.</summary>
+        public static Result CallEventProc(VisualContext context, string methodName, object sender, object[] args)
+        {
+            VisualApplet a = AppletManager.Get(context.AppletID.Substring(context.AppletID.LastIndexOf('_') + 1));
+            return a == null ? Result.Fail("No applet " + context.AppletID) : a.Invoke(methodName, args);
+        }
+
         public Result CallParentDelegate(string methodName, params object[] args)
         {
             return parent == null ? Result.Fail("No parent applet") : parent.Invoke(methodName, args ?? new object[0]);
@@ -312,6 +335,8 @@ namespace Welririx.UI.Web
         internal Result RunSetDefaultValues() { return Call(SetDefaultValues); }
 
         internal Result DispatchInitView(object[] args) { return Invoke("InitView", args); }
+
+        internal Result ContentLoaded(string id) { return Call(() => InitialLoad(id)); }
 
         /// <summary>First display of one of this applet's pages runs InitialLoad.</summary>
         internal void PageLoaded(Controls.Page page, string url)
@@ -449,5 +474,67 @@ namespace Welririx.UI.Web
 
     public class ContainedVisualApplet : VisualApplet { }
 
-    public class InfoViewerApplet : ChildVisualApplet { }
+    /// <summary>Views one record of a list: Next/Previous step through the rows of the parent's grid
+    /// it was opened from, and its tabs load their user controls.</summary>
+    public class InfoViewerApplet : ChildVisualApplet
+    {
+        /// <summary>Names the viewed key and the component (its CompList id) that holds the record.</summary>
+        public virtual Result InitInfoViewer(object key, string componentName)
+        {
+            SaveStateValue("InfoViewerInitVal", key);
+            SaveStateValue("InfoViewerComponentName", componentName);
+            return Result.Success;
+        }
+
+        public virtual Result InfoNextButtonClicked(object val, bool windowClosed) { return ShowRecord(val); }
+        public virtual Result InfoPreviousButtonClicked(object val, bool windowClosed) { return ShowRecord(val); }
+
+        /// <summary>Makes val the viewed key and loads the component unless it already holds that record.</summary>
+        Result ShowRecord(object val)
+        {
+            if (val is string) return Result.Success;
+            SaveStateValue("InfoViewerInitVal", val);
+            IComponent c = CompList.GetByID(GetStateValue("InfoViewerComponentName") as string);
+            if (c == null || (c.IsLoaded && Equals(c.PrimaryKey, val))) return Result.Success;
+            c.PrimaryKey = val;
+            return c.LoadByKey();
+        }
+
+        /// <summary>The Next and Previous buttons: the record of the next or previous row, none past the ends.</summary>
+        public Result OnInfoNext() { return Step(1); }
+        public Result OnInfoPrevious() { return Step(-1); }
+
+        Result Step(int by)
+        {
+            List<object> keys = ListKeys();
+            int i = keys.IndexOf(GetStateValue("InfoViewerInitVal")) + by;
+            if (i < 0 || i >= keys.Count) return Result.Success;
+            return by > 0 ? InfoNextButtonClicked(keys[i], false) : InfoPreviousButtonClicked(keys[i], false);
+        }
+
+        /// <summary>The row keys (LastZoomColumn's cells when set) of the parent's grid named by
+        /// InfoViewerGridName, else of its grid that has that column.</summary>
+        List<object> ListKeys()
+        {
+            List<object> keys = new List<object>();
+            VisualApplet p = ParentDelegate == null ? null : ParentDelegate.Applet;
+            string col = GetStateValue("LastZoomColumn") as string;
+            GridState gs = p == null ? null : p.GetControlValue(GetStateValue("InfoViewerGridName") as string) as GridState
+                ?? p.VContext.ControlValues.Values.OfType<GridState>().FirstOrDefault(g => col == null || g.Columns.Any(c => c.Bind == col));
+            if (gs != null)
+                foreach (GridState.GridRow r in gs.Rows) keys.Add(col != null && r.Cells[col] != null ? r.Cells[col].Value : r.Key);
+            return keys;
+        }
+
+        /// <summary>Loads the user control into the tab page (the pane id may be short or decorated).</summary>
+        public Result FillTab(string tabPaneId, string tabPageId, string url)
+        {
+            TabPage page = FindControl(tabPageId) as TabPage;
+            if (page != null) return page.LoadContent(url);
+            Ui.SetContent(tabPageId, url);
+            return Result.Success;
+        }
+
+        public Result SetCurrentTab(string tabPaneId, string tabPageId) { Ui.SetContent(tabPaneId, tabPageId); return Result.Success; }
+    }
 }

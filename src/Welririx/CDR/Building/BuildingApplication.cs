@@ -12,6 +12,7 @@ namespace Welririx.CDR.Building
         BuildingApplicationStatus BuildingApplicationStatus { get; }
         DateTime? ExpireDateTime { get; }
         ReviewCollection Reviews { get; }
+        ApplicationDetailCollection ApplicationDetails { get; }
         Result LoadByID();
         Result AddReview(IReview review);
         Result DeleteReview(IReview review);
@@ -29,6 +30,7 @@ namespace Welririx.CDR.Building
         [Reference("STATUS")] public BuildingApplicationStatus BuildingApplicationStatus { get; set; }
         [Column("EXPDTTM")] public DateTime? ExpireDateTime { get; set; }
         [Children("APBLDGKEY")] public ReviewCollection Reviews { get; set; }
+        [Children("APBLDGKEY")] public ApplicationDetailCollection ApplicationDetails { get; set; }
 
         /// <summary>The code AddReview fails with when the review type is not one of this application's type.</summary>
         public const long InvalidReviewType = 2943004L;

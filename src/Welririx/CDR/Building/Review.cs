@@ -32,6 +32,8 @@ namespace Welririx.CDR.Building
         decimal ActualTime { get; set; }
         string Comments { get; set; }
         ReviewProblemCollection ReviewProblems { get; }
+        ReviewDetailCollection ReviewDetails { get; }
+        bool ProcessCollectionsRecursively { get; set; }
         Result Clear();
         Result Update();
         Result RecordReviewResult();
@@ -66,6 +68,7 @@ namespace Welririx.CDR.Building
         [Column("DESCRIPTION")] public string Description { get; set; }
         [Column("COMMENTS")] public string Comments { get; set; }
         [Children("APBLDGREVIEWKEY")] public ReviewProblemCollection ReviewProblems { get; set; }
+        [Children("APBLDGREVIEWKEY")] public ReviewDetailCollection ReviewDetails { get; set; }
 
         static bool IsBlank(string s) { return s == null || s.Trim().Length == 0; }
 
@@ -176,7 +179,7 @@ namespace Welririx.CDR.Building
         }
     }
 
-    public interface IReviewCollection : IComponent
+    public interface IReviewCollection : IComponentCollection
     {
         int Count { get; }
     }

@@ -50,7 +50,7 @@ namespace Welririx.CDR.Building
         [Column("DESCRIPTION")] public string Description { get; set; }
     }
 
-    public interface IReviewResultCollection : IComponent { }
+    public interface IReviewResultCollection : IComponentCollection { }
 
     public class ReviewResultCollection : BusinessCollection<ReviewResult>, IReviewResultCollection { }
 
@@ -85,18 +85,25 @@ namespace Welririx.CDR.Building
         [Column("FILTERGROUPKEY")] public int FilterGroup { get; set; }
     }
 
-    public interface IFilterGroupCollection : IComponent { }
+    public interface IFilterGroupCollection : IComponentCollection { }
 
     public class FilterGroupCollection : BusinessCollection<FilterGroup>, IFilterGroupCollection { }
 
+    public interface IReviewResultGroupLink : IComponent
+    {
+        ReviewResult ReviewResult { get; }
+    }
+
+    public interface IReviewResultGroupLinkCollection : IComponentCollection { }
+
     /// <summary>Puts a result code in a filter group.</summary>
     [Table("RESULTGROUPLINK", "RESULTGROUPLINKKEY")]
-    public class ReviewResultGroupLink : BusinessComponent
+    public class ReviewResultGroupLink : BusinessComponent, IReviewResultGroupLink
     {
         [Column("RESULTGROUPLINKKEY")] public int ReviewResultGroupLinkKey { get; set; }
         [Reference("FILTERGROUPKEY")] public FilterGroup FilterGroup { get; set; }
         [Reference("RESULTCODE")] public ReviewResult ReviewResult { get; set; }
     }
 
-    public class ReviewResultGroupLinkCollection : BusinessCollection<ReviewResultGroupLink> { }
+    public class ReviewResultGroupLinkCollection : BusinessCollection<ReviewResultGroupLink>, IReviewResultGroupLinkCollection { }
 }

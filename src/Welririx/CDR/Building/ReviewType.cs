@@ -27,7 +27,7 @@ namespace Welririx.CDR.Building
         [Reference("APTYPEKEY")] public BuildingApplicationType ApplicationType { get; set; }
     }
 
-    public interface IReviewTypeCollection : IComponent
+    public interface IReviewTypeCollection : IComponentCollection
     {
         int Count { get; }
     }

@@ -130,3 +130,14 @@ namespace Welririx.Core.AccessControl
         public bool HasPurchasedServerLicense(string name) { return false; }
     }
 }
+
+namespace Welririx.Core.AccessControl
+{
+    /// <summary>A registered access path, by its id.</summary>
+    [Table("ACCESSITEM", "ACCESSID")]
+    public class AccessItem : BusinessComponent
+    {
+        [Column("ACCESSID")] public int AccessId { get; set; }
+        [Column("PATH")] public string Path { get; set; }
+    }
+}

@@ -9,7 +9,7 @@ using Welririx.Core.Data;
 
 namespace Welririx.Core.Business
 {
-    public abstract class BusinessCollection<T> : IComponent, IReadOnlyComponent, IEnumerable, IChildCollection
+    public abstract class BusinessCollection<T> : IComponentCollection, IReadOnlyComponent, IChildCollection
         where T : BusinessComponent, new()
     {
         readonly List<IComponent> items = new List<IComponent>();

@@ -15,6 +15,17 @@ namespace Welririx.Core.Business
         UserInfo UserInfo { get; }
     }
 
+    /// <summary>The members every business collection offers.</summary>
+    public interface IComponentCollection : IComponent, System.Collections.IEnumerable
+    {
+        int Count { get; }
+        Result Load(DBOperativeCollection from, DBOperativeCollection where);
+        Result Load(DBOperativeCollection from, DBOperativeCollection where, DBOperativeCollection orderBy);
+        Result Add(IComponent item);
+        Result Clear();
+        Result FindByKey<TItem>(object key, ref TItem item);
+    }
+
     public interface IReadOnlyComponent
     {
         Result Clear();

@@ -1,0 +1,2 @@
+<%@ Control Language="C#" %>
+<radG:AttachmentsCtl ID="AttachmentsCtl1" runat="server" />

@@ -1,0 +1,2 @@
+<%@ Control Language="C#" %>
+<radG:HTMLComments ID="hcComments" runat="server" LabelText="Comments:" Bind="Review.Comments" />

@@ -1,0 +1,2 @@
+<%@ Control Language="C#" %>
+<radG:UserControlContainer ID="uccLogGrid" runat="server" AppletMoniker="Welririx.CDR.Building.BldgReviewLogGridApplet" />

@@ -1,0 +1,2 @@
+<%@ Control Language="C#" %>
+<radG:UserControlContainer ID="uccProblemGrid" runat="server" AppletMoniker="Welririx.CDR.Building.BldgReviewProblemGridApplet" />
