@@ -88,7 +88,7 @@ namespace Welririx.UI.Web.Controls
         {
             if (WPage != null && !WPage.IsShown(this)) return;
             TabPage[] pages = Controls.OfType<TabPage>().Where(p => WPage == null || WPage.IsShown(p)).ToArray();
-            if (SelectedTab == null && WPage != null && WPage.AppletObject != null) SelectedTab = WPage.AppletObject.Ui.ContentFor(this);
+            if (WPage != null && WPage.AppletObject != null) SelectedTab = WPage.AppletObject.Ui.ContentFor(this) ?? SelectedTab;
             if (!pages.Any(p => p.ID == SelectedTab) && pages.Length > 0) SelectedTab = pages[0].ID;
             w.Write("<div id=\"" + ClientID + "\" class=\"tabs\">");
             foreach (TabPage p in pages)
