@@ -8,6 +8,7 @@
 <ul>
 <li><a href="CreateBldgReview.aspx">Create building review</a></li>
 <li><a href="Open.axd?applet=Welririx.CDR.Building.SearchBldgReviewsApplet">Search building reviews</a></li>
+<li><a href="Open.axd?applet=Welririx.CDR.Building.BldgReviewRecordResultSearchApplet">Record review results</a></li>
 </ul>
 </body>
 </html>

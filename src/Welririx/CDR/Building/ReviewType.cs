@@ -30,7 +30,7 @@ namespace Welririx.CDR.Building
         public Result ValidateReviewType() { return LoadByKey(); }
     }
 
-    public interface IReviewTypeCollection : IComponent
+    public interface IReviewTypeCollection : IComponentCollection
     {
         int Count { get; }
     }
