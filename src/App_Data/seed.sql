@@ -5,11 +5,12 @@ INSERT INTO DEPARTMENT VALUES (2, 'PLAN', 'Plan Review'), (3, 'FIRE', 'Fire Prev
 
 INSERT INTO ACCESSRIGHT VALUES ('JSMITH', 'CDR/Building');
 INSERT INTO ACCESSRIGHT VALUES ('MJONES', 'CDR/Building/Application Types');
+INSERT INTO ACCESSITEM VALUES (2, 'CDR/Building/Application Types'), (3, 'CDR/Building/Status Codes');
 
 INSERT INTO TEMPLATESETUP VALUES (1, 'Y');
 
 INSERT INTO APPLICATIONTYPE VALUES (1, 'GENERAL', 'General'), (2, 'COMMERCIAL', 'Commercial'), (3, 'RESIDENTIAL', 'Residential');
-INSERT INTO BLDGAPPSTATUS VALUES ('OPEN', 'Open'), ('ISSUED', 'Issued'), ('CLOSED', 'Closed');
+INSERT INTO BLDGAPPSTATUS VALUES ('OPEN', 'Open', 'ISSUED'), ('ISSUED', 'Issued', NULL), ('CLOSED', 'Closed', NULL);
 INSERT INTO BLDGAPP VALUES
     (2, 'B24-0001', 'Smith house addition', 'Normal', 3, 'OPEN', NULL, 2),
     (3, 'B24-0002', 'Main Street offices', 'High', 2, 'OPEN', '2030-12-31 00:00:00', 3),
@@ -49,5 +50,10 @@ INSERT INTO CODEVIOLATION VALUES
     ('IPC-305', 'Protection of pipes', 'Piping shall be protected from damage.', NULL, NULL);
 INSERT INTO BLDGREVPROBLEM VALUES
     (2, 5, 'NEC-110', '2026-12-05 10:00:00', 'JSMITH', 'V1', ' ', NULL, ' ', NULL, 'Panel clearance too small');
+
+-- Result codes of structural reviews on residential applications (a review-result filter group).
+INSERT INTO FILTERGROUP VALUES (2, 'Structural results', 1, 'N');
+INSERT INTO FILTERGROUPREVTYPE VALUES (2, 2, 5);
+INSERT INTO RESULTGROUPLINK VALUES (2, 2, 'AP'), (3, 2, 'RI'), (4, 2, 'APX');
 
 INSERT INTO ADDRESS VALUES (2, '12', 'Elm St', 'Springfield'), (3, '200', 'Main St', 'Springfield'), (4, '5', 'Dock Rd', 'Springfield');

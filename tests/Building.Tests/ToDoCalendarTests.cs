@@ -1,11 +1,25 @@
+using System;
+using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
+using Mono.Data.Sqlite;
 using Xunit;
 
 namespace Building.Tests
 {
-    public class ToDoCalendarTests
+    /// <summary>The to-do list and the calendar; the reviews these tests add (description T11) are removed after each test.</summary>
+    public class ToDoCalendarTests : IDisposable
     {
+        static string Sql(string sql)
+        {
+            using (var c = new SqliteConnection("Data Source=" + Path.Combine(WebSession.Root, "App_Data", "building.db")))
+            using (var cmd = new SqliteCommand(sql, c)) { c.Open(); return Convert.ToString(cmd.ExecuteScalar()); }
+        }
+
+        static void AddReview(int key, string due) { Sql("INSERT INTO BLDGREVIEW (APBLDGREVIEWKEY, APBLDGKEY, REVIEWTYPEKEY, TYPENO, ASSIGNEDTO, SUSPDT, DESCRIPTION) VALUES (" + key + ", 2, 5, 9, 'JSMITH', '" + due + "', 'T11')"); }
+
+        public void Dispose() { Sql("DELETE FROM BLDGREVIEW WHERE DESCRIPTION = 'T11'"); }
+
         static WebSession Open(string link)
         {
             var s = new WebSession().Get("/Default.aspx");
@@ -19,16 +33,23 @@ namespace Building.Tests
         static string Day(WebSession s, int day) { return Regex.Match(s.Html, "<td id=\"d" + day + "\">" + day + "(.*?)</td>").Groups[1].Value.Replace("<br />", ""); }
 
         [Fact]
-        public void ToDoListShowsMyOpenReviewsOfUnexpiredApplicationsEarliestDueFirst()
+        public void ToDoListShowsMyOpenReviewsOfUnexpiredApplicationsEarliestDueFirstAndRecordingOneDropsIt()
         {
             var s = Open("Open.axd?applet=Welririx.CDR.Building.BldgReviewCheckToDoListApplet");
             Assert.Equal(new[] { "5|200 Main St, Springfield|ELEC|1|B24-0002|COMMERCIAL|11/25/2026 11:00|12/16/2026",
                 "2|12 Elm St, Springfield|STRUCT|1|B24-0001|RESIDENTIAL|12/01/2026 09:00|12/18/2026" }, s.Rows("gToDoList"));
-            Assert.Equal(new[] { "5", "2" }, Keys(s.Post("cmdOnRecordResult"), "gToDoList"));
+            AddReview(70, "2026-12-17 00:00:00");
+            Assert.Equal(new[] { "5", "70", "2" }, Keys(s.Post("btToDoRefresh"), "gToDoList"));
+            Assert.Equal(new[] { "5", "70", "2" }, Keys(s.Post("cmdOnRecordResult"), "gToDoList"));
+            s.Post("cmdOnRecordResult", "gToDoList$sel", "1");
+            Assert.Contains("/BldgReviewRecordResult.aspx", s.Url);
+            s.Post("btnSaveClose", "ebReviewResult", "AP");
+            Assert.Equal(new[] { "5", "2" }, Keys(s, "gToDoList"));
+            Assert.Equal("AP", Sql("SELECT RESULT FROM BLDGREVIEW WHERE APBLDGREVIEWKEY = 70"));
         }
 
         [Fact]
-        public void ReviewerLookupShowsThatReviewersOpenReviewsAndRefreshShowsMineAgain()
+        public void ReviewerLookupShowsThatReviewersOpenReviews()
         {
             var s = Open("Open.axd?applet=Welririx.CDR.Building.BldgReviewCheckToDoListApplet");
             Assert.Equal("JSMITH", s.Value("ebReviewer"));
@@ -37,7 +58,6 @@ namespace Building.Tests
             s.Post("btnSelect", "gInspectors$sel", row.ToString());
             Assert.Equal("MJONES", s.Value("ebReviewer"));
             Assert.Empty(s.Post("btnReload").Rows("gToDoList"));
-            Assert.Equal(new[] { "5", "2" }, Keys(s.Post("btToDoRefresh"), "gToDoList"));
         }
 
         [Fact]
@@ -58,17 +78,16 @@ namespace Building.Tests
         public void DayViewListsEachReviewAndRescheduleMovesIt()
         {
             var s = Open("Calendar.axd?applet=Welririx.CDR.Building.BldgReviewCalendarApplet");
-            s.Post("btDay", "ebEmployees", "JSMITH, MJONES", "ebDate", "12/31/2026");
-            Assert.Equal(new[] { "6|12/31/2026|JSMITH|Building review|STRUCT review" }, s.Rows("gItems"));
+            AddReview(71, "2026-12-30 00:00:00");
+            s.Post("btDay", "ebEmployees", "JSMITH, MJONES", "ebDate", "12/30/2026");
+            Assert.Equal(new[] { "71|12/30/2026|JSMITH|Building review|STRUCT review" }, s.Rows("gItems"));
             s.Post("btReschedule", "gItems$sel", "0", "ebNewEmployee", "MJONES", "ebNewDate", "12/32/2026");
             Assert.Contains("Invalid date", s.Html);
             s.Post("btReschedule", "gItems$sel", "0", "ebNewDate", "12/16/2026");
             Assert.Empty(s.Rows("gItems"));
-            Assert.Contains("6|12/16/2026|MJONES|Building review|STRUCT review", s.Post("btDay", "ebDate", "12/16/2026").Rows("gItems"));
+            Assert.Equal("MJONES|2026-12-16 00:00:00", Sql("SELECT ASSIGNEDTO || '|' || SUSPDT FROM BLDGREVIEW WHERE APBLDGREVIEWKEY = 71"));
+            Assert.Contains("71|12/16/2026|MJONES|Building review|STRUCT review", s.Post("btDay", "ebDate", "12/16/2026").Rows("gItems"));
             Assert.Equal("2 review(s) due", Day(s.Post("btMonth"), 16));
-            s.Post("btDay");
-            s.Post("btReschedule", "gItems$sel", Keys(s, "gItems").ToList().IndexOf("6").ToString(), "ebNewEmployee", "JSMITH", "ebNewDate", "12/31/2026");
-            Assert.Equal("1 review(s) due", Day(s.Post("btMonth"), 31));
         }
     }
 }

@@ -25,9 +25,12 @@ namespace Welririx.CDR.Building
         [Column("REVIEWTYPE")] public string Code { get; set; }
         [Column("DESCRIPTION")] public string Description { get; set; }
         [Reference("APTYPEKEY")] public BuildingApplicationType ApplicationType { get; set; }
+
+        /// <summary>Reloads the chosen type by its key, so its code and application type are the stored ones.</summary>
+        public Result ValidateReviewType() { return LoadByKey(); }
     }
 
-    public interface IReviewTypeCollection : IComponent
+    public interface IReviewTypeCollection : IComponentCollection
     {
         int Count { get; }
     }
