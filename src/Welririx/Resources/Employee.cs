@@ -30,9 +30,6 @@ namespace Welririx.Resources
         [Column("CODE")] public string Code { get; set; }
         [Column("DESCRIPTION")] public string Description { get; set; }
     }
-}
 
-namespace Welririx.Resources
-{
     public class EmployeeCollection : BusinessCollection<Employee> { }
 }
