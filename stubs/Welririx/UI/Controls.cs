@@ -162,6 +162,7 @@ namespace Welririx.UI.Web.Controls
             RenderLabel(w);
             w.Write("<input type=\"text\" id=\"" + ClientID + "\" name=\"" + UniqueID + "$from\" value=\"" + Enc(From) + "\" /> - ");
             w.Write("<input type=\"text\" id=\"" + ClientID + "_to\" name=\"" + UniqueID + "$to\" value=\"" + Enc(To) + "\" />");
+            RenderValidation(w);
         }
     }
 
