@@ -10,9 +10,7 @@ namespace Welririx.CDR.Building
 	using Welririx.Core.Business;
 	using Welririx.Core.Data;
 	using Welririx.Core.AccessControl;
-	using Welririx.Logging;
 	using Welririx.UI.Web;
-	using Welririx.UI.Web.Admin;
 	using Welririx.UI.Web.Events;
 	using Welririx.UI.Web.Controls;
 	using Welririx.CDR.Building;

@@ -39,7 +39,7 @@
     </radG:NavigationGroup>
 </radG:NavigationBar>
 <radG:Grid ID="gBldgReviews" runat="server" MultiSelect="true">
-    <radG:GridColumn ID="gridColumn1" runat="server" Text="Review #" Bind="Review.ReviewKey" />
+    <radG:GridColumn ID="gridColumn1" runat="server" Text="Review #" Bind="Review.ReviewKey" Zoom="Welririx.CDR.Building.BldgReviewViewerApplet" />
     <radG:GridColumn ID="gridColumn2" runat="server" Text="Application #" Bind="Review.BuildingApplication.ApplicationNumber" />
     <radG:GridColumn ID="gridColumn3" runat="server" Text="Review Type" Bind="Review.ReviewType.Code" />
     <radG:GridColumn ID="gridColumn4" runat="server" Text="Assigned To" Bind="Review.AssignedTo.EmployeeID" />

@@ -11,7 +11,7 @@ INSERT INTO TEMPLATESETUP VALUES (1, 'Y');
 
 INSERT INTO APPLICATIONTYPE VALUES (1, 'GENERAL', 'General'), (2, 'COMMERCIAL', 'Commercial'), (3, 'RESIDENTIAL', 'Residential');
 INSERT INTO BLDGAPPSTATUS VALUES ('OPEN', 'Open', 'ISSUED'), ('ISSUED', 'Issued', NULL), ('CLOSED', 'Closed', NULL);
-INSERT INTO BLDGAPP VALUES
+INSERT INTO BLDGAPP (APBLDGKEY, APNO, APNAME, PRIORITY, APTYPEKEY, STATUS, EXPDTTM) VALUES
     (2, 'B24-0001', 'Smith house addition', 'Normal', 3, 'OPEN', NULL),
     (3, 'B24-0002', 'Main Street offices', 'High', 2, 'OPEN', '2030-12-31 00:00:00'),
     (4, 'B24-0003', 'Old warehouse', 'Low', 2, 'CLOSED', '2025-01-01 00:00:00');
@@ -55,3 +55,19 @@ INSERT INTO BLDGREVPROBLEM VALUES
 INSERT INTO FILTERGROUP VALUES (2, 'Structural results', 1, 'N');
 INSERT INTO FILTERGROUPREVTYPE VALUES (2, 2, 5);
 INSERT INTO RESULTGROUPLINK VALUES (2, 2, 'AP'), (3, 2, 'RI'), (4, 2, 'APX');
+
+-- The applications' details and sites. At plan check an application's name is read-only and its
+-- page count hidden; a closed-out application hides its site (the constraints' settings: 1 hidden, 2 read-only).
+INSERT INTO PROCESSSTATE VALUES (2, 'Plan check'), (3, 'Closed out');
+INSERT INTO BLDGCONSTRAINT VALUES (2, 6, 2, 2), (3, 8, 2, 1), (4, 1, 3, 1);
+INSERT INTO BLDGCODE VALUES ('ALT', 'Alteration'), ('NEW', 'New construction'), ('R-3', 'One- and two-family dwelling'),
+    ('B', 'Business'), ('S-1', 'Storage'), ('Normal', 'Normal priority'), ('High', 'Expedited'), ('Low', 'Low priority');
+INSERT INTO PARCEL VALUES (2, '101-22-003', 'Lot 3, Block 22'), (3, '205-10-001', 'Lot 1, Block 10'), (4, '310-02-007', 'Lot 7, Harbor tract');
+INSERT INTO PROPERTY VALUES (2, 'P-1001', 'Smith residence'), (3, 'P-2040', 'Main Street block'), (4, 'P-3007', 'Harbor warehouse');
+INSERT INTO ADDRESS VALUES (2, '12 Oak Lane', 'Springfield'), (3, '200 Main Street', 'Springfield'), (4, '9 Dock Road', 'Springfield');
+UPDATE BLDGAPP SET WORKTYPE = 'ALT', OCCUPANCYTYPE = 'R-3', BLDGAREA = 450, NOPLANS = 2, NOPAGES = 12, DECLVALUATION = 85000,
+    CALCVALUATION = 90000, COMMENTS = 'Rear addition', LOCATION = 'Rear yard', PARCELKEY = 2, PROPERTYKEY = 2, ADDRKEY = 2 WHERE APBLDGKEY = 2;
+UPDATE BLDGAPP SET PROCESSSTATEKEY = 2, WORKTYPE = 'NEW', OCCUPANCYTYPE = 'B', BLDGAREA = 12000, NOPLANS = 4, NOPAGES = 60,
+    DECLVALUATION = 2400000, CALCVALUATION = 2550000, COMMENTS = 'Four-storey offices', LOCATION = 'Whole lot', PARCELKEY = 3, PROPERTYKEY = 3, ADDRKEY = 3 WHERE APBLDGKEY = 3;
+UPDATE BLDGAPP SET PROCESSSTATEKEY = 3, WORKTYPE = 'ALT', OCCUPANCYTYPE = 'S-1', BLDGAREA = 8000, NOPLANS = 1, NOPAGES = 8,
+    DECLVALUATION = 150000, CALCVALUATION = 150000, COMMENTS = 'Roof repair', LOCATION = 'Roof', PARCELKEY = 4, PROPERTYKEY = 4, ADDRKEY = 4 WHERE APBLDGKEY = 4;

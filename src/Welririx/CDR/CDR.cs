@@ -26,6 +26,16 @@ namespace Welririx.CDR
         BUILDING_REVIEW = 4
     }
 
+    /// <summary>The application fields that a constraint can govern.</summary>
+    public enum CDRConstraintControlEnum
+    {
+        SiteAddress = 1, BuildingValCalculated, BuildingValDeclared, BuildingArea, BuildingType, ApplicationName,
+        NumberOfPlans, NumberOfPages, Priority, OccupancyType, Comments
+    }
+
+    /// <summary>How a constrained field shows.</summary>
+    public enum CDRConstraintsEnum { NoDefinition = 0, Hidden = 1, ReadOnly = 2 }
+
     public static class CDRUtils
     {
         /// <summary>True when the result code exists, is in effect today, and is allowed for the review

@@ -25,6 +25,7 @@ namespace Welririx.UI.Web
     {
         public Context(string instanceId) { InstanceId = instanceId; }
         public string InstanceId { get; private set; }
+        public Welririx.Core.AccessControl.IAccessUser CurrentUser { get { return Welririx.Core.AccessControl.AccessUser.Current; } }
     }
 
     public class VisualContext : Context

@@ -123,6 +123,19 @@ namespace Welririx.UI.Web.Controls
         public override void Apply(UiState ui) { ui.SetShown(tabPageId, show); }
     }
 
+    /// <summary>Shows or hides one command of an action button's menu.</summary>
+    public class CmdSetActionButtonCommandsVisibility : ClientCommand
+    {
+        readonly string commandId; readonly bool visible;
+        public CmdSetActionButtonCommandsVisibility(string buttonId, bool byId, string commandId, bool visible) { this.commandId = commandId; this.visible = visible; }
+        public override void Apply(UiState ui) { ui.SetShown(commandId, visible); }
+    }
+
+    public class CmdUpdateRecordSuccess : ClientCommand
+    {
+        public override void Apply(UiState ui) { ui.AddMessage("The record was saved."); }
+    }
+
     /// <summary>Runs a client-side method of a control; the stand-in's controls have none.</summary>
     public class CmdInvokeMethod : ClientCommand
     {

@@ -84,17 +84,29 @@ namespace Welririx.UI.Web.Controls
             return null;
         }
 
+        TabPage[] Shown { get { return Controls.OfType<TabPage>().Where(p => WPage == null || WPage.IsShown(p)).ToArray(); } }
+
+        /// <summary>The shown tab last chosen, else the first shown tab.</summary>
+        internal TabPage Selected
+        {
+            get
+            {
+                TabPage[] pages = Shown;
+                if (WPage != null && WPage.AppletObject != null) SelectedTab = WPage.AppletObject.Ui.ContentFor(this) ?? SelectedTab;
+                if (!pages.Any(p => p.ID == SelectedTab) && pages.Length > 0) SelectedTab = pages[0].ID;
+                return pages.FirstOrDefault(p => p.ID == SelectedTab);
+            }
+        }
+
         protected override void Render(HtmlTextWriter w)
         {
             if (WPage != null && !WPage.IsShown(this)) return;
-            TabPage[] pages = Controls.OfType<TabPage>().Where(p => WPage == null || WPage.IsShown(p)).ToArray();
-            if (WPage != null && WPage.AppletObject != null) SelectedTab = WPage.AppletObject.Ui.ContentFor(this) ?? SelectedTab;
-            if (!pages.Any(p => p.ID == SelectedTab) && pages.Length > 0) SelectedTab = pages[0].ID;
+            TabPage[] pages = Shown;
+            TabPage selected = Selected;
             w.Write("<div id=\"" + ClientID + "\" class=\"tabs\">");
             foreach (TabPage p in pages)
                 w.Write("<input type=\"submit\" name=\"" + UniqueID + "$" + p.ID + "\" value=\"" + Enc(p.Text ?? p.ID) + "\"" + (p.ID == SelectedTab ? " class=\"selected\"" : "") + " />");
-            foreach (TabPage p in pages)
-                if (p.ID == SelectedTab) p.RenderControl(w);
+            if (selected != null) selected.RenderControl(w);
             w.Write("</div>");
         }
     }

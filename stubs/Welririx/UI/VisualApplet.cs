@@ -290,7 +290,7 @@ namespace Welririx.UI.Web
         }
 
         /// <summary>Runs the method of the open applet that the context names by its AppletID.</summary>
-        public static Result CallEventProc(VisualContext context, string methodName, object sender, object[] args)
+        public static Result CallEventProc(VisualContext context, string methodName, object sender, params object[] args)
         {
             VisualApplet a = AppletManager.Get(context.AppletID.Substring(context.AppletID.LastIndexOf('_') + 1));
             return a == null ? Result.Fail("No applet " + context.AppletID) : a.Invoke(methodName, args);
@@ -313,6 +313,13 @@ namespace Welririx.UI.Web
         public object NewComponent(string moniker) { return ServerApplication.NewComponent(moniker, null, CurrentUser); }
         public object NewComponent(string moniker, object user) { return ServerApplication.NewComponent(moniker, null, user); }
         public T NewComponent<T>() where T : class { return ServerApplication.NewComponent<T>(CurrentUser); }
+
+        /// <summary>The first element of an array, else the value itself.</summary>
+        public object UnwrapArray(object value)
+        {
+            Array a = value as Array;
+            return a != null && a.Length > 0 ? a.GetValue(0) : value;
+        }
 
         // ---- messages by name ----
         public Result LoadLocalString(ref string text, string id) { return ServerApplication.Strings.LoadLocalString(ref text, this, id); }
@@ -496,6 +503,30 @@ namespace Welririx.UI.Web
             SaveStateValue("InfoViewerComponentName", componentName);
             return Result.Success;
         }
+
+        /// <summary>First show of the page: the Save button (btSave, which runs UpdateRule) waits for Edit,
+        /// and each tab pane's selected tab is loaded as if it were chosen.</summary>
+        protected override Result InitialLoad()
+        {
+            Ui.SetShown("btSave", false);
+            Result r = Result.Success;
+            List<IEventControl> events = new List<IEventControl>();
+            if (InViewPage) Controls.Page.Collect(VContext.Page, new List<IValueControl>(), events);
+            foreach (TabPane pane in events.OfType<TabPane>())
+            {
+                TabPage p = pane.Selected;
+                if (p != null && p.Controls.Count == 0 && !string.IsNullOrEmpty(p.Method)) r += Invoke(p.Method, new object[] { p.ID });
+            }
+            return r;
+        }
+
+        /// <summary>Edit: shows the Save button.</summary>
+        public virtual Result InfoEditButtonClicked(string editID) { Ui.SetShown("btSave", true); return Result.Success; }
+
+        public Result OnInfoClose() { return CloseView(); }
+
+        /// <summary>Nothing to do here: grids rebuild from their bound collections each time they show.</summary>
+        public Result UpdateGridStates() { return Result.Success; }
 
         public virtual Result InfoNextButtonClicked(object val, bool windowClosed) { return ShowRecord(val); }
         public virtual Result InfoPreviousButtonClicked(object val, bool windowClosed) { return ShowRecord(val); }

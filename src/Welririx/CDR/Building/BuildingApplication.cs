@@ -2,6 +2,8 @@ using System;
 using System.Linq;
 using Welririx.Core;
 using Welririx.Core.Business;
+using Welririx.Property;
+using Welririx.AssetManagement;
 
 namespace Welririx.CDR.Building
 {
@@ -35,6 +37,23 @@ namespace Welririx.CDR.Building
         [Column("EXPDTTM")] public DateTime? ExpireDateTime { get; set; }
         [Children("APBLDGKEY")] public ReviewCollection Reviews { get; set; }
         [Children("APBLDGKEY")] public ApplicationDetailCollection ApplicationDetails { get; set; }
+        [Reference("PROCESSSTATEKEY")] public ProcessState ProcessState { get; set; }
+        [Reference("WORKTYPE")] public BuildingCode WorkType { get; set; }
+        [Reference("OCCUPANCYTYPE")] public BuildingCode OccupancyType { get; set; }
+        [Reference("PRIORITY")] public BuildingCode PriorityCode { get; set; }
+        [Column("BLDGAREA")] public decimal BuildingArea { get; set; }
+        [Column("NOPLANS")] public int NumberOfPlans { get; set; }
+        [Column("NOPAGES")] public int NumberOfPages { get; set; }
+        [Column("DECLVALUATION")] public decimal DeclaredValuation { get; set; }
+        [Column("CALCVALUATION")] public decimal CalculatedValuation { get; set; }
+        [Column("COMMENTS")] public string Comments { get; set; }
+        [Column("LOCATION")] public string Location { get; set; }
+        [Reference("PARCELKEY")] public Parcel Parcel { get; set; }
+        [Reference("PROPERTYKEY")] public PropertyRecord Property { get; set; }
+        [Reference("ADDRKEY")] public Address Address { get; set; }
+        [Reference("ASSETKEY")] public Asset Asset { get; set; }
+        [Column("LINEARFROMFEET")] public decimal LinearFromFeet { get; set; }
+        [Column("LINEARTOFEET")] public decimal LinearToFeet { get; set; }
 
         /// <summary>The code AddReview fails with when the review type is not one of this application's type.</summary>
         public const long InvalidReviewType = 2943004L;
@@ -103,6 +122,14 @@ namespace Welririx.CDR.Building
     {
         [Column("APTYPEKEY")] public int ApplicationTypeKey { get; set; }
         [Column("APTYPE")] public string ApplicationType { get; set; }
+        [Column("DESCRIPTION")] public string Description { get; set; }
+    }
+
+    /// <summary>A code of an application's work type, occupancy type or priority, with its description.</summary>
+    [Table("BLDGCODE", "CODE")]
+    public class BuildingCode : BusinessComponent
+    {
+        [Column("CODE")] public string Code { get; set; }
         [Column("DESCRIPTION")] public string Description { get; set; }
     }
 

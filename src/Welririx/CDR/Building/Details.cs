@@ -10,6 +10,10 @@ namespace Welririx.CDR.Building
         ApplicationDetailType ApplicationDetailType { get; }
         BuildingApplication BuildingApplication { get; }
         Result AddApplicationDetail();
+        Result Add();
+        Result BeginTransaction(string name);
+        Result CommitTransaction(string name);
+        Result RollBackTransaction(string name);
     }
 
     /// <summary>A kind of extra information recorded on an application.</summary>
@@ -43,6 +47,10 @@ namespace Welririx.CDR.Building
         ReviewDetailType ReviewDetailType { get; }
         Review Review { get; }
         Result AddReviewDetail();
+        Result Add();
+        Result BeginTransaction();
+        Result CommitTransaction();
+        Result RollBackTransaction();
     }
 
     /// <summary>A kind of extra information recorded on a review.</summary>

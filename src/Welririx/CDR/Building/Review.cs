@@ -33,6 +33,8 @@ namespace Welririx.CDR.Building
         string Comments { get; set; }
         ReviewProblemCollection ReviewProblems { get; }
         ReviewDetailCollection ReviewDetails { get; }
+        ReviewAttachmentCollection ReviewAttachments { get; }
+        LogCollection Log { get; }
         bool ProcessCollectionsRecursively { get; set; }
         Result Clear();
         Result Update();
@@ -69,6 +71,8 @@ namespace Welririx.CDR.Building
         [Column("COMMENTS")] public string Comments { get; set; }
         [Children("APBLDGREVIEWKEY")] public ReviewProblemCollection ReviewProblems { get; set; }
         [Children("APBLDGREVIEWKEY")] public ReviewDetailCollection ReviewDetails { get; set; }
+        [Children("APBLDGREVIEWKEY")] public ReviewAttachmentCollection ReviewAttachments { get; set; }
+        [Children("APBLDGREVIEWKEY")] public LogCollection Log { get; set; }
 
         static bool IsBlank(string s) { return s == null || s.Trim().Length == 0; }
 

@@ -7,7 +7,7 @@ using Welririx.Core;
 using Welririx.Core.Business;
 using Welririx.Core.Data;
 
-namespace BuildingApplicationReviewApplet
+namespace Welririx.CDR.Building
 {
 	/// <summary>
 	///		Summary description for BldgReviewHistory.

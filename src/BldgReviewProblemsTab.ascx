@@ -1,0 +1,2 @@
+<%@ Control Language="C#" Inherits="Welririx.CDR.Building.bldgReviewProblemsTab" %>
+<radG:UserControlContainer ID="uccProbLogGrids" runat="server" AppletMoniker="Welririx.CDR.Building.BldgReviewProbLogGridsApplet" />
