@@ -20,6 +20,7 @@ namespace Welririx.Property
         [Column("HOUSENUMBER")] public string HouseNumber { get; set; }
         [Column("STREETNAME")] public string StreetName { get; set; }
         [Column("CITY")] public string City { get; set; }
+        public string FullAddress { get { return (HouseNumber + " " + StreetName).Trim(); } }
 
         /// <summary>Adds the address reached by path (its key and parts) to the select columns.</summary>
         public Result GetSearchParams(string group, string path, DBOperativeCollection selectColumns, DBOperativeCollection where, DBOperativeCollection orderBy, bool b1, bool b2)
