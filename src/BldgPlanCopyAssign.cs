@@ -15,7 +15,7 @@ namespace Welririx.CDR.Building
         /// lives in that applet, and control IDs must match the markup.
         /// </summary>
         protected Welririx.UI.Web.Controls.NavigationBar nbBldgPlanCopyAssign;
-        protected Welririx.UI.Web.Controls.Grid gPlanCopy;
+        protected Welririx.UI.Web.Controls.EditBox ebCopyNo;
         protected Welririx.UI.Web.Controls.GroupBox GroupBox1;
 
         #endregion

@@ -473,6 +473,29 @@ namespace Welririx.CDR.Building
             return res;
         }
 
+        // The plan tracking tab's rules open the plan-copy applets with the review; check out and
+        // check in take the copy selected in the tab's grid, else its first.
+        public Result OnPlanCopyCheckedIn() { return OpenPlanCopyApplet("BldgPlanCopyReviewerCheckOutApplet"); }
+
+        public Result OnPlanCopyReviewer() { return OpenPlanCopyApplet("BldgPlanCopyReviewerCheckInApplet"); }
+
+        public Result OnPlanCopyAssign1()
+        {
+            Review review = CompList.GetById<Review>(m_Review);
+            if (review.PlanCopyReviews.Count == 0) return CallChildApplet("Welririx.CDR.Building.BldgPlanCopyAssignApplet", null, review);
+            return CallChildApplet("Welririx.CDR.Building.BldgPlanCopyReviewerAssignCheckOutApplet", null, review, false);
+        }
+
+        public Result OnPlanCopyAssign2() { return CallChildApplet("Welririx.CDR.Building.BldgPlanCopyReviewerAssignCheckOutApplet", null, CompList.GetByID(m_Review), true); }
+
+        private Result OpenPlanCopyApplet(string applet)
+        {
+            GridState gs = GetControlValueContaining<GridState>("gPlanCopies");
+            object key = gs == null ? null : gs.SelectedKey ?? (gs.Rows.Count > 0 ? gs.Rows[0].Key : null);
+            if (key == null) return OpenMessageBox(PLANCOPYASSIGN1);
+            return CallChildApplet("Welririx.CDR.Building." + applet, null, CompList.GetByID(m_Review), key);
+        }
+
         public Result Rule_swpReviewDetails(params object[] keys)
         {
             Result res = Result.Success;

@@ -55,3 +55,11 @@ INSERT INTO BLDGREVPROBLEM VALUES
 INSERT INTO FILTERGROUP VALUES (2, 'Structural results', 1, 'N');
 INSERT INTO FILTERGROUPREVTYPE VALUES (2, 2, 5);
 INSERT INTO RESULTGROUPLINK VALUES (2, 2, 'AP'), (3, 2, 'RI'), (4, 2, 'APX');
+
+-- Three plan copies of B24-0001 (1 = checked in, 2 = checked out); copy 3 serves review 3.
+INSERT INTO PLANCOPYLOCATION VALUES ('FRONT DESK', 'Front desk'), ('SHELF-A', 'Plan room shelf A');
+INSERT INTO PLANCOPY VALUES
+    (2, 2, 1, 1, '2026-12-01 09:00:00', 'SHELF-A', '2026-12-01 09:00:00', ' ', ''),
+    (3, 2, 2, 1, '2026-12-01 09:00:00', 'FRONT DESK', '2026-12-01 09:00:00', ' ', ''),
+    (4, 2, 3, 2, '2026-12-02 10:00:00', 'FRONT DESK', '2026-12-02 10:00:00', 'BLEE', '');
+INSERT INTO PLANCOPYREVIEW VALUES (2, 4, 3);

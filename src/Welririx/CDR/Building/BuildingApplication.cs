@@ -18,6 +18,7 @@ namespace Welririx.CDR.Building
         Result AddReview(IReview review);
         Result DeleteReview(IReview review);
         Result ProcessNextState();
+        BuildingApplication Application { get; }
     }
 
     /// <summary>A building permit application; its reviews hang off it.</summary>
@@ -35,6 +36,13 @@ namespace Welririx.CDR.Building
         [Column("EXPDTTM")] public DateTime? ExpireDateTime { get; set; }
         [Children("APBLDGKEY")] public ReviewCollection Reviews { get; set; }
         [Children("APBLDGKEY")] public ApplicationDetailCollection ApplicationDetails { get; set; }
+
+        /// <summary>The generic application this one is (they share the key).</summary>
+        public BuildingApplication Application { get { return this; } }
+        public int ApplicationKey { get { return BuildingApplicationKey; } }
+
+        /// <summary>The application's plan copies as stored now.</summary>
+        public PlanCopyCollection PlanCopies { get { PlanCopyCollection c = new PlanCopyCollection { BuildingApplication = BuildingApplicationKey }; c.Load(); return c; } }
 
         /// <summary>The code AddReview fails with when the review type is not one of this application's type.</summary>
         public const long InvalidReviewType = 2943004L;

@@ -70,6 +70,9 @@ namespace Welririx.CDR.Building
         [Children("APBLDGREVIEWKEY")] public ReviewProblemCollection ReviewProblems { get; set; }
         [Children("APBLDGREVIEWKEY")] public ReviewDetailCollection ReviewDetails { get; set; }
 
+        /// <summary>The review's links to plan copies as stored now.</summary>
+        public PlanCopyReviewCollection PlanCopyReviews { get { PlanCopyReviewCollection c = new PlanCopyReviewCollection { Review = ReviewKey }; c.Load(); return c; } }
+
         static bool IsBlank(string s) { return s == null || s.Trim().Length == 0; }
 
         /// <summary>Saves the result fields set on this review; the result date defaults to now.</summary>
@@ -182,6 +185,7 @@ namespace Welririx.CDR.Building
     public interface IReviewCollection : IComponentCollection
     {
         int Count { get; }
+        int BuildingApplication { get; set; }
     }
 
     public class ReviewCollection : BusinessCollection<Review>, IReviewCollection
