@@ -9,6 +9,7 @@
     <radG:GroupBox ID="Groupbox3" runat="server" HeaderText="Check out">
         <radG:EditBox ID="ebStatusDate" runat="server" LabelText="Date:" Bind="PlanCopy.CurrentLocationDateTime" />
         <radG:EditBox ID="ebLocation" runat="server" LabelText="Location:" Bind="PlanCopyLocation.Code" />
+        <radG:EditBox ID="ebCheckInLocation" runat="server" LabelText="Check the assigned copy in at:" Bind="PlanCopy.CurrentLocation.Code" />
         <radG:HTMLComments ID="htmlComments" runat="server" LabelText="Comments:" Bind="PlanCopy.LogComments" />
     </radG:GroupBox>
     <radG:NavigationBar ID="nbPlanCopyEdit" runat="server">

@@ -68,9 +68,9 @@ namespace Building.Tests
             var s = OpenTab(71).Post("btnCheckOut").Post("button1").Post("btnAssignCheckOut");
             Assert.Equal(new[] { "1|CheckedIn|SHELF-A" }, s.Rows("gPlanCopy"));
             Assert.Contains("Select Plan Copy from the grid.", s.Post("button1").Html);
-            s.Post("button1", "gPlanCopy$sel", "0", "ebLocation", "FRONT DESK");
+            s.Post("button1", "gPlanCopy$sel", "0", "ebLocation", "FRONT DESK", "ebCheckInLocation", "SHELF-A");
             Assert.Equal(new[] { "1|CheckedOut|JSMITH|FRONT DESK" }, s.Rows("gPlanCopies"));
-            Assert.StartsWith("1| |", Copy(71));
+            Assert.Equal("1| |SHELF-A", Copy(71));
         }
 
         [Fact]
