@@ -20,6 +20,7 @@ namespace Welririx.CDR.Building
         Result AddReview(IReview review);
         Result DeleteReview(IReview review);
         Result ProcessNextState();
+        BuildingApplication Application { get; }
     }
 
     /// <summary>A building permit application; its reviews hang off it.</summary>
@@ -54,6 +55,13 @@ namespace Welririx.CDR.Building
         [Reference("ASSETKEY")] public Asset Asset { get; set; }
         [Column("LINEARFROMFEET")] public decimal LinearFromFeet { get; set; }
         [Column("LINEARTOFEET")] public decimal LinearToFeet { get; set; }
+
+        /// <summary>The generic application this one is (they share the key).</summary>
+        public BuildingApplication Application { get { return this; } }
+        public int ApplicationKey { get { return BuildingApplicationKey; } }
+
+        /// <summary>The application's plan copies as stored now.</summary>
+        public PlanCopyCollection PlanCopies { get { PlanCopyCollection c = new PlanCopyCollection { BuildingApplication = BuildingApplicationKey }; c.Load(); return c; } }
 
         /// <summary>The code AddReview fails with when the review type is not one of this application's type.</summary>
         public const long InvalidReviewType = 2943004L;
