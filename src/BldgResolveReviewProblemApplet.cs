@@ -11,7 +11,7 @@ namespace Welririx.CDR.Building
 	/// </summary>
 	public class BldgResolveReviewProblemApplet : Welririx.UI.Web.ChildVisualApplet
 	{
-		private const string m_UPDATEStatusPage = "/BldgResolveReviewPorblems.aspx";
+		private const string m_UPDATEStatusPage = "/BldgResolveReviewProblems.aspx";
 		private const int m_PageWidth	= 800;
 		private const int m_PageHeight	= 600;
 

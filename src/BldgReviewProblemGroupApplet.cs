@@ -28,7 +28,7 @@ namespace Welririx.CDR.Building
 		{
 			get 
 			{
-				return PagePath + "/BldgReviewProblem.aspx";
+				return PagePath + "/Welririx/CDR/BldgReviewProblem.aspx";
 			}
 		} 
 
@@ -129,6 +129,23 @@ namespace Welririx.CDR.Building
 			return result;
 		}
 
+		/// <summary>
+		/// Opens a stored review's problem as its problem grid asks: (1, review key, "Add") or
+		/// (problem key, review key, "Update"); Save then writes the problem and returns true.
+		/// </summary>
+		public Result InitView(object problemKey, int reviewKey, string mode)
+		{
+			Review review = new Review();
+			review.ReviewKey = reviewKey;
+			Result result = review.LoadByKey();
+			SaveStateValue("Stored", true);
+			if (mode == "Add") return result + InitView(review, 1);
+			ReviewProblem problem = new ReviewProblem();
+			problem.ReviewProblemKey = Converter.CastToInt(problemKey);
+			result += problem.LoadByKey();
+			return result + InitView(review, problem);
+		}
+
 		protected override void CleanUpStateSettings()
 		{
 			base.CleanUpStateSettings ();
@@ -171,6 +188,12 @@ namespace Welririx.CDR.Building
 				if (this.ValidatePageControls())
 				{
 					string sCurrentMode = (string) this.GetStateValue("CurrentMode");
+					if (GetStateValue("Stored") != null)
+					{
+						((ReviewProblem)oReviewProblem).Review = (Review)oReview;
+						result = sCurrentMode == "Add" ? ((ReviewProblem)oReviewProblem).Add() : ((ReviewProblem)oReviewProblem).Update();
+						return result.IsSuccess ? CloseModalView(true) : result;
+					}
 					if(sCurrentMode == "Add")
 					{
 						// The new problem takes the stored key and is added only to the review's

@@ -32,7 +32,7 @@ namespace Welririx.CDR.Building
 		private const string NOVIOLATION = "Could not find the code violation in the collection.";
 		private const string COPYFAILED = "Failed to copy the review.";
 		private const string m_BldgReReview = "ReReview";
-		private const string m_BldgComplianceInfo = "ReviewCodeViolation";
+		private const string m_BldgComplianceInfo = "ReviewProblem";
 		private const string M_ReviewProblemInfo = "ReviewProblems";
         private const string UPDATED = "Updated";
 
@@ -384,6 +384,7 @@ namespace Welririx.CDR.Building
                     //Determine if the review has problems
                     if (reviewComponent.ReviewResult.Code.Length > 0 && reviewComponent.ReviewResult.Code.CompareTo(" ") != 0)
                     {
+                        reviewComponent.ReviewResult.LoadByKey();
                         //Get the result code from the Review component.. so
                         //we can determine what to signal
                         if (reviewComponent.ReviewResult.ResultAction == BuildingReviewResultAction.ReschedulePending)
@@ -1003,7 +1004,7 @@ namespace Welririx.CDR.Building
 		{
 			Result result = Result.Success;
 
-			if ( keys.Length > 0 )
+			if ( keys.Length > 0 && keys [ 0 ] is IReviewProblem )
 			{
 				IReviewProblem problem = ( IReviewProblem ) keys [ 0 ];
 				IReview reviewComp = ( IReview ) CompList.GetByID(REVIEW);
@@ -1124,6 +1125,8 @@ namespace Welririx.CDR.Building
 				{
 					foreach ( IReview review in reviews )
 					{
+						// Reloaded first, so the problems read below are the stored ones.
+						review.ReviewProblems.Load();
 						foreach ( IReviewProblem problem in review.ReviewProblems )
 						{
 							// The owning review is reloaded once for each of its problems, and a

@@ -55,3 +55,8 @@ INSERT INTO BLDGREVPROBLEM VALUES
 INSERT INTO FILTERGROUP VALUES (2, 'Structural results', 1, 'N');
 INSERT INTO FILTERGROUPREVTYPE VALUES (2, 2, 5);
 INSERT INTO RESULTGROUPLINK VALUES (2, 2, 'AP'), (3, 2, 'RI'), (4, 2, 'APX');
+
+-- Result codes plumbing reviews may get when several reviews are recorded at once (a review-type filter group).
+INSERT INTO FILTERGROUP VALUES (3, 'Plumbing results', 3, 'N');
+INSERT INTO FILTERGROUPREVTYPE VALUES (3, 3, 6);
+INSERT INTO RESULTGROUPLINK VALUES (5, 3, 'DN'), (6, 3, 'RR');

@@ -191,6 +191,11 @@ namespace Welririx.UI.Web.Controls
                     return "__zoom";
                 }
             }
+            if (form[UniqueID + "$edit"] != null && state.SelectedKey != null)
+            {
+                argument = state.SelectedKey;
+                return EventName ?? "";
+            }
             if (form[UniqueID + "$delete"] != null)
             {
                 state.DeletedKeys.Clear();
@@ -246,7 +251,8 @@ namespace Welririx.UI.Web.Controls
         static string Rest(string bind, int depth)
         {
             string[] parts = bind.Split('.');
-            return string.Join(".", parts.Skip(depth));
+            // A Bind without the path to the collection is read on the row's component.
+            return parts.Length > depth ? string.Join(".", parts.Skip(depth)) : bind;
         }
 
         /// <summary>The elements of the first collection met along the first column's Bind path,
@@ -301,6 +307,7 @@ namespace Welririx.UI.Web.Controls
                 w.Write("</tr>\n");
             }
             w.Write("</table>");
+            if (CanEdit && !string.IsNullOrEmpty(EventName) && state.Rows.Count > 0) w.Write("<input type=\"submit\" name=\"" + UniqueID + "$edit\" value=\"Change\" />");
             if (CanDelete && state.Rows.Count > 0) w.Write("<input type=\"submit\" name=\"" + UniqueID + "$delete\" value=\"Delete\" />");
             RenderValidation(w);
         }

@@ -222,6 +222,16 @@ namespace Welririx.UI.Web
         public Result OpenWindow(string url, int width, int height) { Show(url, false); return Result.Success; }
         public Result OpenModalWindow(string url, int width, int height, string title) { Show(url, false); return Result.Success; }
 
+        /// <summary>Loads the user control at url into the container uccId of the page shown.</summary>
+        public Result SwapView(string uccId, string url, out CmdSwapView cmd)
+        {
+            cmd = new CmdSwapView();
+            UserControlContainer u = FindControl(uccId) as UserControlContainer;
+            if (u != null) return u.LoadContent(url);
+            Ui.SetContent(uccId, url);
+            return Result.Success;
+        }
+
         object[] afterClose;
 
         /// <summary>Closes the top page. On an extra page of this applet a leading method name is run
@@ -480,7 +490,14 @@ namespace Welririx.UI.Web
 
     public class ChildVisualApplet : VisualApplet
     {
-        protected virtual Result DeleteGridRows(GridState gs) { return Result.Success; }
+        /// <summary>Deletes the components of the grid's rows whose keys are in DeletedKeys.</summary>
+        protected virtual Result DeleteGridRows(GridState gs)
+        {
+            Result r = Result.Success;
+            foreach (GridState.GridRow row in gs.Rows)
+                if (gs.DeletedKeys.Contains(row.Key) && row.Item is BusinessComponent) r += ((BusinessComponent)row.Item).Delete();
+            return r;
+        }
     }
 
     public class ContainedVisualApplet : VisualApplet { }

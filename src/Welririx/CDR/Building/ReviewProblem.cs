@@ -58,15 +58,26 @@ namespace Welririx.CDR.Building
         int Review { set; }
     }
 
-    public interface IReviewProblemCollection : IReviewProblemCollectionBase
+    public interface IReviewProblemCollection : IReviewProblemCollectionBase, IComponentCollection
     {
-        int Count { get; }
+        Result ManageBulkUpdateReviewProblems();
     }
+
+    /// <summary>The order of the values the bulk resolve dialog returns.</summary>
+    public enum UpdateBulkResolutionValuesParams { ResolutionDateParam, ResolutionCodeParam, ResolutionByParam, ResolutionVersionParam, ResolutionCommentParam }
 
     public class ReviewProblemCollection : BusinessCollection<ReviewProblem>, IReviewProblemCollection
     {
         [Column("APBLDGREVIEWKEY")] public int Review { get; set; }
 
         public int OpenCount { get { return this.Cast<ReviewProblem>().Count(p => p.IsOpen); } }
+
+        /// <summary>Saves every problem of the collection, stopping at the first failure.</summary>
+        public Result ManageBulkUpdateReviewProblems()
+        {
+            Result r = Result.Success;
+            foreach (ReviewProblem p in this) if (r.IsSuccess) r += p.Update();
+            return r;
+        }
     }
 }
