@@ -7,7 +7,7 @@ namespace Welririx.CDR.Building
 
 	/// <summary>
 	/// Modal child applet for adding or editing one review problem; the problem is handed back to
-	/// the caller and is not saved here.
+	/// the caller, and saved here only when opened for a stored review.
 	/// </summary>
 	public class BldgReviewProblemGroupApplet : Welririx.UI.Web.ChildVisualApplet
 	{

@@ -66,6 +66,7 @@ namespace Building.Tests
                 + "INSERT INTO ACCESSRIGHT VALUES ('JSMITH', 'CDR/Building/Status Codes/Review/Record Review Results/View/Status/OPEN')");
             Assert.Contains("You may not record results for review(s) 71.", s.Post("nbSave", "ebRevResult", "AP").Html);
             Assert.Equal("AP| ", Results("70, 71"));
+            Assert.Contains("value=\"Save\" disabled=\"disabled\"", OpenGroup("72:2:4", "73:2:4").Html);
         }
 
         [Fact]
