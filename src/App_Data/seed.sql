@@ -78,3 +78,7 @@ INSERT INTO PLANCOPY VALUES
     (3, 2, 2, 1, '2026-12-01 09:00:00', 'FRONT DESK', '2026-12-01 09:00:00', ' ', ''),
     (4, 2, 3, 2, '2026-12-02 10:00:00', 'FRONT DESK', '2026-12-02 10:00:00', 'BLEE', '');
 INSERT INTO PLANCOPYREVIEW VALUES (2, 4, 3);
+-- Result codes plumbing reviews may get when several reviews are recorded at once (a review-type filter group).
+INSERT INTO FILTERGROUP VALUES (3, 'Plumbing results', 3, 'N');
+INSERT INTO FILTERGROUPREVTYPE VALUES (3, 3, 6);
+INSERT INTO RESULTGROUPLINK VALUES (5, 3, 'DN'), (6, 3, 'RR');
