@@ -1,7 +1,5 @@
 using System;
-using System.IO;
 using System.Linq;
-using Mono.Data.Sqlite;
 using Xunit;
 
 namespace Building.Tests
@@ -10,11 +8,7 @@ namespace Building.Tests
     /// #1-#3 are keys 70-72 (#3 is out to BLEE for review 71); all removed after each test.</summary>
     public class PlanCopyTests : IDisposable
     {
-        static string Sql(string sql)
-        {
-            using (var c = new SqliteConnection("Data Source=" + Path.Combine(WebSession.Root, "App_Data", "building.db")))
-            using (var cmd = new SqliteCommand(sql, c)) { c.Open(); return Convert.ToString(cmd.ExecuteScalar()); }
-        }
+        static string Sql(string sql) { return WebSession.Sql(sql); }
 
         public void Dispose()
         {

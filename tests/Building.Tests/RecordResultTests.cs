@@ -1,7 +1,5 @@
 using System;
-using System.IO;
 using System.Linq;
-using Mono.Data.Sqlite;
 using Xunit;
 
 namespace Building.Tests
@@ -12,11 +10,7 @@ namespace Building.Tests
     {
         const string List = "/Open.axd?applet=Welririx.CDR.Building.BldgReviewRecordResultSearchApplet";
 
-        static string Sql(string sql)
-        {
-            using (var c = new SqliteConnection("Data Source=" + Path.Combine(WebSession.Root, "App_Data", "building.db")))
-            using (var cmd = new SqliteCommand(sql, c)) { c.Open(); return Convert.ToString(cmd.ExecuteScalar()); }
-        }
+        static string Sql(string sql) { return WebSession.Sql(sql); }
 
         public void Dispose()
         {

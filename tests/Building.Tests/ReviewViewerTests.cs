@@ -1,6 +1,4 @@
 using System;
-using System.IO;
-using Mono.Data.Sqlite;
 using Xunit;
 
 namespace Building.Tests
@@ -11,11 +9,7 @@ namespace Building.Tests
     {
         const string Types = "CDR/Building/Application Types/RESIDENTIAL/Review/STRUCT/View Review/";
 
-        static string Sql(string sql)
-        {
-            using (var c = new SqliteConnection("Data Source=" + Path.Combine(WebSession.Root, "App_Data", "building.db")))
-            using (var cmd = new SqliteCommand(sql, c)) { c.Open(); return Convert.ToString(cmd.ExecuteScalar()); }
-        }
+        static string Sql(string sql) { return WebSession.Sql(sql); }
 
         public void Dispose()
         {

@@ -1,6 +1,4 @@
-using System.IO;
 using System.Linq;
-using Mono.Data.Sqlite;
 using Xunit;
 
 namespace Building.Tests
@@ -33,11 +31,7 @@ namespace Building.Tests
             Assert.Empty(ReviewKeys(s.Post("btnSearch", "ebApNumber", "NOSUCH")));
         }
 
-        static int Sql(string sql)
-        {
-            using (var c = new SqliteConnection("Data Source=" + Path.Combine(WebSession.Root, "App_Data", "building.db")))
-            using (var cmd = new SqliteCommand(sql, c)) { c.Open(); return System.Convert.ToInt32(cmd.ExecuteScalar() ?? 0); }
-        }
+        static string Sql(string sql) { return WebSession.Sql(sql); }
 
         /// <summary>Adds reviews with the given keys (80 and up, seen by no other test) and searches for them.</summary>
         static WebSession SearchAdded(params int[] keys)
@@ -69,7 +63,7 @@ namespace Building.Tests
             s.Post("mcDeleteReview", "gBldgReviews$sel", "0").Post("btnOK");
             Assert.Contains("Review # 83 was deleted.", s.Html);
             Assert.Empty(ReviewKeys(s));
-            Assert.Equal(0, Sql("SELECT COUNT(*) FROM BLDGREVIEW WHERE APBLDGREVIEWKEY = 83"));
+            Assert.Equal("0", Sql("SELECT COUNT(*) FROM BLDGREVIEW WHERE APBLDGREVIEWKEY = 83"));
         }
 
         [Fact]

@@ -1,8 +1,6 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
-using Mono.Data.Sqlite;
 using Xunit;
 
 namespace Building.Tests
@@ -10,11 +8,7 @@ namespace Building.Tests
     /// <summary>The to-do list and the calendar; the reviews these tests add (description T11) are removed after each test.</summary>
     public class ToDoCalendarTests : IDisposable
     {
-        static string Sql(string sql)
-        {
-            using (var c = new SqliteConnection("Data Source=" + Path.Combine(WebSession.Root, "App_Data", "building.db")))
-            using (var cmd = new SqliteCommand(sql, c)) { c.Open(); return Convert.ToString(cmd.ExecuteScalar()); }
-        }
+        static string Sql(string sql) { return WebSession.Sql(sql); }
 
         static void AddReview(int key, string due) { Sql("INSERT INTO BLDGREVIEW (APBLDGREVIEWKEY, APBLDGKEY, REVIEWTYPEKEY, TYPENO, ASSIGNEDTO, SUSPDT, DESCRIPTION) VALUES (" + key + ", 2, 5, 9, 'JSMITH', '" + due + "', 'T11')"); }
 

@@ -7,6 +7,7 @@ using System.Linq;
 using System.Net;
 using System.Text;
 using System.Text.RegularExpressions;
+using Mono.Data.Sqlite;
 using WebHost;
 
 // The tests share one database, so they run one at a time.
@@ -42,6 +43,13 @@ namespace Building.Tests
                 if (!f.EndsWith(".db")) File.Copy(f, Path.Combine(to, Path.GetFileName(f)));
             foreach (string d in Directory.GetDirectories(from))
                 if (Path.GetFileName(d) != "obj") Copy(d, Path.Combine(to, Path.GetFileName(d)));
+        }
+
+        /// <summary>Runs SQL on the served copy's database; the first value of the result as text.</summary>
+        public static string Sql(string sql)
+        {
+            using (var c = new SqliteConnection("Data Source=" + Path.Combine(Root, "App_Data", "building.db")))
+            using (var cmd = new SqliteCommand(sql, c)) { c.Open(); return Convert.ToString(cmd.ExecuteScalar()); }
         }
 
         public string Html { get; private set; }
