@@ -70,5 +70,15 @@ namespace Welririx.Core
         public static DateTime GetDateToday() { return DateTime.Today; }
 
         public static DateTime GetDateNow() { return DateTime.Now; }
+
+        /// <summary>The agency's extension pages of the business classes; no agency extensions are installed here.</summary>
+        public static Result GetPageExtensionCollection(System.Collections.ArrayList classNames, out AgencyPageExtensionColl coll)
+        {
+            coll = null;
+            return Result.Success;
+        }
     }
+
+    /// <summary>Extension pages (user-control urls) that an agency adds to a product page.</summary>
+    public class AgencyPageExtensionColl : List<string> { }
 }

@@ -111,3 +111,16 @@ namespace Welririx.UI.Web.Controls
         }
     }
 }
+
+namespace Welririx.UI.Web
+{
+    public static class ServerControlUtils
+    {
+        /// <summary>Loads each extension page into the container.</summary>
+        public static Result AddPageExtensionCollection(AgencyPageExtensionColl coll, string pageName, Control container)
+        {
+            foreach (string url in coll) container.Controls.Add(container.Page.LoadControl(url));
+            return Result.Success;
+        }
+    }
+}

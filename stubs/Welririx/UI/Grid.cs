@@ -102,6 +102,7 @@ namespace Welririx.UI.Web.Controls
             public object Key { get; set; }
             /// <summary>The component the row shows, when the grid is bound to a collection.</summary>
             public object Item { get; set; }
+            internal IChildCollection Owner { get; set; }
         }
 
         public class GridCellCollection : IEnumerable
@@ -202,6 +203,7 @@ namespace Welririx.UI.Web.Controls
                 argument = state.SelectedKey;
                 return EventName ?? "";
             }
+            if (form[UniqueID + "$row"] != null) return EventName;
             if (form[UniqueID + "$delete"] != null)
             {
                 state.DeletedKeys.Clear();
@@ -230,6 +232,8 @@ namespace Welririx.UI.Web.Controls
                     foreach (GridColumn c in columns)
                     {
                         string name = UseBindForId && data.Columns.Contains(c.Bind ?? "") || !data.Columns.Contains(c.ID ?? "") ? c.Bind : c.ID;
+                        // A flat select names a Bind path's column by its last property.
+                        if (name != null && !data.Columns.Contains(name)) name = name.Substring(name.LastIndexOf('.') + 1);
                         IGridColumnSource source = string.IsNullOrEmpty(c.SourceMoniker) ? null : ServerApplication.NewComponent(c.SourceMoniker, null, null) as IGridColumnSource;
                         row.Cells.Add(new GridState.GridCell(c, source != null ? source.CellValue(c, dr)
                             : name != null && data.Columns.Contains(name) && !(dr[name] is DBNull) ? dr[name] : null));
@@ -242,7 +246,7 @@ namespace Welririx.UI.Web.Controls
             {
                 foreach (object[] item in BoundItems(applet.CompList))
                 {
-                    GridState.GridRow row = new GridState.GridRow { Item = item[0] };
+                    GridState.GridRow row = new GridState.GridRow { Item = item[0], Owner = item[2] as IChildCollection };
                     foreach (GridColumn c in columns)
                         row.Cells.Add(new GridState.GridCell(c, string.IsNullOrEmpty(c.Bind) ? null : PathValue.Get(item[0], Rest(c.Bind, (int)item[1]))));
                     GridState.GridCell keyCell = string.IsNullOrEmpty(KeyColumn) ? null : row.Cells[KeyColumn];
@@ -279,7 +283,7 @@ namespace Welririx.UI.Web.Controls
             }
             IEnumerable items = o as IEnumerable;
             if (items == null || o is string) yield break;
-            foreach (object item in items) yield return new object[] { item, depth };
+            foreach (object item in items) yield return new object[] { item, depth, items };
         }
 
         static string Show(object v)
@@ -288,6 +292,16 @@ namespace Welririx.UI.Web.Controls
             if (v is DateTime) return EditBox.FormatDate((DateTime)v);
             if (v is bool) return (bool)v ? "Y" : "N";
             return Convert.ToString(v, System.Globalization.CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>A single-select grid with SelectEnabled raises its EventName when a row is picked.</summary>
+        string RowEvent
+        {
+            get
+            {
+                return SelectEnabled && !MultiSelect && !string.IsNullOrEmpty(EventName) ? " onclick=\"var f=this.form,h=document.createElement('input');h.type='hidden';h.name='"
+                    + UniqueID + "$row';f.appendChild(h);f.submit()\"" : "";
+            }
         }
 
         protected override void Render(HtmlTextWriter w)
@@ -302,7 +316,7 @@ namespace Welririx.UI.Web.Controls
             {
                 GridState.GridRow row = state.Rows[i];
                 bool selected = state.SelectedRows.All.Contains(row);
-                w.Write("<tr><td><input type=\"" + (MultiSelect ? "checkbox" : "radio") + "\" name=\"" + UniqueID + "$sel\" value=\"" + i + "\"" + (selected ? " checked=\"checked\"" : "") + " /></td>");
+                w.Write("<tr><td><input type=\"" + (MultiSelect ? "checkbox" : "radio") + "\" name=\"" + UniqueID + "$sel\" value=\"" + i + "\"" + (selected ? " checked=\"checked\"" : "") + RowEvent + " /></td>");
                 for (int c = 0; c < shown.Count; c++)
                 {
                     if (shown[c].HideAlways || !shown[c].Visible) continue;

@@ -422,6 +422,9 @@ namespace Welririx.UI.Web
             page.Visible = false;
         }
 
+        /// <summary>The controls take the components' values when the page renders, so nothing is pushed now.</summary>
+        protected Result ToWindow(object data) { return Result.Success; }
+
         /// <summary>Pushes the components' values to the bound controls before the page renders.</summary>
         internal void ToWindow(Controls.Page page)
         {
@@ -436,6 +439,8 @@ namespace Welririx.UI.Web
                 else if (controlValues.ContainsKey(key)) c.Value = controlValues[key];
                 else continue;
                 controlValues[key] = c.Value;
+                // The framework's decorated names join with "_", and a grid's state is found under that name too.
+                if (c is Grid) controlValues[((Control)c).ClientID] = c.Value;
             }
             forced.Clear();
         }
@@ -509,7 +514,12 @@ namespace Welririx.UI.Web
         {
             Result r = Result.Success;
             foreach (GridState.GridRow row in gs.Rows)
-                if (gs.DeletedKeys.Contains(row.Key) && row.Item is BusinessComponent) r += ((BusinessComponent)row.Item).Delete();
+                if (gs.DeletedKeys.Contains(row.Key) && row.Item is BusinessComponent)
+                {
+                    Result d = ((BusinessComponent)row.Item).Delete();
+                    if (d.IsSuccess && row.Owner != null) row.Owner.Items.Remove((IComponent)row.Item);
+                    r += d;
+                }
             return r;
         }
     }
@@ -602,5 +612,8 @@ namespace Welririx.UI.Web
         }
 
         public Result SetCurrentTab(string tabPaneId, string tabPageId) { Ui.SetContent(tabPaneId, tabPageId); return Result.Success; }
+
+        /// <summary>The standard save rule: the applet has saved its components; the page tells so.</summary>
+        public Result DefaultSaveRule() { return Page.AddCommand(new CmdUpdateRecordSuccess()); }
     }
 }
