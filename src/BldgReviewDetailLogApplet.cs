@@ -1,11 +1,8 @@
 using System;
 using Welririx.Core;
 using Welririx.Core.AccessControl;
-using Welririx.Core.ErrorHandling;
-using Welririx.Solution.SystemLibrary;
 using Welririx.UI.Web.Controls;
 using Welririx.UI.Web.Events;
-using Welririx.UI.Web.IComponentMgt;
 
 namespace Welririx.CDR.Building
 {
@@ -80,6 +77,8 @@ namespace Welririx.CDR.Building
 
             return result;
         }        
+
+        public Result OnClose() { return CloseView(); }
         #endregion
     }
 }

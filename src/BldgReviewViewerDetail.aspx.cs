@@ -18,7 +18,7 @@ namespace Welririx.CDR.Building
 	public class BldgReviewViewerDetail : Welririx.UI.Web.Controls.InfoViewerPage
 	{
 		protected Welririx.UI.Web.Controls.NavigationBar nbDetail;
-		protected Welririx.UI.Web.Controls.TabPane tpApplicationDetail;
+		protected Welririx.UI.Web.Controls.TabPane tpViewerDetail;
 		private void Page_Load(object sender, System.EventArgs e)
 		{
 		}

@@ -8,12 +8,7 @@ using Welririx.Core.Business;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
 using Welririx.UI.Web.Events;
-using Welririx.UI.Applets;
-using Welririx.UI.Applets.Events;
-using Welririx.Core.Text;
-using Welririx.Core.UserSettings;
 using System.Collections;
-using Welririx.Core.Classification;
 
 namespace Welririx.CDR.Building
 {
@@ -244,7 +239,7 @@ namespace Welririx.CDR.Building
 			return hasUpdateAccess;
 		}
 		
-    public Result Rule_swpDetails()
+    public Result Rule_swpDetails(params object[] keys)
     {
       Result result = Result.Success;
       string tabId = "tbDetail";
@@ -278,7 +273,7 @@ namespace Welririx.CDR.Building
       return result;		
     }  
 
-    public Result Rule_swpComments()
+    public Result Rule_swpComments(params object[] keys)
     {
       Result result = Result.Success;
       string tabId = "tbComment";

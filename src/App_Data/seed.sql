@@ -16,7 +16,7 @@ INSERT INTO BLDGAPP (APBLDGKEY, APNO, APNAME, PRIORITY, APTYPEKEY, STATUS, EXPDT
     (3, 'B24-0002', 'Main Street offices', 'High', 2, 'OPEN', '2030-12-31 00:00:00', 3),
     (4, 'B24-0003', 'Old warehouse', 'Low', 2, 'CLOSED', '2025-01-01 00:00:00', 4);
 
-INSERT INTO BLDGREVIEWTYPE VALUES
+INSERT INTO BLDGREVIEWTYPE (REVIEWTYPEKEY, REVIEWTYPE, DESCRIPTION, APTYPEKEY) VALUES
     (2, 'STRUCT', 'Structural review', 2), (3, 'ELEC', 'Electrical review', 2),
     (4, 'ELECSVC', 'Electrical service review', 2), (5, 'STRUCT', 'Structural review', 3),
     (6, 'PLUMB', 'Plumbing review', 3);
@@ -82,3 +82,14 @@ INSERT INTO PLANCOPYREVIEW VALUES (2, 4, 3);
 INSERT INTO FILTERGROUP VALUES (3, 'Plumbing results', 3, 'N');
 INSERT INTO FILTERGROUPREVTYPE VALUES (3, 3, 6);
 INSERT INTO RESULTGROUPLINK VALUES (5, 3, 'DN'), (6, 3, 'RR');
+-- Detail types guarded by access items (adding, updating or deleting one needs Add, Update or Delete
+-- beside its item, and the same right for the application's status); a type without an item is never added.
+INSERT INTO ACCESSITEM VALUES (10, 'CDR/Building/Review Details/Square Footage'), (11, 'CDR/Building/Review Details/Fire Sprinklers'),
+    (12, 'CDR/Building/Application Details/Valuation'), (13, 'CDR/Building/Application Details/Zoning');
+INSERT INTO ADDONCONDITIONFORMULA VALUES (2, 'Sprinklered building');
+INSERT INTO REVIEWDETAILTYPE (APBLDGREVDTLTYPEKEY, DESCRIPTION, ACCESSID, REVIEWTYPEKEY, ADDONFORMULAKEY, DISPLAYORDER, PAGEPATH, CLASSNAME) VALUES
+    (2, 'Square footage', 10, 5, NULL, 1, ' ', 'Welririx.CDR.Building.ReviewDetail'),
+    (3, 'Fire sprinklers', 11, 5, 2, 2, ' ', 'Welririx.CDR.Building.ReviewDetail'),
+    (4, 'Legacy note', NULL, 5, NULL, 3, ' ', 'Welririx.CDR.Building.ReviewDetail');
+INSERT INTO APPLICATIONDETAILTYPE (APPLICATIONDETAILTYPEKEY, DESCRIPTION, ACCESSID, APTYPEKEY) VALUES
+    (2, 'Valuation', 12, 3), (3, 'Zoning', 13, 3), (4, 'Valuation', 12, 2);

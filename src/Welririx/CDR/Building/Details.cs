@@ -1,6 +1,8 @@
+using System;
 using Welririx.Core;
 using Welririx.Core.AccessControl;
 using Welririx.Core.Business;
+using Welririx.Resources;
 
 namespace Welririx.CDR.Building
 {
@@ -25,6 +27,9 @@ namespace Welririx.CDR.Building
         [Reference("APPLICATIONDETAILTYPEKEY")] public ApplicationDetailType ApplicationDetailType { get; set; }
 
         public Result AddApplicationDetail() { return Add(); }
+
+        /// <summary>Inserts the detail and reads its type, so a grid shows the new row's description.</summary>
+        public override Result Add() { Result r = base.Add(); return r.IsSuccess ? ApplicationDetailType.LoadByKey() : r; }
     }
 
     /// <summary>A kind of application detail; its access item guards it.</summary>
@@ -34,6 +39,11 @@ namespace Welririx.CDR.Building
         [Column("APPLICATIONDETAILTYPEKEY")] public int ApplicationDetailTypeKey { get; set; }
         [Column("DESCRIPTION")] public string Description { get; set; }
         [Reference("ACCESSID")] public AccessItem AccessItem { get; set; }
+    }
+
+    public class ApplicationDetailTypeCollection : BusinessCollection<ApplicationDetailType>
+    {
+        [Column("APTYPEKEY")] public int ApplicationType { get; set; }
     }
 
     public class ApplicationDetailCollection : BusinessCollection<ApplicationDetail>
@@ -47,6 +57,8 @@ namespace Welririx.CDR.Building
         ReviewDetailType ReviewDetailType { get; }
         Review Review { get; }
         Result AddReviewDetail();
+        Result UpdateReviewDetail();
+        Result RemoveAgencyChildren();
         Result Add();
         Result BeginTransaction();
         Result CommitTransaction();
@@ -60,17 +72,76 @@ namespace Welririx.CDR.Building
         [Column("REVIEWDETAILKEY")] public int ReviewDetailKey { get; set; }
         [Reference("APBLDGREVIEWKEY")] public Review Review { get; set; }
         [Reference("APBLDGREVDTLTYPEKEY")] public ReviewDetailType ReviewDetailType { get; set; }
+        [Column("COMMENTS")] public string Comments { get; set; }
 
         public Result AddReviewDetail() { return Add(); }
+
+        /// <summary>Inserts the detail and reads its type, so a grid shows the new row's description.</summary>
+        public override Result Add() { Result r = base.Add(); return r.IsSuccess ? ReviewDetailType.LoadByKey() : r; }
+
+        /// <summary>Saves the detail and writes the change, by the signed-in user, to its log.</summary>
+        public Result UpdateReviewDetail()
+        {
+            ReviewDetailLog log = new ReviewDetailLog { ReviewDetail = ReviewDetailKey, LogDateTime = ServerApplication.GetDateNow(), Comments = Comments };
+            log.ChangedBy.EmployeeID = AccessUser.Current.Employee.EmployeeID;
+            Result r = BeginTransaction();
+            r += Update();
+            r += log.Add();
+            r += r.IsSuccess ? CommitTransaction() : RollBackTransaction();
+            return r;
+        }
+
+        /// <summary>The agency's extension pages keep no components on the detail here, so none are held.</summary>
+        public Result RemoveAgencyChildren() { return Result.Success; }
+    }
+
+    /// <summary>One change of a review detail: when, by whom, and the comments it left.</summary>
+    [Table("REVIEWDETAILLOG", "REVIEWDETAILLOGKEY")]
+    public class ReviewDetailLog : BusinessComponent
+    {
+        [Column("REVIEWDETAILLOGKEY")] public int ReviewDetailLogKey { get; set; }
+        [Column("REVIEWDETAILKEY")] public int ReviewDetail { get; set; }
+        [Column("LOGDTTM")] public DateTime LogDateTime { get; set; }
+        [Reference("CHANGEDBY")] public Employee ChangedBy { get; set; }
+        [Column("COMMENTS")] public string Comments { get; set; }
+    }
+
+    public interface IReviewDetailLogCollection : IComponent
+    {
+        int ReviewDetail { get; set; }
+    }
+
+    public class ReviewDetailLogCollection : BusinessCollection<ReviewDetailLog>, IReviewDetailLogCollection
+    {
+        [Column("REVIEWDETAILKEY")] public int ReviewDetail { get; set; }
+    }
+
+    public interface IReviewDetailType : IComponent
+    {
+        ReviewType ReviewType { get; }
     }
 
     /// <summary>A kind of review detail; its access item guards it.</summary>
     [Table("REVIEWDETAILTYPE", "APBLDGREVDTLTYPEKEY")]
-    public class ReviewDetailType : BusinessComponent
+    public class ReviewDetailType : BusinessComponent, IReviewDetailType
     {
         [Column("APBLDGREVDTLTYPEKEY")] public int ReviewDetailTypeKey { get; set; }
         [Column("DESCRIPTION")] public string Description { get; set; }
         [Reference("ACCESSID")] public AccessItem AccessItem { get; set; }
+        [Reference("REVIEWTYPEKEY")] public ReviewType ReviewType { get; set; }
+        [Reference("ADDONFORMULAKEY")] public AddOnConditionFormula AddOnConditionFormula { get; set; }
+        [Column("DISPLAYORDER")] public int DisplayOrder { get; set; }
+        [Column("PAGEPATH")] public string PagePath { get; set; }
+        /// <summary>The class of the detail's extension page.</summary>
+        [Column("CLASSNAME")] public string ClassName { get; set; }
+    }
+
+    /// <summary>The condition under which a detail type is added on, shown by its handler's name.</summary>
+    [Table("ADDONCONDITIONFORMULA", "ADDONFORMULAKEY")]
+    public class AddOnConditionFormula : BusinessComponent
+    {
+        [Column("ADDONFORMULAKEY")] public int AddOnFormulaKey { get; set; }
+        [Column("HANDLERDISPLAYNAME")] public string HandlerDisplayName { get; set; }
     }
 
     public class ReviewDetailCollection : BusinessCollection<ReviewDetail>

@@ -25,6 +25,7 @@ namespace Welririx.CDR.Building
         [Column("REVIEWTYPE")] public string Code { get; set; }
         [Column("DESCRIPTION")] public string Description { get; set; }
         [Reference("APTYPEKEY")] public BuildingApplicationType ApplicationType { get; set; }
+        [Reference("ADDONPROCESSSTATEKEY")] public ProcessState AddOnProcessState { get; set; }
 
         /// <summary>Reloads the chosen type by its key, so its code and application type are the stored ones.</summary>
         public Result ValidateReviewType() { return LoadByKey(); }
