@@ -1,6 +1,4 @@
 using System;
-using System.IO;
-using Mono.Data.Sqlite;
 using Xunit;
 
 namespace Building.Tests
@@ -9,11 +7,7 @@ namespace Building.Tests
     /// rows, their details and logs are removed, and JSMITH's rights restored, after each test.</summary>
     public class DetailTests : IDisposable
     {
-        static string Sql(string sql)
-        {
-            using (var c = new SqliteConnection("Data Source=" + Path.Combine(WebSession.Root, "App_Data", "building.db")))
-            using (var cmd = new SqliteCommand(sql, c)) { c.Open(); return Convert.ToString(cmd.ExecuteScalar()); }
-        }
+        static string Sql(string sql) { return WebSession.Sql(sql); }
 
         public void Dispose()
         {
