@@ -5,7 +5,6 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using Welririx.Core;
 using Welririx.Core.Business;
-using Welririx.Core.Security;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
 
@@ -103,7 +102,7 @@ namespace Welririx.CDR.Building
 			{
 				IReview review = (IReview) CompList.GetByID(m_BldgReview);
 				review.Clear();
-				review.Log.Review = (int) key;
+				review.ReviewKey = (int) key;
 				result = review.LoadByKey();
 			}
 

@@ -9,7 +9,6 @@ namespace Welririx.CDR.Building
 	using Welririx.UI.Web;
 	using Welririx.UI.Web.Controls;
 	using Welririx.Core;
-	using Welririx.Core.BusinessRules;
 	using Welririx.Core.Business;
 	using Welririx.Resources;
 

@@ -19,6 +19,7 @@ namespace Welririx.CDR.Building
 		/// step with the markup.
 		/// </summary>
 		protected Welririx.UI.Web.Controls.Grid gReviewProblems;
+		protected Welririx.UI.Web.Controls.Label lblUpdateStatus;
 
 		private void Page_Load(object sender, System.EventArgs e)
 		{

@@ -129,7 +129,7 @@ namespace Welririx.CDR.Building
 				
 				//Set the ReviewKey from the key. This key is passed via delegate call.
 				oReview.Clear();
-				((IReviewProblemCollectionBase)oReview.ReviewProblems).Review = (int)key;
+				oReview.ReviewKey = (int)key;
 				result = oReview.LoadByKey();
 			
 			}
@@ -259,7 +259,7 @@ namespace Welririx.CDR.Building
 				if (oReview != null)
 				{
 					result = CallChildApplet
-						("Welririx.CDR.Building.BldgReviewProblemApplet",
+						("Welririx.CDR.Building.BldgReviewProblemGroupApplet",
 						new EventDelegate(LoadProblem),
 						m_nActionAdd,oReview.ReviewKey,"Add");
 				}        // if (oReview != null)
@@ -281,7 +281,7 @@ namespace Welririx.CDR.Building
 				if (oReview != null)
 				{
 					result = CallChildApplet
-						("Welririx.CDR.Building.BldgReviewProblemApplet",
+						("Welririx.CDR.Building.BldgReviewProblemGroupApplet",
 						new EventDelegate(LoadProblem),
 						key,oReview.ReviewKey,"Update");
 				}        // if (oReview != null)

@@ -222,6 +222,13 @@ namespace Welririx.CDR.Building
 			return result;
 		}	
 	
+		/// <summary>The problem box's lookup: the problem types popup, whose pick PopupClosed writes back.</summary>
+		public Result BldgCVTypePopup()
+		{
+			VContext.Session[SessionPopupSource] = VContext.SourceID;
+			return CallChildApplet("Welririx.CDR.Building.BldgCodeViolationTypePopupApplet", new EventDelegate(PopupClosed), true);
+		}
+
 		public Result PopupClosed(params object[] info)
 		{
 		    // First we check to see if return info was sent, and find session information

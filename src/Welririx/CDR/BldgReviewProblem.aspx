@@ -1,7 +1,9 @@
 <%@ Page Language="C#" Inherits="Welririx.CDR.BldgReviewProblem" %>
 <form id="form1" runat="server">
     <radG:GroupBox ID="GroupBox5" runat="server" HeaderText="Problem">
-        <radG:EditBox ID="ebProblem" runat="server" LabelText="Problem:" Bind="ReviewProblem.CodeViolation.Code" Read="required" />
+        <radG:EditBox ID="ebProblem" runat="server" LabelText="Problem:" Bind="ReviewProblem.CodeViolation.Code" Read="required">
+            <radG:Button ID="btnProblem" runat="server" DisplayType="PopUp" EventName="BldgCVTypePopup" ToolTip="Find a problem type" />
+        </radG:EditBox>
         <radG:EditBox ID="ebRecordedDateTime" runat="server" LabelText="Recorded:" Bind="ReviewProblem.RecordedDate" />
         <radG:EditBox ID="ebRecordedBy" runat="server" LabelText="Recorded By:" Bind="ReviewProblem.RecordedBy.EmployeeID" />
         <radG:EditBox ID="ebRecordedVersion" runat="server" LabelText="Recorded Version:" Bind="ReviewProblem.RecordedVersion" />

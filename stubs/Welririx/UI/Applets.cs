@@ -106,6 +106,8 @@ namespace Welririx.UI.Web
             return r;
         }
 
+        internal static void Add(VisualApplet applet) { Open_[applet.InstanceId] = applet; }
+
         internal static void Remove(VisualApplet applet)
         {
             Open_.Remove(applet.InstanceId);

@@ -14,6 +14,7 @@ namespace Welririx.UI.Web.Controls
         public string AppletId { get; set; }
         public string AppletMoniker { get; set; }
         public string Src { get; set; }
+        internal ContainedVisualApplet Hosted { get; set; }
 
         /// <summary>Loads the user control; the applet keeps it for later requests and runs its InitialLoad(ID).</summary>
         public Result LoadContent(string url)
@@ -50,6 +51,7 @@ namespace Welririx.UI.Web.Controls
         {
             base.OnInit(e);
             if (!string.IsNullOrEmpty(Src) && Controls.Count == 0) LoadContent(Src);
+            else if (!string.IsNullOrEmpty(AppletMoniker) && WPage != null && WPage.AppletObject != null) ContainedVisualApplet.Show(this, WPage.AppletObject);
         }
     }
 

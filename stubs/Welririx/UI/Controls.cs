@@ -38,7 +38,8 @@ namespace Welririx.UI.Web.Controls
         public string Bind { get; set; }
         public string LabelText { get; set; }
         public string Text { get; set; }
-        public bool IsVisible { get { return Visible; } set { Visible = value; } }
+        /// <summary>Kept for the applet's later requests, as ShowControl is.</summary>
+        public bool IsVisible { get { return Visible; } set { Visible = value; if (WPage != null && WPage.AppletObject != null) WPage.AppletObject.Ui.SetShown(UniqueID, value); } }
 
         internal Page WPage { get { return Page as Page; } }
 

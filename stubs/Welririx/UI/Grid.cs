@@ -61,8 +61,8 @@ namespace Welririx.UI.Web.Controls
         public List<GridColumn> Columns { get; private set; }
         public GridRowCollection Rows { get; private set; }
         public GridRowCollection SelectedRows { get; set; }
-        public GridRowCollection AddedRows { get; private set; }
-        public GridRowCollection UpdatedRows { get; private set; }
+        public GridRowCollection AddedRows { get; internal set; }
+        public GridRowCollection UpdatedRows { get; internal set; }
         public ArrayList DeletedKeys { get; private set; }
         public bool CanAdd { get; set; }
         public bool CanEdit { get; set; }
@@ -142,9 +142,15 @@ namespace Welririx.UI.Web.Controls
         public string EventName { get; set; }
         public int Rows { get; set; }
         public string GridLines { get; set; }
-        public bool CanAdd { get; set; }
-        public bool CanEdit { get; set; }
-        public bool CanDelete { get; set; }
+        /// <summary>The rights live in the grid's state; they start from those of its last show.</summary>
+        public bool CanAdd { get { return state.CanAdd; } set { state.CanAdd = value; } }
+        public bool CanEdit { get { return state.CanEdit; } set { state.CanEdit = value; } }
+        public bool CanDelete { get { return state.CanDelete; } set { state.CanDelete = value; } }
+        /// <summary>The events of the Add and Delete buttons (Delete defaults to DeleteGridRows).</summary>
+        public string AddEventName { get; set; }
+        public string DeleteEventName { get; set; }
+        /// <summary>Edit in place: a row of boxes gives the added row, or the new values of the selected one.</summary>
+        public bool InPlace { get; set; }
         public int ViewAccessID { get; set; }
         public int DeleteAccessID { get; set; }
         public int AddAccessID { get; set; }
@@ -158,6 +164,14 @@ namespace Welririx.UI.Web.Controls
 
         public Result AddData(DataTable data) { table = data; state.AddData(data); return Result.Success; }
 
+        protected override void OnInit(EventArgs e)
+        {
+            base.OnInit(e);
+            VisualApplet applet = WPage == null ? null : WPage.AppletFor(this);
+            GridState shown = applet == null ? null : applet.GetControlValue(UniqueID) as GridState;
+            if (shown != null) { CanAdd = shown.CanAdd; CanEdit = shown.CanEdit; CanDelete = shown.CanDelete; }
+        }
+
         public object Value
         {
             get { return state; }
@@ -167,7 +181,7 @@ namespace Welririx.UI.Web.Controls
         /// <summary>Reads the posted selection against the rows the grid last showed.</summary>
         public bool LoadPosted(NameValueCollection form)
         {
-            VisualApplet applet = WPage == null ? null : WPage.AppletObject;
+            VisualApplet applet = WPage == null ? null : WPage.AppletFor(this);
             GridState shown = applet == null ? null : applet.GetControlValue(UniqueID) as GridState;
             if (shown != null) state = shown;
             state.ID = UniqueID;
@@ -178,6 +192,19 @@ namespace Welririx.UI.Web.Controls
                 int i;
                 if (int.TryParse(s, out i) && i >= 0 && i < state.Rows.Count) state.SelectedRows.Add(state.Rows[i]);
             }
+            state.AddedRows = new GridState.GridRowCollection();
+            state.UpdatedRows = new GridState.GridRowCollection();
+            if (!InPlace) return true;
+            GridState.GridRow added = new GridState.GridRow(), sel = state.SelectedRows.Count == 1 ? state.SelectedRows[0] : null;
+            GridState.GridRow updated = new GridState.GridRow { Key = sel == null ? null : sel.Key };
+            for (int c = 0; c < state.Columns.Count; c++)
+            {
+                string v = form[UniqueID + "$new$" + c] ?? "";
+                added.Cells.Add(new GridState.GridCell(state.Columns[c], v));
+                if (sel != null) updated.Cells.Add(new GridState.GridCell(state.Columns[c], v.Length > 0 ? v : Show(sel.Cells[c].Value)));
+                if (v.Length > 0 && state.AddedRows.Count == 0) state.AddedRows.Add(added);
+            }
+            if (sel != null) state.UpdatedRows.Add(updated);
             return true;
         }
 
@@ -197,6 +224,7 @@ namespace Welririx.UI.Web.Controls
                     return "__zoom";
                 }
             }
+            if (form[UniqueID + "$add"] != null) return AddEventName ?? "";
             if (form[UniqueID + "$edit"] != null && state.SelectedKey != null)
             {
                 argument = state.SelectedKey;
@@ -207,7 +235,7 @@ namespace Welririx.UI.Web.Controls
                 state.DeletedKeys.Clear();
                 foreach (GridState.GridRow row in state.SelectedRows) state.DeletedKeys.Add(row.Key);
                 argument = state;
-                return "DeleteGridRows";
+                return DeleteEventName ?? "DeleteGridRows";
             }
             return null;
         }
@@ -263,13 +291,13 @@ namespace Welririx.UI.Web.Controls
             return parts.Length > depth ? string.Join(".", parts.Skip(depth)) : bind;
         }
 
-        /// <summary>The elements of the first collection met along the first column's Bind path,
+        /// <summary>The elements of the first collection met along the grid's Bind path (else its first column's),
         /// with the number of path segments that lead to it.</summary>
         IEnumerable<object[]> BoundItems(ComponentList list)
         {
-            GridColumn first = columns.FirstOrDefault(c => !string.IsNullOrEmpty(c.Bind));
-            if (first == null) yield break;
-            string[] parts = first.Bind.Split('.');
+            string path = string.IsNullOrEmpty(Bind) ? columns.Select(c => c.Bind).FirstOrDefault(b => !string.IsNullOrEmpty(b)) : Bind;
+            if (path == null) yield break;
+            string[] parts = path.Split('.');
             object o = list.Find(parts[0]);
             int depth = 1;
             while (o != null && !(o is IEnumerable) && depth < parts.Length)
@@ -314,7 +342,15 @@ namespace Welririx.UI.Web.Controls
                 }
                 w.Write("</tr>\n");
             }
+            if (InPlace && (CanAdd || CanEdit))
+            {
+                w.Write("<tr class=\"new\"><td></td>");
+                for (int c = 0; c < shown.Count; c++)
+                    if (!shown[c].HideAlways && shown[c].Visible) w.Write("<td><input type=\"text\" name=\"" + UniqueID + "$new$" + c + "\" /></td>");
+                w.Write("</tr>\n");
+            }
             w.Write("</table>");
+            if (CanAdd && !string.IsNullOrEmpty(AddEventName)) w.Write("<input type=\"submit\" name=\"" + UniqueID + "$add\" value=\"Add\" />");
             if (CanEdit && !string.IsNullOrEmpty(EventName) && state.Rows.Count > 0) w.Write("<input type=\"submit\" name=\"" + UniqueID + "$edit\" value=\"Change\" />");
             if (CanDelete && state.Rows.Count > 0) w.Write("<input type=\"submit\" name=\"" + UniqueID + "$delete\" value=\"Delete\" />");
             RenderValidation(w);

@@ -5,6 +5,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Text;
 using System.Web;
 using System.Web.UI;
@@ -25,6 +26,14 @@ namespace Welririx.UI.Web.Controls
         internal VisualApplet AppletObject { get { return applet; } }
 
         internal void Attach(VisualApplet owner) { applet = owner; }
+
+        /// <summary>The applet a control belongs to: the one its container hosts, else the page's.</summary>
+        internal VisualApplet AppletFor(Control c)
+        {
+            for (; c != null; c = c.Parent)
+                if (c is UserControlContainer && ((UserControlContainer)c).Hosted != null) return ((UserControlContainer)c).Hosted;
+            return applet;
+        }
 
         /// <summary>The commands queued by the applet; they stay in force until changed.</summary>
         public Result AddCommand(ClientCommand command)
@@ -68,7 +77,7 @@ namespace Welririx.UI.Web.Controls
             foreach (IValueControl c in values)
             {
                 if (!c.LoadPosted(Request.Form)) continue;
-                if (applet != null) applet.ValuePosted(((Control)c).UniqueID, c);
+                if (applet != null) AppletFor((Control)c).ValuePosted(((Control)c).UniqueID, c);
             }
             if (applet == null) return;
             foreach (IEventControl c in events)
@@ -76,7 +85,7 @@ namespace Welririx.UI.Web.Controls
                 object argument;
                 string name = c.PostedEvent(Request.Form, out argument);
                 if (name == null) continue;
-                applet.RaiseEvent((Control)c, name, argument);
+                AppletFor((Control)c).RaiseEvent((Control)c, name, argument);
                 break;
             }
             applet.Navigate(this, AppletUrl);
@@ -95,7 +104,10 @@ namespace Welririx.UI.Web.Controls
         protected override void OnPreRenderComplete(EventArgs e)
         {
             base.OnPreRenderComplete(e);
-            if (applet != null) applet.ToWindow(this);
+            if (applet == null) return;
+            foreach (ContainedVisualApplet c in applet.Children.OfType<ContainedVisualApplet>().ToArray())
+                if (c.Host != null && c.Host.Page == this) c.Render(this);
+            applet.ToWindow(this);
         }
 
         internal bool IsShown(Control c)

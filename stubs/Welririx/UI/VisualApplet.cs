@@ -21,7 +21,7 @@ namespace Welririx.UI.Web
         readonly Hashtable state = new Hashtable();
         readonly Hashtable controlValues = new Hashtable();
         readonly HashSet<string> forced = new HashSet<string>();
-        readonly List<string> views = new List<string>();
+        internal readonly List<string> views = new List<string>();
         readonly HashSet<string> loaded = new HashSet<string>();
         VisualApplet parent;
         EventDelegate callback;
@@ -48,7 +48,9 @@ namespace Welririx.UI.Web
 
         internal string InstanceId { get; private set; }
         internal List<VisualApplet> Children { get; private set; }
-        internal UiState Ui { get; private set; }
+        internal UiState Ui { get; set; }
+        /// <summary>The container that shows this (contained) applet's user control on its parent's page.</summary>
+        internal UserControlContainer Host { get; set; }
         internal bool Closed { get; private set; }
 
         public string Moniker { get { return GetType().FullName; } }
@@ -75,7 +77,7 @@ namespace Welririx.UI.Web
             }
         }
 
-        public bool InViewPage { get { return VContext != null && VContext.Page != null && VContext.Page.AppletObject == this; } }
+        public bool InViewPage { get { return VContext != null && VContext.Page != null && (VContext.Page.AppletObject == this || Host != null && Host.Page == VContext.Page); } }
 
         public VisualDelegate ParentDelegate { get { return parent == null ? null : new VisualDelegate(parent); } }
 
@@ -146,7 +148,7 @@ namespace Welririx.UI.Web
         public Control FindControl(string id)
         {
             if (!InViewPage || string.IsNullOrEmpty(id)) return null;
-            return Find(VContext.Page, id);
+            return Find(VContext.Page.AppletObject == this ? VContext.Page : (Control)Host, id);
         }
 
         public T FindControl<T>(string id) where T : Control { return FindControl(id) as T; }
@@ -199,11 +201,12 @@ namespace Welririx.UI.Web
 
         internal string ViewUrl()
         {
+            if (Host != null && views.Count == 1) return parent.ViewUrl();
             if (TopUrl.EndsWith(".ascx", StringComparison.OrdinalIgnoreCase)) return "~/AppletHost.axd?aid=" + InstanceId;
             return "~" + TopUrl + (TopUrl.Contains("?") ? "&" : "?") + "aid=" + InstanceId;
         }
 
-        static string Normalize(string url)
+        internal static string Normalize(string url)
         {
             if (url.StartsWith("~")) url = url.Substring(1);
             return url.StartsWith("/") ? url : "/" + url;
@@ -382,7 +385,7 @@ namespace Welririx.UI.Web
                 if (r.HasFailed && !string.IsNullOrEmpty(r.Description)) Ui.AddMessage(r.Description);
                 SaveStateSettings(false);
             }
-            Navigate(page, url);
+            if (page.AppletObject == this) Navigate(page, url);
         }
 
         internal void ValuePosted(string key, IValueControl c)
@@ -430,6 +433,7 @@ namespace Welririx.UI.Web
             foreach (IValueControl c in values)
             {
                 string key = ((Control)c).UniqueID;
+                if (page.AppletFor((Control)c) != this) continue;
                 if (forced.Contains(key)) c.Value = controlValues[key];
                 else if (c is Grid) ((Grid)c).Fill(this);
                 else if (!string.IsNullOrEmpty(c.Bind) && CompList.HasRoot(c.Bind) && !(CompList.Find(c.Bind.Split('.')[0]) is IEnumerable)) c.Value = CompList.GetPathValue(c.Bind);
@@ -440,7 +444,7 @@ namespace Welririx.UI.Web
             forced.Clear();
         }
 
-        Result Call(Func<Result> f)
+        internal Result Call(Func<Result> f)
         {
             try { return f() ?? Result.Success; }
             catch (Exception e)
@@ -498,6 +502,7 @@ namespace Welririx.UI.Web
             }
             if (ps.Length == 1 && ps[0].ParameterType == typeof(object[])) { call = new object[] { args }; return 100; }
             if (ps.Length == 1 && args.Length == 0 && !ps[0].ParameterType.IsValueType) { call = new object[] { null }; return 10; }
+            if (ps.Length == 0) { call = new object[0]; return 1; }
             return -1;
         }
     }
@@ -514,7 +519,75 @@ namespace Welririx.UI.Web
         }
     }
 
-    public class ContainedVisualApplet : VisualApplet { }
+    /// <summary>An applet whose user control a UserControlContainer (AppletMoniker) shows on its parent's
+    /// page; it works on the record the parent shows.</summary>
+    public class ContainedVisualApplet : ChildVisualApplet
+    {
+        string hostId;
+
+        public virtual Result InitViewEx(object key, UserControlContainer ucc) { return Result.Success; }
+
+        /// <summary>The key of the record the parent shows.</summary>
+        public object PrimaryKey
+        {
+            get
+            {
+                VisualApplet p = ParentDelegate.Applet;
+                IComponent c = p.CompList.GetByID(p.GetStateValue("InfoViewerComponentName") as string);
+                return c == null ? null : c.PrimaryKey;
+            }
+        }
+
+        /// <summary>Loads the main business-object component (else the first one) by PrimaryKey; runs before each show.</summary>
+        protected virtual Result LoadPrimaryComponent()
+        {
+            BusObjPageCollection pages;
+            GetMainBusObjPageCollection(out pages);
+            IComponent c = (pages.Count > 0 ? CompList.Find(pages[0].CompListId) : CompList.FirstOrDefault()) as IComponent;
+            if (c == null || PrimaryKey == null) return Result.Success;
+            c.PrimaryKey = PrimaryKey;
+            return c.LoadByKey();
+        }
+
+        /// <summary>Shows the applet of the container's AppletMoniker in it, made on its first show.</summary>
+        internal static void Show(UserControlContainer ucc, VisualApplet parent)
+        {
+            ContainedVisualApplet a = parent.Children.OfType<ContainedVisualApplet>().FirstOrDefault(x => x.hostId == ucc.UniqueID);
+            bool first = a == null;
+            if (first)
+            {
+                a = Activator.CreateInstance(ServerApplication.FindType(ucc.AppletMoniker)) as ContainedVisualApplet;
+                a.Setup(Guid.NewGuid().ToString("N").Substring(0, 12), parent, null);
+                AppletManager.Add(a);
+                parent.Children.Add(a);
+                a.Ui = parent.Ui;
+                a.hostId = ucc.UniqueID;
+            }
+            ucc.Hosted = a;
+            a.Host = ucc;
+            a.BeginRequest(parent.VContext.Page, null);
+            if (first) a.RunSetDefaultValues();
+            ucc.Fill(a.PageUrl);
+        }
+
+        void Report(Result r) { if (r.HasFailed && !string.IsNullOrEmpty(r.Description)) Ui.AddMessage(r.Description); }
+
+        /// <summary>Before the parent's page renders (after its own handlers): InitViewEx and InitialLoad
+        /// on the first show, then the record reloaded and the controls filled.</summary>
+        internal void Render(Controls.Page page)
+        {
+            if (views.Count == 0)
+            {
+                views.Add(Normalize(PageUrl));
+                Report(Call(() => InitViewEx(PrimaryKey, Host)));
+            }
+            PageLoaded(page, TopUrl);
+            ToWindow(page);
+            Report(Call(LoadPrimaryComponent));
+            SaveStateSettings(false);
+            ToWindow(page);
+        }
+    }
 
     /// <summary>Views one record of a list: Next/Previous step through the rows of the parent's grid
     /// it was opened from, and its tabs load their user controls.</summary>

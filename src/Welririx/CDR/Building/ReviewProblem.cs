@@ -9,7 +9,7 @@ namespace Welririx.CDR.Building
     public interface IReviewProblem : IComponent
     {
         int ReviewProblemKey { get; set; }
-        Review Review { get; set; }
+        IReview Review { get; set; }
         CodeViolation CodeViolation { get; }
         DateTime RecordedDate { get; set; }
         Employee RecordedBy { get; }
@@ -19,6 +19,9 @@ namespace Welririx.CDR.Building
         Employee ResolvedBy { get; }
         string ResolutionVersion { get; set; }
         string Comments { get; set; }
+        Result AddReviewProblem();
+        Result UpdateReviewProblem();
+        Result DeleteReviewProblem();
     }
 
     /// <summary>A problem (code violation) found by a review; open while its resolution code is blank.</summary>
@@ -28,7 +31,7 @@ namespace Welririx.CDR.Building
         public ReviewProblem() { Comments = ""; }
 
         [Column("REVIEWPROBLEMKEY")] public int ReviewProblemKey { get; set; }
-        [Reference("APBLDGREVIEWKEY")] public Review Review { get; set; }
+        [Reference("APBLDGREVIEWKEY")] public IReview Review { get; set; }
         [Reference("CODEVIOLATION")] public CodeViolation CodeViolation { get; set; }
         [Column("RECORDEDDATE")] public DateTime RecordedDate { get; set; }
         [Reference("RECORDEDBY")] public Employee RecordedBy { get; set; }
@@ -38,6 +41,10 @@ namespace Welririx.CDR.Building
         [Reference("RESOLVEDBY")] public Employee ResolvedBy { get; set; }
         [Column("RESOLUTIONVERSION")] public string ResolutionVersion { get; set; }
         [Column("COMMENTS")] public string Comments { get; set; }
+
+        public Result AddReviewProblem() { return Add(); }
+        public Result UpdateReviewProblem() { return Update(); }
+        public Result DeleteReviewProblem() { return Delete(); }
 
         public bool IsOpen { get { return Resolution == null || Resolution.Code == null || Resolution.Code.Trim().Length == 0; } }
     }
@@ -52,6 +59,8 @@ namespace Welririx.CDR.Building
         [Column("DESCRIPTION")] public string Description { get; set; }
         [Column("CODETEXT")] public string CodeText { get; set; }
     }
+
+    public class CodeViolationCollection : BusinessCollection<CodeViolation> { }
 
     public interface IReviewProblemCollectionBase : IComponent
     {
