@@ -93,3 +93,6 @@ INSERT INTO REVIEWDETAILTYPE (APBLDGREVDTLTYPEKEY, DESCRIPTION, ACCESSID, REVIEW
     (4, 'Legacy note', NULL, 5, NULL, 3, ' ', 'Welririx.CDR.Building.ReviewDetail');
 INSERT INTO APPLICATIONDETAILTYPE (APPLICATIONDETAILTYPEKEY, DESCRIPTION, ACCESSID, APTYPEKEY) VALUES
     (2, 'Valuation', 12, 3), (3, 'Zoning', 13, 3), (4, 'Valuation', 12, 2);
+-- Kinds of entries in a review's time log.
+INSERT INTO LOGTYPE VALUES ('PLANREV', 'Plan review'), ('SITEVISIT', 'Site visit'), ('MEETING', 'Meeting');
+INSERT INTO BLDGREVLOG VALUES (2, 5, 3, 'PLANREV', '2026-12-05 09:00:00', '2026-12-05 10:00:00', 'JSMITH', 'JSMITH', 'Panel check');
