@@ -14,3 +14,7 @@
         <radG:Button ID="btnAssignCheckOut" runat="server" Text="Assign and Check Out" EventName="OnPlanCopyAssign2" />
     </radG:NavigationGroup>
 </radG:NavigationBar>
+<script runat="server">
+    // The review viewer only shows the copies: its applet has none of the recording's plan-copy rules.
+    protected override void OnInit(EventArgs e) { base.OnInit(e); if (Page is Welririx.CDR.Building.BldgReviewViewer) nbPlanTracking.Visible = false; }
+</script>
