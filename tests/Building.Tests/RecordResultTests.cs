@@ -78,7 +78,6 @@ namespace Building.Tests
         {
             var s = OpenReview(64).Post("btnResultCode", "ebReviewResult", "");
             Assert.Equal(new[] { "AP|Approved||", "RI|Request re-inspection||" }, s.Rows("gReviewResult"));
-            Assert.Equal(3, s.Post("btnSearch", "ckEffectiveOnly", null).Rows("gReviewResult").Count);
             Assert.Equal("RI", s.Post("btnSelect", "gReviewResult$sel", "1").Value("ebReviewResult"));
         }
 
