@@ -27,7 +27,7 @@ namespace Building.Tests
             var s = new WebSession().Get(List);
             foreach (int k in keys)
                 Sql("INSERT INTO BLDGREVIEW (APBLDGREVIEWKEY, APBLDGKEY, REVIEWTYPEKEY, TYPENO, ASSIGNEDTO, SUSPDT, DESCRIPTION) VALUES (" + k + ", 2, 5, 9, 'JSMITH', '2031-01-01 00:00:00', 'T6')");
-            s.Post("button2");
+            s.Post("button2", "ebReviewer", "JSMITH");
             return s.Post("button3", "gBldgReviews$sel", Array.IndexOf(Keys(s), keys[0].ToString()).ToString());
         }
 
@@ -56,6 +56,7 @@ namespace Building.Tests
         {
             var s = OpenReview(62).Post("btnAssignReview", "ebReviewResult", "RI");
             Assert.Contains("A value is required.", s.Post("btnOkay", "ebAssign", "MJONES").Html);
+            Assert.Contains("id=\"ebDueDate_msg\">Invalid value", s.Post("btnOkay", "ebDueDate", "next friday").Html);
             s.Post("btnOkay", "ebAssign", "MJONES", "ebDueDate", "01/15/2031");
             Assert.Equal("62", s.Value("ebReviewNo"));
             Assert.Equal("RI", Sql("SELECT RESULT FROM BLDGREVIEW WHERE APBLDGREVIEWKEY = 62"));
@@ -82,12 +83,23 @@ namespace Building.Tests
         }
 
         [Fact]
-        public void NextAndPreviousStepThroughTheList()
+        public void NextAndPreviousStepThroughTheListWithNoTabOpened()
         {
             var s = OpenReview(65, 66);
             Assert.Equal("66", s.Post("button2").Value("ebReviewNo"));
+            Assert.DoesNotContain("class=\"message\"", s.Html);
             Assert.Equal("66", s.Post("button2").Value("ebReviewNo"));
             Assert.Equal("65", s.Post("button1").Value("ebReviewNo"));
+            Assert.DoesNotContain("class=\"message\"", s.Html);
+        }
+
+        [Fact]
+        public void SearchByAnotherReviewerListsTheirOpenReviews()
+        {
+            var s = new WebSession().Get(List);
+            Sql("INSERT INTO BLDGREVIEW (APBLDGREVIEWKEY, APBLDGKEY, REVIEWTYPEKEY, TYPENO, ASSIGNEDTO, SUSPDT, DESCRIPTION) VALUES (69, 2, 5, 9, 'MJONES', '2031-01-01 00:00:00', 'T6')");
+            Assert.Equal(new[] { "69" }, Keys(s.Post("button2", "ebReviewer", "MJONES")));
+            Assert.DoesNotContain("69", Keys(new WebSession().Get(List)));
         }
 
         [Fact]

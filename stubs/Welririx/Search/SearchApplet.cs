@@ -44,12 +44,13 @@ namespace Welririx.Search
             Grid grid = Controls().OfType<Grid>().FirstOrDefault();
             if (grid != null) VContext.ControlValues[EditBoxGridName] = grid.UniqueID;
             if (searchOnLoad) { searchOnLoad = false; r += PerformSearch(); }
+            fixedOps = null;
             return r;
         }
 
         public virtual Result PerformSearch() { return PerformSearchAddingWhereOps(null); }
 
-        /// <summary>Searches on the criteria, the applet's fixed clauses and extraOps.</summary>
+        /// <summary>Searches on the criteria and extraOps, and on InitView's clauses in the search on load only.</summary>
         public Result PerformSearchAddingWhereOps(DBOperativeCollection extraOps)
         {
             Grid grid = Controls().OfType<Grid>().FirstOrDefault();

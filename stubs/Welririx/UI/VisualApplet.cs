@@ -115,6 +115,7 @@ namespace Welririx.UI.Web
 
         public object GetControlValueContaining(string part)
         {
+            if (part == null) return null;
             foreach (DictionaryEntry de in controlValues)
                 if (((string)de.Key).Contains(part)) return de.Value;
             return null;
@@ -184,15 +185,19 @@ namespace Welririx.UI.Web
 
         public Result SetValidationMessage(string controlId, string message) { Ui.SetValidation(controlId, message); return Result.Success; }
 
-        /// <summary>Marks each empty required edit box of the shown page; false when there is one.</summary>
+        /// <summary>Marks each empty required edit box, and each box bound to a date whose text is no date,
+        /// of the shown page; false when there is one.</summary>
         public bool ValidatePageControls()
         {
             List<IValueControl> values = new List<IValueControl>();
             if (InViewPage) Controls.Page.Collect(VContext.Page, values, new List<IEventControl>());
             bool ok = true;
+            object date;
             foreach (EditBox e in values.OfType<EditBox>())
                 if (string.Equals(e.Read, "required", StringComparison.OrdinalIgnoreCase) && Converter.CastToString(e.Value).Trim().Length == 0)
                 { SetValidationMessage(e.UniqueID, "A value is required."); ok = false; }
+                else if (CompList.GetPathValue(e.Bind) is DateTime && !PathValue.TryConvert(e.Value, typeof(DateTime), out date))
+                { SetValidationMessage(e.UniqueID, "Invalid value"); ok = false; }
             return ok;
         }
 
