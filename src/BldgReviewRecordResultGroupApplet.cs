@@ -381,6 +381,9 @@ namespace Welririx.CDR.Building
                             rev.ResultBy.EmployeeID = CurrentUser.Employee.EmployeeID;
 
                     }
+                    // The group's review names the user too, as a review reloaded before a resolve or re-review is recorded loses its own.
+                    if (string.IsNullOrWhiteSpace(reviewComponent.ResultBy.EmployeeID))
+                        reviewComponent.ResultBy.EmployeeID = CurrentUser.Employee.EmployeeID;
                     //Determine if the review has problems
                     if (reviewComponent.ReviewResult.Code.Length > 0 && reviewComponent.ReviewResult.Code.CompareTo(" ") != 0)
                     {

@@ -26,11 +26,11 @@ INSERT INTO BLDGREVIEWRESULT VALUES
     ('AP', 'Approved', 0, ' ', NULL, NULL),
     ('DN', 'Denied', 0, ' ', NULL, NULL),
     ('RR', 'Re-review required', 1, ' ', NULL, NULL),
-    ('RI', 'Request re-inspection', 2, ' ', NULL, NULL),
-    ('RP', 'Reschedule pending', 3, ' ', NULL, NULL),
+    ('RI', 'Request re-inspection', 1, ' ', NULL, NULL),
+    ('RP', 'Reschedule pending', 1, ' ', NULL, NULL),
     ('CF', 'Corrections confirmed', 4, ' ', NULL, NULL),
     ('CA', 'Corrections confirmed, problems fixed', 4, 'FX', NULL, NULL),
-    ('RS', 'Resolved', 5, ' ', NULL, NULL),
+    ('RS', 'Resolved', 4, ' ', NULL, NULL),
     ('APX', 'Approved (old code)', 0, ' ', '2020-01-01 00:00:00', '2024-01-01 00:00:00');
 
 INSERT INTO BLDGREVIEW (APBLDGREVIEWKEY, APBLDGKEY, REVIEWTYPEKEY, TYPENO, RESULT, ASSIGNEDTO, RESULTBY,

@@ -80,11 +80,11 @@ namespace Building.Tests
         {
             var s = OpenGroup("70:5:2", "71:5:2");
             Sql("INSERT INTO BLDGREVPROBLEM (APBLDGREVIEWKEY, CODEVIOLATION, COMMENTS) VALUES (71, 'IBC-1604', 'Beam')");
-            s.Post("nbSave", "ebRevResult", "RS");
+            s.Post("nbSave", "ebRevResult", "CF");
             Assert.Contains("<h1>Resolution Information</h1>", s.Html);
             s.Post("btnOkay", "EBResolution", "WV");
-            Assert.Equal("RS|RS", Results("70, 71"));
-            Assert.Equal("WV", Sql("SELECT RESOLUTIONCODE FROM BLDGREVPROBLEM WHERE APBLDGREVIEWKEY = 71"));
+            Assert.Equal("CF|CF", Results("70, 71"));
+            Assert.Equal("WV|JSMITH|JSMITH", Sql("SELECT p.RESOLUTIONCODE || '|' || p.RESOLVEDBY || '|' || r.RESULTBY FROM BLDGREVPROBLEM p JOIN BLDGREVIEW r ON r.APBLDGREVIEWKEY = p.APBLDGREVIEWKEY WHERE p.APBLDGREVIEWKEY = 71"));
         }
 
         [Fact]

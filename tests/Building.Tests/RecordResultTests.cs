@@ -54,12 +54,12 @@ namespace Building.Tests
         [Fact]
         public void ReReviewResultSchedulesTheNextReview()
         {
-            var s = OpenReview(62).Post("btnAssignReview", "ebReviewResult", "RI");
+            var s = OpenReview(62).Post("btnAssignReview", "ebReviewResult", "RR");
             Assert.Contains("A value is required.", s.Post("btnOkay", "ebAssign", "MJONES").Html);
             Assert.Contains("id=\"ebDueDate_msg\">Invalid value", s.Post("btnOkay", "ebDueDate", "next friday").Html);
             s.Post("btnOkay", "ebAssign", "MJONES", "ebDueDate", "01/15/2031");
             Assert.Equal("62", s.Value("ebReviewNo"));
-            Assert.Equal("RI", Sql("SELECT RESULT FROM BLDGREVIEW WHERE APBLDGREVIEWKEY = 62"));
+            Assert.Equal("RR", Sql("SELECT RESULT FROM BLDGREVIEW WHERE APBLDGREVIEWKEY = 62"));
             Assert.Equal("1", Sql("SELECT COUNT(*) FROM BLDGREVIEW WHERE DESCRIPTION = 'T6' AND ASSIGNEDTO = 'MJONES' AND SUSPDT = '2031-01-15 00:00:00' AND RESULT = ' '"));
         }
 

@@ -4,17 +4,17 @@ using Welririx.Core.Business;
 
 namespace Welririx.CDR.Building
 {
-    /// <summary>What recording a result sets off. Each screen asks for its own action: create asks
-    /// for ReReview, the single recording for RequestReinspection and ConfirmResult, the group
+    /// <summary>What recording a result sets off. Each screen names the two actions its own way: create
+    /// asks for ReReview, the single recording for RequestReinspection and ConfirmResult, the group
     /// recording for ReschedulePending and Resolve.</summary>
     public enum BuildingReviewResultAction
     {
         None = 0,
         ReReview = 1,
-        RequestReinspection = 2,
-        ReschedulePending = 3,
+        RequestReinspection = ReReview,
+        ReschedulePending = ReReview,
         ConfirmResult = 4,
-        Resolve = 5
+        Resolve = ConfirmResult
     }
 
     public interface IReviewResult : IComponent
