@@ -10,7 +10,7 @@
         </radG:Button>
     </radG:EditBox>
     <radG:EditBox ID="ebGroupName" runat="server" Width="119px" LabelText="Application Group:"
-        ReadOnly="false" DisplayType="lov">
+        ReadOnly="false" DisplayType="lov" Bind="Review.BuildingApplication.ApplicationGroup.ApplicationGroupName">
         <radG:Button runat="server" ID="button1" DisplayType="PopUp" Width="14px" EventName="OnGroupNamePopup"
             Height="14px">
             <PopupScreen DialogResizable="yes" DialogScrollbars="yes" DialogWidth="450px" DialogTitle="Search"

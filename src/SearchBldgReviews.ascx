@@ -6,7 +6,7 @@
     <radG:EditBox ID="ebApplType" runat="server" LabelText="Application Type:" Bind="Review.BuildingApplication.ApplicationType.ApplicationType" />
     <radG:EditBox ID="ebApplName" runat="server" LabelText="Application Name:" Bind="Review.BuildingApplication.ApplicationName" />
     <radG:EditBox ID="ebPriority" runat="server" LabelText="Priority:" Bind="Review.BuildingApplication.Priority" />
-    <radG:EditBox ID="ebGroupName" runat="server" LabelText="Application Group:">
+    <radG:EditBox ID="ebGroupName" runat="server" LabelText="Application Group:" Bind="Review.BuildingApplication.ApplicationGroup.ApplicationGroupName">
         <radG:Button ID="btnGroupName" runat="server" DisplayType="PopUp" EventName="OnGroupNamePopup" ToolTip="Find an application group" />
     </radG:EditBox>
     <br />

@@ -11,10 +11,10 @@ INSERT INTO TEMPLATESETUP VALUES (1, 'Y');
 
 INSERT INTO APPLICATIONTYPE VALUES (1, 'GENERAL', 'General'), (2, 'COMMERCIAL', 'Commercial'), (3, 'RESIDENTIAL', 'Residential');
 INSERT INTO BLDGAPPSTATUS VALUES ('OPEN', 'Open', 'ISSUED'), ('ISSUED', 'Issued', NULL), ('CLOSED', 'Closed', NULL);
-INSERT INTO BLDGAPP (APBLDGKEY, APNO, APNAME, PRIORITY, APTYPEKEY, STATUS, EXPDTTM, ADDRKEY) VALUES
-    (2, 'B24-0001', 'Smith house addition', 'Normal', 3, 'OPEN', NULL, 2),
-    (3, 'B24-0002', 'Main Street offices', 'High', 2, 'OPEN', '2030-12-31 00:00:00', 3),
-    (4, 'B24-0003', 'Old warehouse', 'Low', 2, 'CLOSED', '2025-01-01 00:00:00', 4);
+INSERT INTO BLDGAPP (APBLDGKEY, APNO, APNAME, PRIORITY, APTYPEKEY, STATUS, EXPDTTM, ADDRKEY, APPGROUPKEY) VALUES
+    (2, 'B24-0001', 'Smith house addition', 'Normal', 3, 'OPEN', NULL, 2, NULL),
+    (3, 'B24-0002', 'Main Street offices', 'High', 2, 'OPEN', '2030-12-31 00:00:00', 3, 2),
+    (4, 'B24-0003', 'Old warehouse', 'Low', 2, 'CLOSED', '2025-01-01 00:00:00', 4, NULL);
 
 INSERT INTO BLDGREVIEWTYPE (REVIEWTYPEKEY, REVIEWTYPE, DESCRIPTION, APTYPEKEY) VALUES
     (2, 'STRUCT', 'Structural review', 2), (3, 'ELEC', 'Electrical review', 2),

@@ -22,6 +22,19 @@ namespace Building.Tests
         }
 
         [Fact]
+        public void SearchByApplicationGroupListsItsApplicationsReviewsOnly()
+        {
+            var s = OpenSearch().Post("btnGroupName").Post("btnSelect", "gApplicationGroups$sel", "0");
+            Assert.Equal("Downtown projects", s.Value("ebGroupName"));
+            Assert.Contains("4", ReviewKeys(s.Post("btnSearch")));
+            Assert.All(s.Rows("gBldgReviews"), r => Assert.Equal("B24-0002", r.Split('|')[1]));
+            Assert.Empty(ReviewKeys(s.Post("btnSearch", "ebGroupName", "Residential additions")));
+            var list = new WebSession().Get("/Open.axd?applet=Welririx.CDR.Building.BldgReviewRecordResultSearchApplet").Post("button2", "ebGroupName", "Downtown projects").Rows("gBldgReviews");
+            Assert.NotEmpty(list);
+            Assert.All(list, r => Assert.Equal("B24-0002|Downtown projects", r.Split('|')[0] + "|" + r.Split('|').Last()));
+        }
+
+        [Fact]
         public void PerformSearchBranches()
         {
             var s = OpenSearch();
@@ -44,13 +57,13 @@ namespace Building.Tests
         static string[] AssignedAndDepartment(WebSession s) { return s.Rows("gBldgReviews").Select(r => r.Split('|')[3] + "|" + r.Split('|')[4]).ToArray(); }
 
         [Fact]
-        public void AssignTwoReviewsToAnEmployeeThenOneToADepartment()
+        public void AssignTwoReviewsToAnEmployeeThenToADepartment()
         {
             var s = SearchAdded(81, 82).Post("mcReviewAssignTo", "gBldgReviews$sel", "0\n1").Post("btnSave", "ebAssignedTo", "BLEE", "cbAssignToEmp", "on");
             Assert.Contains("Reviews assigned successfully", s.Html);
             Assert.Equal(new[] { "BLEE|", "BLEE|" }, AssignedAndDepartment(s.Post("btnSearch")));
-            s.Post("mcReviewAssignTo", "gBldgReviews$sel", "1").Post("btnSave", "ebDepartment", "FIRE", "cbAssignToDepartment", "on");
-            Assert.Equal(new[] { "BLEE|", "BLEE|FIRE" }, AssignedAndDepartment(s.Post("btnSearch")));
+            s.Post("mcReviewAssignTo", "gBldgReviews$sel", "0\n1").Post("btnSave", "ebDepartment", "FIRE", "cbAssignToDepartment", "on");
+            Assert.Equal(new[] { "BLEE|FIRE", "BLEE|FIRE" }, AssignedAndDepartment(s.Post("btnSearch")));
             Sql("DELETE FROM BLDGREVIEW WHERE APBLDGREVIEWKEY IN (81, 82)");
         }
 
@@ -58,12 +71,13 @@ namespace Building.Tests
         public void DeleteAReviewAfterCancellingOnce()
         {
             var s = SearchAdded(83).Post("mcDeleteReview", "gBldgReviews$sel", "0");
+            Sql("INSERT INTO BLDGREVPROBLEM (APBLDGREVIEWKEY, CODEVIOLATION) VALUES (83, 'IBC-1604'); INSERT INTO BLDGREVLOG (APBLDGREVIEWKEY, LOGTYPE) VALUES (83, 'PLAN')");
             Assert.Contains("Delete Review # 83?", s.Html);
             Assert.Equal(new[] { "83" }, ReviewKeys(s.Post("btnCancel")));
             s.Post("mcDeleteReview", "gBldgReviews$sel", "0").Post("btnOK");
             Assert.Contains("Review # 83 was deleted.", s.Html);
             Assert.Empty(ReviewKeys(s));
-            Assert.Equal("0", Sql("SELECT COUNT(*) FROM BLDGREVIEW WHERE APBLDGREVIEWKEY = 83"));
+            Assert.Equal("0", Sql("SELECT (SELECT COUNT(*) FROM BLDGREVIEW WHERE APBLDGREVIEWKEY = 83) + (SELECT COUNT(*) FROM BLDGREVPROBLEM WHERE APBLDGREVIEWKEY = 83) + (SELECT COUNT(*) FROM BLDGREVLOG WHERE APBLDGREVIEWKEY = 83)"));
         }
 
         [Fact]

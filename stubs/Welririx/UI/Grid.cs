@@ -276,7 +276,7 @@ namespace Welririx.UI.Web.Controls
                 {
                     GridState.GridRow row = new GridState.GridRow { Item = item[0], Owner = item[2] as IChildCollection };
                     foreach (GridColumn c in columns)
-                        row.Cells.Add(new GridState.GridCell(c, string.IsNullOrEmpty(c.Bind) ? null : PathValue.Get(item[0], Rest(c.Bind, (int)item[1]))));
+                        row.Cells.Add(new GridState.GridCell(c, string.IsNullOrEmpty(c.Bind) ? null : PathValue.Get(item[0], Rest(c.Bind, (int)item[1], (string)item[3]))));
                     GridState.GridCell keyCell = string.IsNullOrEmpty(KeyColumn) ? null : row.Cells[KeyColumn];
                     IComponent comp = item[0] as IComponent;
                     row.Key = keyCell != null ? keyCell.Value : comp != null ? comp.PrimaryKey : null;
@@ -288,11 +288,11 @@ namespace Welririx.UI.Web.Controls
             state = s;
         }
 
-        static string Rest(string bind, int depth)
+        static string Rest(string bind, int depth, string root)
         {
             string[] parts = bind.Split('.');
             // A Bind without the path to the collection is read on the row's component.
-            return parts.Length > depth ? string.Join(".", parts.Skip(depth)) : bind;
+            return parts.Length > depth && parts[0] == root ? string.Join(".", parts.Skip(depth)) : bind;
         }
 
         /// <summary>The elements of the first collection met along the grid's Bind path (else its first column's),
@@ -311,7 +311,7 @@ namespace Welririx.UI.Web.Controls
             }
             IEnumerable items = o as IEnumerable;
             if (items == null || o is string) yield break;
-            foreach (object item in items) yield return new object[] { item, depth, items };
+            foreach (object item in items) yield return new object[] { item, depth, items, parts[0] };
         }
 
         static string Show(object v)

@@ -37,6 +37,7 @@ namespace Welririx.CDR.Building
         [Reference("STATUS")] public BuildingApplicationStatus BuildingApplicationStatus { get; set; }
         [Column("EXPDTTM")] public DateTime? ExpireDateTime { get; set; }
         [Reference("ADDRKEY")] public Welririx.Property.Address Address { get; set; }
+        [Reference("APPGROUPKEY")] public ApplicationGroup ApplicationGroup { get; set; }
         [Children("APBLDGKEY")] public ReviewCollection Reviews { get; set; }
         [Children("APBLDGKEY")] public ApplicationDetailCollection ApplicationDetails { get; set; }
         [Reference("PROCESSSTATEKEY")] public ProcessState ProcessState { get; set; }
@@ -95,12 +96,13 @@ namespace Welririx.CDR.Building
             return added.Add();
         }
 
-        /// <summary>Deletes a review of this application.</summary>
+        /// <summary>Deletes a review of this application, with its problems, details and log.</summary>
         public Result DeleteReview(IReview review)
         {
             if (review == null || review.ReviewKey <= 1) return new Result(-1, ResultSeverity.Error, "No review to delete.");
             if (review.BuildingApplication.BuildingApplicationKey != BuildingApplicationKey)
                 return new Result(-1, ResultSeverity.Error, "Review # " + review.ReviewKey + " does not belong to application " + ApplicationNumber + ".");
+            review.ProcessCollectionsRecursively = true;
             return ((Review)review).Delete();
         }
 

@@ -74,6 +74,9 @@ namespace Welririx.CDR.Building
         [Children("APBLDGREVIEWKEY")] public ReviewAttachmentCollection ReviewAttachments { get; set; }
         [Children("APBLDGREVIEWKEY")] public LogCollection Log { get; set; }
 
+        /// <summary>The group of the review's application.</summary>
+        public ApplicationGroup ApplicationGroup { get { return BuildingApplication.ApplicationGroup; } }
+
         /// <summary>The review's links to plan copies as stored now.</summary>
         public PlanCopyReviewCollection PlanCopyReviews { get { PlanCopyReviewCollection c = new PlanCopyReviewCollection { Review = ReviewKey }; c.Load(); return c; } }
 
@@ -181,7 +184,7 @@ namespace Welririx.CDR.Building
                 Result found = department.LoadByID();
                 if (!department.IsLoaded) return found.HasFailed ? found : new Result(-1, ResultSeverity.Error, "Invalid department " + department.Code);
             }
-            Department = department;
+            Department = new Department { DepartmentKey = department.DepartmentKey, Code = department.Code, Description = department.Description };
             return Update();
         }
     }
