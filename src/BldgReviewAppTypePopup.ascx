@@ -11,8 +11,8 @@
     </radG:NavigationGroup>
 </radG:NavigationBar>
 <radG:Grid ID="gReviewTypes" runat="server">
-    <radG:GridColumn ID="gcCode" runat="server" Text="Review Type" Bind="ReviewType.Code" />
     <radG:GridColumn ID="gcDescription" runat="server" Text="Description" Bind="ReviewType.Description" />
+    <radG:GridColumn ID="gcCode" runat="server" Text="Review Type" Bind="ReviewType.Code" />
     <radG:GridColumn ID="gcApplicationType" runat="server" Text="Application Type" Bind="ReviewType.ApplicationType.ApplicationType" />
     <radG:GridColumn ID="gcReviewTypeKey" runat="server" Bind="ReviewType.ReviewTypeKey" HideAlways="true" />
 </radG:Grid>

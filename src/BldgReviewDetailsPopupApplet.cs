@@ -144,6 +144,7 @@ namespace Welririx.CDR.Building
 					// Copies the review's type key onto the detail type before the popup opens, so
 					// the query in LoadReviewDetailType is built from it.
 					reviewDetailType.ReviewType.ReviewTypeKey = (((IReviewBase)oReview).ReviewType.ReviewTypeKey);
+					reviewDetailType.ReviewType.LoadByKey();
 				}
 
 				// The application status code is saved for the access check in

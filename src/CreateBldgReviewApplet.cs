@@ -694,6 +694,10 @@ namespace Welririx.CDR.Building
 									{
 										SetControlValue(sControlID, gc.Value.ToString());
 									}
+									else if (gc.Column.Bind.CompareTo("ReviewResults.Code") == 0)
+									{
+										SetControlValue(sControlID, gc.Value.ToString());
+									}
 								}
 							}
 						}

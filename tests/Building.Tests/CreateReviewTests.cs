@@ -38,10 +38,35 @@ namespace Building.Tests
         public void TypeMatchingTwoOpensThePickerAndThePickedTypeIsUsed()
         {
             var s = Save(OpenCreate(), "ELEC");
-            Assert.Equal(new[] { "ELEC|Electrical review|COMMERCIAL", "ELECSVC|Electrical service review|COMMERCIAL" }, s.Rows("gReviewTypes"));
+            Assert.Equal(new[] { "Electrical review|ELEC|COMMERCIAL", "Electrical service review|ELECSVC|COMMERCIAL" }, s.Rows("gReviewTypes"));
             s.Post("btnSelect", "gReviewTypes$sel", "1").Post("btnSave");
             string key = Created(s);
             Assert.Contains(key + "|ELECSVC|BLEE|06/02/2031| ", s.Rows("gReviews"));
+        }
+
+        [Fact]
+        public void TheTypeLookupWritesTheCodeAndATypeTypedOverItIsSaved()
+        {
+            var s = OpenCreate().Post("btnReviewType", "ebApplicationNumber", "B24-0002", "ebReviewType", "STRUCT").Post("btnSelect", "gReviewTypes$sel", "0");
+            Assert.Equal("STRUCT", s.Value("ebReviewType"));
+            string key = Created(Save(s, "ELECSVC"));
+            Assert.Contains(key + "|ELECSVC|BLEE|06/02/2031| ", s.Rows("gReviews"));
+        }
+
+        [Fact]
+        public void TheResultLookupWritesThePickedCode()
+        {
+            var s = OpenCreate().Post("btnReviewResult", "ebApplicationNumber", "B24-0002", "ebReviewType", "STRUCT");
+            Assert.Equal("AP", s.Post("btnSelect", "gReviewResult$sel", "0").Value("ebReviewResult"));
+        }
+
+        [Fact]
+        public void ACorrectedApplicationNumberIsTheOneUsed()
+        {
+            var s = OpenCreate().Post("btnSave", "ebApplicationNumber", "B99-0404", "ebReviewType", "STRUCT");
+            Assert.Contains("There is no application B99-0404.", s.Html);
+            string key = Created(Save(s, "STRUCT"));
+            Assert.Equal("B24-0002", WebSession.Sql("SELECT a.APNO FROM BLDGREVIEW r JOIN BLDGAPP a ON a.APBLDGKEY = r.APBLDGKEY WHERE r.APBLDGREVIEWKEY = " + key));
         }
 
         [Fact]

@@ -52,6 +52,17 @@ namespace Building.Tests
         }
 
         [Fact]
+        public void ACommercialReviewIsOfferedNoResidentialDetailTypes()
+        {
+            new WebSession().Get("/Default.aspx");
+            Sql("INSERT INTO BLDGAPP (APBLDGKEY, APNO, APTYPEKEY, STATUS) VALUES (90, 'B24-0090', 2, 'OPEN');"
+                + "INSERT INTO BLDGREVIEW (APBLDGREVIEWKEY, APBLDGKEY, REVIEWTYPEKEY, TYPENO, ASSIGNEDTO, SUSPDT, DESCRIPTION) VALUES (90, 90, 2, 1, 'JSMITH', '2031-01-01 00:00:00', 'T9')");
+            var s = Open("tpgReviewDetailsPage").Post("btnAddReviewDetail");
+            Assert.Contains("ReviewDetailTypeGrid", s.Html);
+            Assert.Empty(s.Rows("ReviewDetailTypeGrid"));
+        }
+
+        [Fact]
         public void ApplicationDetailsAreAddedOnceShownAndDeleted()
         {
             var s = Open("tpgApplDetailsPage").Post("btnAddApplicationDetail");

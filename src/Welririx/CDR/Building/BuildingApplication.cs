@@ -67,11 +67,14 @@ namespace Welririx.CDR.Building
         /// <summary>The code AddReview fails with when the review type is not one of this application's type.</summary>
         public const long InvalidReviewType = 2943004L;
 
-        /// <summary>Adds the review to this application (found by its number when not loaded): its type,
+        /// <summary>Adds the review to this application (found by its number when not loaded, or by the number
+        /// the review's application holds when that is another): its type,
         /// found by its code when it has no key, must belong to the application's type; its department
         /// is found by its code; it is numbered within its type and issued now unless an issue date is set.</summary>
         public Result AddReview(IReview review)
         {
+            string number = review.BuildingApplication.ApplicationNumber;
+            if (!string.IsNullOrWhiteSpace(number) && number != ApplicationNumber) { ApplicationNumber = number; LoadByID(); }
             if (!IsLoaded) LoadByID();
             if (!IsLoaded) return new Result(-1, ResultSeverity.Error, "There is no application " + ApplicationNumber + ".");
             ReviewType type = review.ReviewType;

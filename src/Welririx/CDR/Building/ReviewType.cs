@@ -1,6 +1,7 @@
 using System;
 using Welririx.Core;
 using Welririx.Core.Business;
+using Welririx.Core.Data;
 
 namespace Welririx.CDR.Building
 {
@@ -27,8 +28,17 @@ namespace Welririx.CDR.Building
         [Reference("APTYPEKEY")] public BuildingApplicationType ApplicationType { get; set; }
         [Reference("ADDONPROCESSSTATEKEY")] public ProcessState AddOnProcessState { get; set; }
 
-        /// <summary>Reloads the chosen type by its key, so its code and application type are the stored ones.</summary>
-        public Result ValidateReviewType() { return LoadByKey(); }
+        /// <summary>Reloads the type by its code within its application type, so its key is the stored one
+        /// (a key left by a lookup may be another type's); none (key 0) when there is no such type.</summary>
+        public Result ValidateReviewType()
+        {
+            DBOperativeCollection where = new DBOperativeCollection();
+            where.Add(new IDOperativeByCommonID("CDR.Building", "ReviewType.ApplicationType", ComparisonOperator.Eq, ApplicationType.ApplicationTypeKey));
+            where.Add(new IDOperativeByCommonID("CDR.Building", "ReviewType.Code", ComparisonOperator.Equals, Code));
+            Result r = Load(where);
+            if (!IsLoaded) ReviewTypeKey = 0;
+            return r;
+        }
     }
 
     public interface IReviewTypeCollection : IComponentCollection
