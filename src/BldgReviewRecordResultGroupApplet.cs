@@ -999,7 +999,7 @@ namespace Welririx.CDR.Building
 		}
 
 		/// <summary>
-		/// Updates the ReviewProblem grid with new/updated information from the ReviewCodeViolation component 
+		/// Updates the ReviewProblem grid with new/updated information from the ReviewProblem component 
 		/// </summary>
 		/// <param name="keys">Array containing mandatory key which contains information to be updated</param>
 		/// <returns>Result Success</returns>

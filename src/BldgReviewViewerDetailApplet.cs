@@ -239,7 +239,7 @@ namespace Welririx.CDR.Building
 			return hasUpdateAccess;
 		}
 		
-    public Result Rule_swpDetails(params object[] keys)
+    public Result Rule_swpDetails()
     {
       Result result = Result.Success;
       string tabId = "tbDetail";
@@ -273,7 +273,7 @@ namespace Welririx.CDR.Building
       return result;		
     }  
 
-    public Result Rule_swpComments(params object[] keys)
+    public Result Rule_swpComments()
     {
       Result result = Result.Success;
       string tabId = "tbComment";

@@ -11,10 +11,15 @@ INSERT INTO TEMPLATESETUP VALUES (1, 'Y');
 
 INSERT INTO APPLICATIONTYPE VALUES (1, 'GENERAL', 'General'), (2, 'COMMERCIAL', 'Commercial'), (3, 'RESIDENTIAL', 'Residential');
 INSERT INTO BLDGAPPSTATUS VALUES ('OPEN', 'Open', 'ISSUED'), ('ISSUED', 'Issued', NULL), ('CLOSED', 'Closed', NULL);
-INSERT INTO BLDGAPP (APBLDGKEY, APNO, APNAME, PRIORITY, APTYPEKEY, STATUS, EXPDTTM, ADDRKEY, APPGROUPKEY) VALUES
-    (2, 'B24-0001', 'Smith house addition', 'Normal', 3, 'OPEN', NULL, 2, NULL),
-    (3, 'B24-0002', 'Main Street offices', 'High', 2, 'OPEN', '2030-12-31 00:00:00', 3, 2),
-    (4, 'B24-0003', 'Old warehouse', 'Low', 2, 'CLOSED', '2025-01-01 00:00:00', 4, NULL);
+-- The applications with their details and sites (at plan check, 2, and closed out, 3).
+INSERT INTO BLDGAPP (APBLDGKEY, APNO, APNAME, PRIORITY, APTYPEKEY, STATUS, EXPDTTM, ADDRKEY, APPGROUPKEY, PROCESSSTATEKEY,
+    WORKTYPE, OCCUPANCYTYPE, BLDGAREA, NOPLANS, NOPAGES, DECLVALUATION, CALCVALUATION, COMMENTS, LOCATION, PARCELKEY, PROPERTYKEY) VALUES
+    (2, 'B24-0001', 'Smith house addition', 'Normal', 3, 'OPEN', NULL, 2, NULL, NULL,
+        'ALT', 'R-3', 450, 2, 12, 85000, 90000, 'Rear addition', 'Rear yard', 2, 2),
+    (3, 'B24-0002', 'Main Street offices', 'High', 2, 'OPEN', '2030-12-31 00:00:00', 3, 2, 2,
+        'NEW', 'B', 12000, 4, 60, 2400000, 2550000, 'Four-storey offices', 'Whole lot', 3, 3),
+    (4, 'B24-0003', 'Old warehouse', 'Low', 2, 'CLOSED', '2025-01-01 00:00:00', 4, NULL, 3,
+        'ALT', 'S-1', 8000, 1, 8, 150000, 150000, 'Roof repair', 'Roof', 4, 4);
 
 INSERT INTO BLDGREVIEWTYPE (REVIEWTYPEKEY, REVIEWTYPE, DESCRIPTION, APTYPEKEY) VALUES
     (2, 'STRUCT', 'Structural review', 2), (3, 'ELEC', 'Electrical review', 2),
@@ -57,7 +62,7 @@ INSERT INTO FILTERGROUPREVTYPE VALUES (2, 2, 5);
 INSERT INTO RESULTGROUPLINK VALUES (2, 2, 'AP'), (3, 2, 'RI'), (4, 2, 'APX');
 
 INSERT INTO ADDRESS VALUES (2, '12', 'Elm St', 'Springfield'), (3, '200', 'Main St', 'Springfield'), (4, '5', 'Dock Rd', 'Springfield');
--- The applications' details and sites. At plan check an application's name is read-only and its
+-- The applications' steps, codes, parcels and properties. At plan check an application's name is read-only and its
 -- page count hidden; a closed-out application hides its site (the constraints' settings: 1 hidden, 2 read-only).
 INSERT INTO PROCESSSTATE VALUES (2, 'Plan check'), (3, 'Closed out');
 INSERT INTO BLDGCONSTRAINT VALUES (2, 6, 2, 2), (3, 8, 2, 1), (4, 1, 3, 1);
@@ -65,12 +70,6 @@ INSERT INTO BLDGCODE VALUES ('ALT', 'Alteration'), ('NEW', 'New construction'), 
     ('B', 'Business'), ('S-1', 'Storage'), ('Normal', 'Normal priority'), ('High', 'Expedited'), ('Low', 'Low priority');
 INSERT INTO PARCEL VALUES (2, '101-22-003', 'Lot 3, Block 22'), (3, '205-10-001', 'Lot 1, Block 10'), (4, '310-02-007', 'Lot 7, Harbor tract');
 INSERT INTO PROPERTY VALUES (2, 'P-1001', 'Smith residence'), (3, 'P-2040', 'Main Street block'), (4, 'P-3007', 'Harbor warehouse');
-UPDATE BLDGAPP SET WORKTYPE = 'ALT', OCCUPANCYTYPE = 'R-3', BLDGAREA = 450, NOPLANS = 2, NOPAGES = 12, DECLVALUATION = 85000,
-    CALCVALUATION = 90000, COMMENTS = 'Rear addition', LOCATION = 'Rear yard', PARCELKEY = 2, PROPERTYKEY = 2 WHERE APBLDGKEY = 2;
-UPDATE BLDGAPP SET PROCESSSTATEKEY = 2, WORKTYPE = 'NEW', OCCUPANCYTYPE = 'B', BLDGAREA = 12000, NOPLANS = 4, NOPAGES = 60,
-    DECLVALUATION = 2400000, CALCVALUATION = 2550000, COMMENTS = 'Four-storey offices', LOCATION = 'Whole lot', PARCELKEY = 3, PROPERTYKEY = 3 WHERE APBLDGKEY = 3;
-UPDATE BLDGAPP SET PROCESSSTATEKEY = 3, WORKTYPE = 'ALT', OCCUPANCYTYPE = 'S-1', BLDGAREA = 8000, NOPLANS = 1, NOPAGES = 8,
-    DECLVALUATION = 150000, CALCVALUATION = 150000, COMMENTS = 'Roof repair', LOCATION = 'Roof', PARCELKEY = 4, PROPERTYKEY = 4 WHERE APBLDGKEY = 4;
 -- Three plan copies of B24-0001 (1 = checked in, 2 = checked out); copy 3 serves review 3.
 INSERT INTO PLANCOPYLOCATION VALUES ('FRONT DESK', 'Front desk'), ('SHELF-A', 'Plan room shelf A');
 INSERT INTO PLANCOPY VALUES

@@ -7,23 +7,21 @@ namespace Building.Tests
     /// rows, their details and logs are removed, and JSMITH's rights restored, after each test.</summary>
     public class DetailTests : IDisposable
     {
-        static string Sql(string sql) { return WebSession.Sql(sql); }
-
         public void Dispose()
         {
-            Sql("DELETE FROM REVIEWDETAILLOG WHERE REVIEWDETAILKEY IN (SELECT REVIEWDETAILKEY FROM REVIEWDETAIL WHERE APBLDGREVIEWKEY = 90);"
+            WebSession.Sql("DELETE FROM REVIEWDETAILLOG WHERE REVIEWDETAILKEY IN (SELECT REVIEWDETAILKEY FROM REVIEWDETAIL WHERE APBLDGREVIEWKEY = 90);"
                 + "DELETE FROM REVIEWDETAIL WHERE APBLDGREVIEWKEY = 90; DELETE FROM APPLICATIONDETAIL WHERE APBLDGKEY = 90;"
                 + "DELETE FROM BLDGREVIEW WHERE APBLDGREVIEWKEY = 90; DELETE FROM BLDGAPP WHERE APBLDGKEY = 90;"
                 + "DELETE FROM ACCESSRIGHT WHERE EMPLOYEEID = 'JSMITH'; INSERT INTO ACCESSRIGHT VALUES ('JSMITH', 'CDR/Building')");
         }
 
-        static void Rights(string rights) { Sql("DELETE FROM ACCESSRIGHT WHERE EMPLOYEEID = 'JSMITH'; INSERT INTO ACCESSRIGHT VALUES " + rights); }
+        static void Rights(string rights) { WebSession.Sql("DELETE FROM ACCESSRIGHT WHERE EMPLOYEEID = 'JSMITH'; INSERT INTO ACCESSRIGHT VALUES " + rights); }
 
         /// <summary>Finds review 90 with the review search, views it and opens the tab.</summary>
         static WebSession Open(string tab)
         {
             var s = new WebSession().Get("/Default.aspx").Get("/Open.axd?applet=Welririx.CDR.Building.SearchBldgReviewsApplet");
-            Sql("INSERT OR IGNORE INTO BLDGAPP (APBLDGKEY, APNO, APTYPEKEY, STATUS) VALUES (90, 'B24-0090', 3, 'OPEN');"
+            WebSession.Sql("INSERT OR IGNORE INTO BLDGAPP (APBLDGKEY, APNO, APTYPEKEY, STATUS) VALUES (90, 'B24-0090', 3, 'OPEN');"
                 + "INSERT OR IGNORE INTO BLDGREVIEW (APBLDGREVIEWKEY, APBLDGKEY, REVIEWTYPEKEY, TYPENO, ASSIGNEDTO, SUSPDT, DESCRIPTION) VALUES (90, 90, 5, 1, 'JSMITH', '2031-01-01 00:00:00', 'T9')");
             return s.Post("btnSearch", "srReviewNo$from", "90", "srReviewNo$to", "90").Post("gBldgReviews$zoom=0:0").Post(tab);
         }
@@ -34,7 +32,7 @@ namespace Building.Tests
             return s.Post("btnAddReviewDetail").Post("ReviewDetailTypeGrid$row", "ReviewDetailTypeGrid$sel", row.ToString()).Post("NavBarSelectButton");
         }
 
-        static string Details() { return Sql("SELECT group_concat(APBLDGREVDTLTYPEKEY) FROM (SELECT APBLDGREVDTLTYPEKEY FROM REVIEWDETAIL WHERE APBLDGREVIEWKEY = 90 ORDER BY 1)"); }
+        static string Details() { return WebSession.Sql("SELECT group_concat(APBLDGREVDTLTYPEKEY) FROM (SELECT APBLDGREVDTLTYPEKEY FROM REVIEWDETAIL WHERE APBLDGREVIEWKEY = 90 ORDER BY 1)"); }
 
         [Fact]
         public void ReviewDetailsAreAddedOncePerTypeAndDeleted()
@@ -55,7 +53,7 @@ namespace Building.Tests
         public void ACommercialReviewIsOfferedNoResidentialDetailTypes()
         {
             new WebSession().Get("/Default.aspx");
-            Sql("INSERT INTO BLDGAPP (APBLDGKEY, APNO, APTYPEKEY, STATUS) VALUES (90, 'B24-0090', 2, 'OPEN');"
+            WebSession.Sql("INSERT INTO BLDGAPP (APBLDGKEY, APNO, APTYPEKEY, STATUS) VALUES (90, 'B24-0090', 2, 'OPEN');"
                 + "INSERT INTO BLDGREVIEW (APBLDGREVIEWKEY, APBLDGKEY, REVIEWTYPEKEY, TYPENO, ASSIGNEDTO, SUSPDT, DESCRIPTION) VALUES (90, 90, 2, 1, 'JSMITH', '2031-01-01 00:00:00', 'T9')");
             var s = Open("tpgReviewDetailsPage").Post("btnAddReviewDetail");
             Assert.Contains("ReviewDetailTypeGrid", s.Html);
@@ -71,7 +69,7 @@ namespace Building.Tests
             Assert.Equal(new[] { "Zoning" }, s.Rows("gridApplicationDetails"));
             Assert.Equal(new[] { "Zoning" }, s.Post("btnEditApplicationDetails").Rows("gApplicationDetails"));
             Assert.Empty(s.Post("btnClose").Post("gridApplicationDetails$delete", "gridApplicationDetails$sel", "0").Rows("gridApplicationDetails"));
-            Assert.Equal("0", Sql("SELECT COUNT(*) FROM APPLICATIONDETAIL WHERE APBLDGKEY = 90"));
+            Assert.Equal("0", WebSession.Sql("SELECT COUNT(*) FROM APPLICATIONDETAIL WHERE APBLDGKEY = 90"));
         }
 
         [Fact]
@@ -80,7 +78,7 @@ namespace Building.Tests
             var s = AddReviewDetail(Open("tpgReviewDetailsPage"), 1).Post("gridReviewDetails$zoom=0:0");
             Assert.Equal("Square footage", s.Value("ebDetailType"));
             s.Post("tbComment").Post("btnSaveClose", "hcComments", "1200 sq ft checked");
-            Assert.Equal("1200 sq ft checked", Sql("SELECT COMMENTS FROM REVIEWDETAIL WHERE APBLDGREVIEWKEY = 90"));
+            Assert.Equal("1200 sq ft checked", WebSession.Sql("SELECT COMMENTS FROM REVIEWDETAIL WHERE APBLDGREVIEWKEY = 90"));
             s.Post("gridReviewDetails$zoom=0:1");
             Assert.Equal("Square footage", s.Value("ebDescription"));
             Assert.Equal("JSMITH|1200 sq ft checked", s.Rows("gDetailsLog")[0].Split(new[] { '|' }, 2)[1]);

@@ -8,23 +8,21 @@ namespace Building.Tests
     /// #1-#3 are keys 70-72 (#3 is out to BLEE for review 71); all removed after each test.</summary>
     public class PlanCopyTests : IDisposable
     {
-        static string Sql(string sql) { return WebSession.Sql(sql); }
-
         public void Dispose()
         {
-            Sql("DELETE FROM BLDGAPP WHERE APBLDGKEY = 70; DELETE FROM BLDGREVIEW WHERE APBLDGKEY = 70;"
+            WebSession.Sql("DELETE FROM BLDGAPP WHERE APBLDGKEY = 70; DELETE FROM BLDGREVIEW WHERE APBLDGKEY = 70;"
                 + "DELETE FROM PLANCOPY WHERE APBLDGKEY = 70; DELETE FROM PLANCOPYREVIEW WHERE APBLDGREVIEWKEY IN (70, 71)");
         }
 
-        static string Copy(int key) { return Sql("SELECT COPYSTATUS || '|' || REVIEWER || '|' || LOCATION FROM PLANCOPY WHERE PLANCOPYKEY = " + key); }
+        static string Copy(int key) { return WebSession.Sql("SELECT COPYSTATUS || '|' || REVIEWER || '|' || LOCATION FROM PLANCOPY WHERE PLANCOPYKEY = " + key); }
 
-        static string LinkedCopy() { return Sql("SELECT group_concat(PLANCOPYKEY) FROM PLANCOPYREVIEW WHERE APBLDGREVIEWKEY = 70"); }
+        static string LinkedCopy() { return WebSession.Sql("SELECT group_concat(PLANCOPYKEY) FROM PLANCOPYREVIEW WHERE APBLDGREVIEWKEY = 70"); }
 
         /// <summary>Adds the data (review 70 linked to the copy key given, if any) and opens the tab.</summary>
         static WebSession OpenTab(int linked)
         {
             var s = new WebSession().Get("/Open.axd?applet=Welririx.CDR.Building.BldgReviewRecordResultSearchApplet");
-            Sql("INSERT INTO BLDGAPP (APBLDGKEY, APNO, APNAME, PRIORITY, APTYPEKEY, STATUS, EXPDTTM) VALUES (70, 'T12', 'T12', 'Low', 3, 'OPEN', NULL);"
+            WebSession.Sql("INSERT INTO BLDGAPP (APBLDGKEY, APNO, APNAME, PRIORITY, APTYPEKEY, STATUS, EXPDTTM) VALUES (70, 'T12', 'T12', 'Low', 3, 'OPEN', NULL);"
                 + "INSERT INTO BLDGREVIEW (APBLDGREVIEWKEY, APBLDGKEY, REVIEWTYPEKEY, TYPENO, ASSIGNEDTO, SUSPDT) VALUES (70, 70, 5, 1, 'JSMITH', '2031-01-01 00:00:00'), (71, 70, 6, 1, 'BLEE', NULL);"
                 + "INSERT INTO PLANCOPY (PLANCOPYKEY, APBLDGKEY, COPYNO, COPYSTATUS, LOCATION, REVIEWER) VALUES (70, 70, 1, 1, 'SHELF-A', ' '), (71, 70, 2, 1, 'FRONT DESK', ' '), (72, 70, 3, 2, ' ', 'BLEE');"
                 + "INSERT INTO PLANCOPYREVIEW (PLANCOPYKEY, APBLDGREVIEWKEY) VALUES (72, 71)" + (linked > 0 ? ", (" + linked + ", 70)" : ""));
@@ -53,7 +51,7 @@ namespace Building.Tests
             Assert.Equal("FRONT DESK", s.Value("ebLocation"));
             Assert.Equal(new[] { "2|CheckedOut|JSMITH|FRONT DESK" }, s.Post("button1").Rows("gPlanCopies"));
             s.Post("btnCheckIn").Post("button1", "ebLocation", "SHELF-A", "htmlComments", "back");
-            Assert.Equal("1| |SHELF-A|back", Sql("SELECT COPYSTATUS || '|' || REVIEWER || '|' || LOCATION || '|' || LOGCOMMENTS FROM PLANCOPY WHERE PLANCOPYKEY = 71"));
+            Assert.Equal("1| |SHELF-A|back", WebSession.Sql("SELECT COPYSTATUS || '|' || REVIEWER || '|' || LOCATION || '|' || LOGCOMMENTS FROM PLANCOPY WHERE PLANCOPYKEY = 71"));
         }
 
         [Fact]

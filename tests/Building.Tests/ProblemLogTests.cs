@@ -11,11 +11,9 @@ namespace Building.Tests
     {
         const string Status = "CDR/Building/Status Codes/Review/Record Review Results/";
 
-        static string Sql(string sql) { return WebSession.Sql(sql); }
-
         public void Dispose()
         {
-            Sql("DELETE FROM BLDGREVIEW WHERE DESCRIPTION = 'T10'; DELETE FROM BLDGREVPROBLEM WHERE APBLDGREVIEWKEY BETWEEN 100 AND 109;"
+            WebSession.Sql("DELETE FROM BLDGREVIEW WHERE DESCRIPTION = 'T10'; DELETE FROM BLDGREVPROBLEM WHERE APBLDGREVIEWKEY BETWEEN 100 AND 109;"
                 + "DELETE FROM BLDGREVLOG WHERE APBLDGREVIEWKEY BETWEEN 100 AND 109; DELETE FROM ACCESSRIGHT WHERE EMPLOYEEID = 'JSMITH'; INSERT INTO ACCESSRIGHT VALUES ('JSMITH', 'CDR/Building')");
         }
 
@@ -23,9 +21,9 @@ namespace Building.Tests
         static WebSession RecordTab(int key, string tab, string rights = null)
         {
             var s = new WebSession().Get("/Default.aspx").Get("/Open.axd?applet=Welririx.CDR.Building.BldgReviewRecordResultSearchApplet");
-            Sql("INSERT INTO BLDGREVIEW (APBLDGREVIEWKEY, APBLDGKEY, REVIEWTYPEKEY, TYPENO, ASSIGNEDTO, SUSPDT, DESCRIPTION) VALUES (" + key + ", 2, 5, 9, 'JSMITH', '2031-01-01 00:00:00', 'T10');"
+            WebSession.Sql("INSERT INTO BLDGREVIEW (APBLDGREVIEWKEY, APBLDGKEY, REVIEWTYPEKEY, TYPENO, ASSIGNEDTO, SUSPDT, DESCRIPTION) VALUES (" + key + ", 2, 5, 9, 'JSMITH', '2031-01-01 00:00:00', 'T10');"
                 + "INSERT INTO BLDGREVPROBLEM (REVIEWPROBLEMKEY, APBLDGREVIEWKEY, CODEVIOLATION) VALUES (" + key + ", " + key + ", 'IPC-305')");
-            if (rights != null) Sql("DELETE FROM ACCESSRIGHT WHERE EMPLOYEEID = 'JSMITH'; INSERT INTO ACCESSRIGHT VALUES " + rights);
+            if (rights != null) WebSession.Sql("DELETE FROM ACCESSRIGHT WHERE EMPLOYEEID = 'JSMITH'; INSERT INTO ACCESSRIGHT VALUES " + rights);
             s.Post("button2");
             s.Post("button3", "gBldgReviews$sel", s.Rows("gBldgReviews").FindIndex(r => r.Split('|')[1] == key.ToString()).ToString());
             return s.Post("tpResultInfo$" + tab);
@@ -48,7 +46,7 @@ namespace Building.Tests
             s.Post("btnResolve", "gReviewProblems$sel", "0\n1").Post("btnSave", "ebResolveCode", "FX", "ebResolutionDateTime", "12/06/2026", "htmlReviewProblemsComments", "done");
             Assert.Equal(new[] { "FX|12/06/2026|done", "FX|12/06/2026|done" }, Cells(s, "gReviewProblems", 3, 4, 6));
             s.Post("gReviewProblems$delete", "gReviewProblems$sel", "0");
-            Assert.Equal("NEC-110", Sql("SELECT group_concat(CODEVIOLATION) FROM BLDGREVPROBLEM WHERE APBLDGREVIEWKEY = 100"));
+            Assert.Equal("NEC-110", WebSession.Sql("SELECT group_concat(CODEVIOLATION) FROM BLDGREVPROBLEM WHERE APBLDGREVIEWKEY = 100"));
         }
 
         [Fact]
@@ -78,7 +76,7 @@ namespace Building.Tests
             s.Post("gEventLog$edit", "gEventLog$sel", "0").Post("btnSave", "ebLogToDate", "12/05/2026 11:00");
             Assert.Equal(new[] { "2" }, Cells(s, "gEventLog", 3));
             Assert.Empty(s.Post("gEventLog$delete", "gEventLog$sel", "0").Rows("gEventLog"));
-            Assert.Equal("0", Sql("SELECT COUNT(*) FROM BLDGREVLOG WHERE APBLDGREVIEWKEY = 103"));
+            Assert.Equal("0", WebSession.Sql("SELECT COUNT(*) FROM BLDGREVLOG WHERE APBLDGREVIEWKEY = 103"));
         }
 
         [Fact]

@@ -10,11 +10,9 @@ namespace Building.Tests
     {
         const string List = "/Open.axd?applet=Welririx.CDR.Building.BldgReviewRecordResultSearchApplet";
 
-        static string Sql(string sql) { return WebSession.Sql(sql); }
-
         public void Dispose()
         {
-            Sql("DELETE FROM BLDGREVIEW WHERE DESCRIPTION = 'T6'; DELETE FROM BLDGREVPROBLEM WHERE APBLDGREVIEWKEY BETWEEN 60 AND 69;"
+            WebSession.Sql("DELETE FROM BLDGREVIEW WHERE DESCRIPTION = 'T6'; DELETE FROM BLDGREVPROBLEM WHERE APBLDGREVIEWKEY BETWEEN 60 AND 69;"
                 + "UPDATE ACCESSRIGHT SET PATH = 'CDR/Building' WHERE EMPLOYEEID = 'JSMITH'");
         }
 
@@ -26,7 +24,7 @@ namespace Building.Tests
         {
             var s = new WebSession().Get(List);
             foreach (int k in keys)
-                Sql("INSERT INTO BLDGREVIEW (APBLDGREVIEWKEY, APBLDGKEY, REVIEWTYPEKEY, TYPENO, ASSIGNEDTO, SUSPDT, DESCRIPTION) VALUES (" + k + ", 2, 5, 9, 'JSMITH', '2031-01-01 00:00:00', 'T6')");
+                WebSession.Sql("INSERT INTO BLDGREVIEW (APBLDGREVIEWKEY, APBLDGKEY, REVIEWTYPEKEY, TYPENO, ASSIGNEDTO, SUSPDT, DESCRIPTION) VALUES (" + k + ", 2, 5, 9, 'JSMITH', '2031-01-01 00:00:00', 'T6')");
             s.Post("button2", "ebReviewer", "JSMITH");
             return s.Post("button3", "gBldgReviews$sel", Array.IndexOf(Keys(s), keys[0].ToString()).ToString());
         }
@@ -40,7 +38,7 @@ namespace Building.Tests
             s.Post("btnSaveClose", "ebReviewResult", "AP");
             Assert.DoesNotContain("60", Keys(s));
             Assert.All(s.Rows("gBldgReviews"), r => Assert.Equal("JSMITH| ", string.Join("|", r.Split('|')[4], r.Split('|')[8])));
-            Assert.Equal("AP|JSMITH|" + DateTime.Today.ToString("yyyy-MM-dd"), Sql("SELECT RESULT || '|' || RESULTBY || '|' || substr(RESULTDTTM, 1, 10) FROM BLDGREVIEW WHERE APBLDGREVIEWKEY = 60"));
+            Assert.Equal("AP|JSMITH|" + DateTime.Today.ToString("yyyy-MM-dd"), WebSession.Sql("SELECT RESULT || '|' || RESULTBY || '|' || substr(RESULTDTTM, 1, 10) FROM BLDGREVIEW WHERE APBLDGREVIEWKEY = 60"));
         }
 
         [Fact]
@@ -48,7 +46,7 @@ namespace Building.Tests
         {
             Assert.Contains("No reviews are selected in the grid.", new WebSession().Get(List).Post("button3").Html);
             Assert.Contains("Invalid Review Result", OpenReview(61).Post("btnAssignReview", "ebReviewResult", "ZZ").Html);
-            Assert.Equal(" ", Sql("SELECT RESULT FROM BLDGREVIEW WHERE APBLDGREVIEWKEY = 61"));
+            Assert.Equal(" ", WebSession.Sql("SELECT RESULT FROM BLDGREVIEW WHERE APBLDGREVIEWKEY = 61"));
         }
 
         [Fact]
@@ -59,19 +57,20 @@ namespace Building.Tests
             Assert.Contains("id=\"ebDueDate_msg\">Invalid value", s.Post("btnOkay", "ebDueDate", "next friday").Html);
             s.Post("btnOkay", "ebAssign", "MJONES", "ebDueDate", "01/15/2031");
             Assert.Equal("62", s.Value("ebReviewNo"));
-            Assert.Equal("RR", Sql("SELECT RESULT FROM BLDGREVIEW WHERE APBLDGREVIEWKEY = 62"));
-            Assert.Equal("1", Sql("SELECT COUNT(*) FROM BLDGREVIEW WHERE DESCRIPTION = 'T6' AND ASSIGNEDTO = 'MJONES' AND SUSPDT = '2031-01-15 00:00:00' AND RESULT = ' '"));
+            Assert.Equal("RR", WebSession.Sql("SELECT RESULT FROM BLDGREVIEW WHERE APBLDGREVIEWKEY = 62"));
+            Assert.Equal("1", WebSession.Sql("SELECT COUNT(*) FROM BLDGREVIEW WHERE DESCRIPTION = 'T6' AND ASSIGNEDTO = 'MJONES' AND SUSPDT = '2031-01-15 00:00:00' AND RESULT = ' '"));
         }
 
         [Fact]
         public void ConfirmingResultWithAnOpenProblemResolvesIt()
         {
             var s = OpenReview(63);
-            Sql("INSERT INTO BLDGREVPROBLEM (REVIEWPROBLEMKEY, APBLDGREVIEWKEY, CODEVIOLATION) VALUES (63, 63, 'IBC-1604')");
+            WebSession.Sql("INSERT INTO BLDGREVPROBLEM (REVIEWPROBLEMKEY, APBLDGREVIEWKEY, CODEVIOLATION) VALUES (63, 63, 'IBC-1604')");
             s.Post("btnAssignReview", "ebReviewResult", "CF");
             Assert.Contains("<h1>Resolution Information</h1>", s.Html);
             s.Post("btnOkay", "EBResolution", "FX");
-            Assert.Equal("CF|FX", Sql("SELECT r.RESULT || '|' || p.RESOLUTIONCODE FROM BLDGREVIEW r JOIN BLDGREVPROBLEM p ON p.APBLDGREVIEWKEY = r.APBLDGREVIEWKEY WHERE r.APBLDGREVIEWKEY = 63"));
+            Assert.Equal("CF|FX", WebSession.Sql("SELECT r.RESULT || '|' || p.RESOLUTIONCODE FROM BLDGREVIEW r JOIN BLDGREVPROBLEM p ON p.APBLDGREVIEWKEY = r.APBLDGREVIEWKEY WHERE r.APBLDGREVIEWKEY = 63"));
+            Assert.DoesNotContain("63", Keys(s.Post("btnCancel")));
         }
 
         [Fact]
@@ -97,7 +96,7 @@ namespace Building.Tests
         public void SearchByAnotherReviewerListsTheirOpenReviews()
         {
             var s = new WebSession().Get(List);
-            Sql("INSERT INTO BLDGREVIEW (APBLDGREVIEWKEY, APBLDGKEY, REVIEWTYPEKEY, TYPENO, ASSIGNEDTO, SUSPDT, DESCRIPTION) VALUES (69, 2, 5, 9, 'MJONES', '2031-01-01 00:00:00', 'T6')");
+            WebSession.Sql("INSERT INTO BLDGREVIEW (APBLDGREVIEWKEY, APBLDGKEY, REVIEWTYPEKEY, TYPENO, ASSIGNEDTO, SUSPDT, DESCRIPTION) VALUES (69, 2, 5, 9, 'MJONES', '2031-01-01 00:00:00', 'T6')");
             Assert.Equal(new[] { "69" }, Keys(s.Post("button2", "ebReviewer", "MJONES")));
             Assert.DoesNotContain("69", Keys(new WebSession().Get(List)));
         }
@@ -115,7 +114,7 @@ namespace Building.Tests
         public void SaveIsDisabledWithoutTheRecordRight()
         {
             new WebSession().Get(List);
-            Sql("UPDATE ACCESSRIGHT SET PATH = 'CDR/Building/Application Types' WHERE EMPLOYEEID = 'JSMITH'");
+            WebSession.Sql("UPDATE ACCESSRIGHT SET PATH = 'CDR/Building/Application Types' WHERE EMPLOYEEID = 'JSMITH'");
             Assert.Contains("value=\"Save\" disabled=\"disabled\"", OpenReview(68).Html);
         }
     }

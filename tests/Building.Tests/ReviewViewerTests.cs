@@ -9,20 +9,18 @@ namespace Building.Tests
     {
         const string Types = "CDR/Building/Application Types/RESIDENTIAL/Review/STRUCT/View Review/";
 
-        static string Sql(string sql) { return WebSession.Sql(sql); }
-
         public void Dispose()
         {
-            Sql("DELETE FROM BLDGREVIEW WHERE DESCRIPTION = 'T8'; DELETE FROM ACCESSRIGHT WHERE EMPLOYEEID = 'JSMITH'; INSERT INTO ACCESSRIGHT VALUES ('JSMITH', 'CDR/Building')");
+            WebSession.Sql("DELETE FROM BLDGREVIEW WHERE DESCRIPTION = 'T8'; DELETE FROM ACCESSRIGHT WHERE EMPLOYEEID = 'JSMITH'; INSERT INTO ACCESSRIGHT VALUES ('JSMITH', 'CDR/Building')");
         }
 
         /// <summary>Searches reviews from..to and zooms on the first.</summary>
         static WebSession Open(string from, string to, string rights = null)
         {
             var s = new WebSession().Get("/Default.aspx").Get("/Open.axd?applet=Welririx.CDR.Building.SearchBldgReviewsApplet");
-            Sql("INSERT OR IGNORE INTO BLDGREVIEW (APBLDGREVIEWKEY, APBLDGKEY, REVIEWTYPEKEY, TYPENO, ASSIGNEDTO, SUSPDT, DESCRIPTION) VALUES "
+            WebSession.Sql("INSERT OR IGNORE INTO BLDGREVIEW (APBLDGREVIEWKEY, APBLDGKEY, REVIEWTYPEKEY, TYPENO, ASSIGNEDTO, SUSPDT, DESCRIPTION) VALUES "
                 + "(40, 2, 5, 8, 'JSMITH', '2031-01-01 00:00:00', 'T8'), (41, 2, 5, 9, 'BLEE', '2031-01-02 00:00:00', 'T8')");
-            if (rights != null) Sql("DELETE FROM ACCESSRIGHT WHERE EMPLOYEEID = 'JSMITH'; INSERT INTO ACCESSRIGHT VALUES " + rights);
+            if (rights != null) WebSession.Sql("DELETE FROM ACCESSRIGHT WHERE EMPLOYEEID = 'JSMITH'; INSERT INTO ACCESSRIGHT VALUES " + rights);
             return s.Post("btnSearch", "srReviewNo$from", from, "srReviewNo$to", to).Post("gBldgReviews$zoom=0:0");
         }
 
@@ -39,7 +37,7 @@ namespace Building.Tests
             s.Post("mcPlanRecordResults").Post("btnSaveClose", "ebReviewResult", "AP");
             Assert.Equal("AP", s.Post("tabPage4").Value("ebReviewResult"));
             s.Post("tabPage1").Post("btEdit").Post("btSave", "ebDueDate", "02/03/2031");
-            Assert.Equal("AP|2031-02-03 00:00:00", Sql("SELECT RESULT || '|' || SUSPDT FROM BLDGREVIEW WHERE APBLDGREVIEWKEY = 40"));
+            Assert.Equal("AP|2031-02-03 00:00:00", WebSession.Sql("SELECT RESULT || '|' || SUSPDT FROM BLDGREVIEW WHERE APBLDGREVIEWKEY = 40"));
         }
 
         [Fact]

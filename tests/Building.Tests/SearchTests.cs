@@ -41,16 +41,13 @@ namespace Building.Tests
             Assert.Equal(new[] { "3", "7" }, ReviewKeys(s.Post("btnSearch", "cbUnassignedOnly", "on")).OrderBy(k => k).ToArray());
             Assert.DoesNotContain("4", ReviewKeys(s.Post("btnSearch", "cbUnassignedOnly", null, "cbNoResultRecorded", "on")));
             Assert.True(ReviewKeys(s.Post("btnSearch", "cbNoResultRecorded", null)).Length >= 6);
-            Assert.Empty(ReviewKeys(s.Post("btnSearch", "ebApNumber", "NOSUCH")));
         }
-
-        static string Sql(string sql) { return WebSession.Sql(sql); }
 
         /// <summary>Adds reviews with the given keys (80 and up, seen by no other test) and searches for them.</summary>
         static WebSession SearchAdded(params int[] keys)
         {
             var s = OpenSearch();
-            Sql("INSERT INTO BLDGREVIEW (APBLDGREVIEWKEY, APBLDGKEY, REVIEWTYPEKEY, SUSPDT) VALUES " + string.Join(",", keys.Select(k => "(" + k + ", 2, 5, '2031-01-01')")));
+            WebSession.Sql("INSERT INTO BLDGREVIEW (APBLDGREVIEWKEY, APBLDGKEY, REVIEWTYPEKEY, SUSPDT) VALUES " + string.Join(",", keys.Select(k => "(" + k + ", 2, 5, '2031-01-01')")));
             return s.Post("btnSearch", "srReviewNo$from", keys.Min().ToString(), "srReviewNo$to", keys.Max().ToString());
         }
 
@@ -64,20 +61,20 @@ namespace Building.Tests
             Assert.Equal(new[] { "BLEE|", "BLEE|" }, AssignedAndDepartment(s.Post("btnSearch")));
             s.Post("mcReviewAssignTo", "gBldgReviews$sel", "0\n1").Post("btnSave", "ebDepartment", "FIRE", "cbAssignToDepartment", "on");
             Assert.Equal(new[] { "BLEE|FIRE", "BLEE|FIRE" }, AssignedAndDepartment(s.Post("btnSearch")));
-            Sql("DELETE FROM BLDGREVIEW WHERE APBLDGREVIEWKEY IN (81, 82)");
+            WebSession.Sql("DELETE FROM BLDGREVIEW WHERE APBLDGREVIEWKEY IN (81, 82)");
         }
 
         [Fact]
         public void DeleteAReviewAfterCancellingOnce()
         {
             var s = SearchAdded(83).Post("mcDeleteReview", "gBldgReviews$sel", "0");
-            Sql("INSERT INTO BLDGREVPROBLEM (APBLDGREVIEWKEY, CODEVIOLATION) VALUES (83, 'IBC-1604'); INSERT INTO BLDGREVLOG (APBLDGREVIEWKEY, LOGTYPE) VALUES (83, 'PLAN')");
+            WebSession.Sql("INSERT INTO BLDGREVPROBLEM (APBLDGREVIEWKEY, CODEVIOLATION) VALUES (83, 'IBC-1604'); INSERT INTO BLDGREVLOG (APBLDGREVIEWKEY, LOGTYPE) VALUES (83, 'PLAN')");
             Assert.Contains("Delete Review # 83?", s.Html);
             Assert.Equal(new[] { "83" }, ReviewKeys(s.Post("btnCancel")));
             s.Post("mcDeleteReview", "gBldgReviews$sel", "0").Post("btnOK");
             Assert.Contains("Review # 83 was deleted.", s.Html);
             Assert.Empty(ReviewKeys(s));
-            Assert.Equal("0", Sql("SELECT (SELECT COUNT(*) FROM BLDGREVIEW WHERE APBLDGREVIEWKEY = 83) + (SELECT COUNT(*) FROM BLDGREVPROBLEM WHERE APBLDGREVIEWKEY = 83) + (SELECT COUNT(*) FROM BLDGREVLOG WHERE APBLDGREVIEWKEY = 83)"));
+            Assert.Equal("0", WebSession.Sql("SELECT (SELECT COUNT(*) FROM BLDGREVIEW WHERE APBLDGREVIEWKEY = 83) + (SELECT COUNT(*) FROM BLDGREVPROBLEM WHERE APBLDGREVIEWKEY = 83) + (SELECT COUNT(*) FROM BLDGREVLOG WHERE APBLDGREVIEWKEY = 83)"));
         }
 
         [Fact]

@@ -8,11 +8,9 @@ namespace Building.Tests
     /// <summary>The to-do list and the calendar; the reviews these tests add (description T11) are removed after each test.</summary>
     public class ToDoCalendarTests : IDisposable
     {
-        static string Sql(string sql) { return WebSession.Sql(sql); }
+        static void AddReview(int key, string due) { WebSession.Sql("INSERT INTO BLDGREVIEW (APBLDGREVIEWKEY, APBLDGKEY, REVIEWTYPEKEY, TYPENO, ASSIGNEDTO, SUSPDT, DESCRIPTION) VALUES (" + key + ", 2, 5, 9, 'JSMITH', '" + due + "', 'T11')"); }
 
-        static void AddReview(int key, string due) { Sql("INSERT INTO BLDGREVIEW (APBLDGREVIEWKEY, APBLDGKEY, REVIEWTYPEKEY, TYPENO, ASSIGNEDTO, SUSPDT, DESCRIPTION) VALUES (" + key + ", 2, 5, 9, 'JSMITH', '" + due + "', 'T11')"); }
-
-        public void Dispose() { Sql("DELETE FROM BLDGREVIEW WHERE DESCRIPTION = 'T11'"); }
+        public void Dispose() { WebSession.Sql("DELETE FROM BLDGREVIEW WHERE DESCRIPTION = 'T11'"); }
 
         static WebSession Open(string link)
         {
@@ -39,7 +37,7 @@ namespace Building.Tests
             Assert.Contains("/BldgReviewRecordResult.aspx", s.Url);
             s.Post("btnSaveClose", "ebReviewResult", "AP");
             Assert.Equal(new[] { "5", "2" }, Keys(s, "gToDoList"));
-            Assert.Equal("AP", Sql("SELECT RESULT FROM BLDGREVIEW WHERE APBLDGREVIEWKEY = 70"));
+            Assert.Equal("AP", WebSession.Sql("SELECT RESULT FROM BLDGREVIEW WHERE APBLDGREVIEWKEY = 70"));
         }
 
         [Fact]
@@ -79,7 +77,7 @@ namespace Building.Tests
             Assert.Contains("Invalid date", s.Html);
             s.Post("btReschedule", "gItems$sel", "0", "ebNewDate", "12/16/2026");
             Assert.Empty(s.Rows("gItems"));
-            Assert.Equal("MJONES|2026-12-16 00:00:00", Sql("SELECT ASSIGNEDTO || '|' || SUSPDT FROM BLDGREVIEW WHERE APBLDGREVIEWKEY = 71"));
+            Assert.Equal("MJONES|2026-12-16 00:00:00", WebSession.Sql("SELECT ASSIGNEDTO || '|' || SUSPDT FROM BLDGREVIEW WHERE APBLDGREVIEWKEY = 71"));
             Assert.Contains("71|12/16/2026|MJONES|Building review|STRUCT review", s.Post("btDay", "ebDate", "12/16/2026").Rows("gItems"));
             Assert.Equal("2 review(s) due", Day(s.Post("btMonth"), 16));
         }

@@ -42,7 +42,7 @@ namespace Welririx.Core.Calendar
     {
         public DetailCalendarItem(string key, DateTime start, DateTime end, string itemType, string employeeId, string description, object tag)
         {
-            Key = key; Start = start; End = end; ItemType = itemType; EmployeeId = employeeId; Description = description; Tag = tag;
+            Key = key; Start = start; End = end; ItemType = itemType; EmployeeId = employeeId; Description = description;
         }
         public string Key { get; private set; }
         public DateTime Start { get; private set; }
@@ -50,7 +50,6 @@ namespace Welririx.Core.Calendar
         public string ItemType { get; private set; }
         public string EmployeeId { get; private set; }
         public string Description { get; private set; }
-        public object Tag { get; private set; }
         public bool CanReschedule { get; set; }
     }
 

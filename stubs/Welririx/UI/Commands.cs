@@ -63,8 +63,6 @@ namespace Welririx.UI.Web.Controls
             return null;
         }
 
-        public IList<string> Messages { get { return messages; } }
-
         public List<string> TakeMessages()
         {
             List<string> copy = new List<string>(messages);

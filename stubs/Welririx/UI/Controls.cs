@@ -207,8 +207,6 @@ namespace Welririx.UI.Web.Controls
         public string PanelID { get; set; }
     }
 
-    public class TextButton : Button { }
-
     public class DropDownItem : Button { }
 
     public class MenuCommand : Button

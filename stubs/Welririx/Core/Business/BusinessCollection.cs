@@ -34,9 +34,6 @@ namespace Welririx.Core.Business
             set { userInfo = value; }
         }
 
-        /// <summary>The elements in memory, without loading.</summary>
-        protected List<IComponent> InnerList { get { return items; } }
-
         /// <summary>Loads by the filter properties that hold a non-default value, else by the owning
         /// component's key, else every row.</summary>
         public virtual Result Load()

@@ -239,7 +239,7 @@ namespace Welririx.Core.Business
                 {
                     SqlQuery q;
                     sql = SelectSql(c.Map, where, orderBy, out q);
-                    List<Dictionary<string, object>> rows = scope.ReadRows(sql + " LIMIT 1", q.Parameters, false);
+                    List<Dictionary<string, object>> rows = scope.ReadRows(sql + " LIMIT 1", q.Parameters);
                     if (rows.Count == 0)
                     {
                         c.IsLoaded = false;
@@ -302,7 +302,7 @@ namespace Welririx.Core.Business
                 {
                     SqlQuery q;
                     sql = SelectSql(m, where, orderBy, out q);
-                    foreach (Dictionary<string, object> row in scope.ReadRows(sql, q.Parameters, false))
+                    foreach (Dictionary<string, object> row in scope.ReadRows(sql, q.Parameters))
                     {
                         BusinessComponent e = (BusinessComponent)BusinessComponent.CreateAt(elementType, level);
                         Fill(e, row, level, false);
@@ -393,7 +393,7 @@ namespace Welririx.Core.Business
             string sql = SelectSql(tm, ByColumns(tm, new[] { new KeyValuePair<string, object>(column, fk) }), null, out q);
             using (DbScope scope = Db.Open())
             {
-                List<Dictionary<string, object>> rows = scope.ReadRows(sql + " LIMIT 1", q.Parameters, true);
+                List<Dictionary<string, object>> rows = scope.ReadRows(sql + " LIMIT 1", q.Parameters);
                 if (rows.Count > 0) Fill(bc, rows[0], level, false);
             }
         }

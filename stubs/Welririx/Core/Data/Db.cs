@@ -8,7 +8,6 @@ using System.Configuration;
 using System.Data;
 using System.Globalization;
 using System.IO;
-using System.Text;
 using Mono.Data.Sqlite;
 
 namespace Welririx.Core.Data
@@ -164,10 +163,7 @@ namespace Welririx.Core.Data
         {
             using (DbScope scope = Open())
             using (SqliteCommand cmd = scope.Command(sql, parameters))
-            {
-                scope.Session.RowCache.Clear();
                 return cmd.ExecuteNonQuery();
-            }
         }
 
         public static int Execute(string sql, IDictionary<string, object> parameters)
@@ -267,7 +263,6 @@ namespace Welririx.Core.Data
             if (s == null || s.Transaction == null || s.Savepoints.Count == 0) return Result.Success;
             try
             {
-                s.RowCache.Clear();
                 int level = s.Savepoints.Count - 1;
                 s.Savepoints.RemoveAt(level);
                 if (level > 0)
@@ -359,10 +354,6 @@ namespace Welririx.Core.Data
         public readonly object HttpContext;
         public int Depth;
 
-        /// <summary>Rows read by one-row lookups, dropped on every write.</summary>
-        public readonly Dictionary<string, List<Dictionary<string, object>>> RowCache =
-            new Dictionary<string, List<Dictionary<string, object>>>();
-
         public void Abandon()
         {
             try { if (Transaction != null) Transaction.Rollback(); } catch (Exception) { }
@@ -401,20 +392,10 @@ namespace Welririx.Core.Data
             return cmd;
         }
 
-        /// <summary>Reads rows as column-name → stored value maps; cached when asked (one-row lookups).</summary>
-        public List<Dictionary<string, object>> ReadRows(string sql, List<KeyValuePair<string, object>> parameters, bool cache)
+        /// <summary>Reads rows as column-name → stored value maps.</summary>
+        public List<Dictionary<string, object>> ReadRows(string sql, List<KeyValuePair<string, object>> parameters)
         {
-            string cacheKey = null;
-            List<Dictionary<string, object>> rows;
-            if (cache)
-            {
-                StringBuilder sb = new StringBuilder(sql);
-                foreach (KeyValuePair<string, object> p in parameters)
-                    sb.Append('\u0001').Append(p.Key).Append('=').Append(Convert.ToString(DbValue.ToDb(p.Value), CultureInfo.InvariantCulture));
-                cacheKey = sb.ToString();
-                if (Session.RowCache.TryGetValue(cacheKey, out rows)) return rows;
-            }
-            rows = new List<Dictionary<string, object>>();
+            List<Dictionary<string, object>> rows = new List<Dictionary<string, object>>();
             using (SqliteCommand cmd = Command(sql, parameters))
             using (SqliteDataReader r = cmd.ExecuteReader())
             {
@@ -429,13 +410,11 @@ namespace Welririx.Core.Data
                     rows.Add(row);
                 }
             }
-            if (cache) Session.RowCache[cacheKey] = rows;
             return rows;
         }
 
         public int Execute(string sql, List<KeyValuePair<string, object>> parameters)
         {
-            Session.RowCache.Clear();
             using (SqliteCommand cmd = Command(sql, parameters)) return cmd.ExecuteNonQuery();
         }
 

@@ -199,7 +199,7 @@ namespace Welririx.Core.Data
                 for (int i = 0; i < cols.Count; i++) t.Columns.Add(names[i], ColumnType(cols[i].ValueType));
                 using (DbScope scope = Db.Open())
                 {
-                    foreach (Dictionary<string, object> row in scope.ReadRows(sql, q.Parameters, false))
+                    foreach (Dictionary<string, object> row in scope.ReadRows(sql, q.Parameters))
                     {
                         DataRow dr = t.NewRow();
                         for (int i = 0; i < cols.Count; i++)

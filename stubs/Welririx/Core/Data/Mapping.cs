@@ -155,7 +155,6 @@ namespace Welririx.Core.Data
         public bool IsMapped { get { return Table != null; } }
 
         public IEnumerable<FieldMap> Columns { get { return Fields.Where(f => f.Kind == FieldKind.Column); } }
-        public IEnumerable<FieldMap> References { get { return Fields.Where(f => f.Kind == FieldKind.Reference); } }
         public IEnumerable<FieldMap> Children { get { return Fields.Where(f => f.Kind == FieldKind.Children); } }
 
         /// <summary>True when the key is an integer that Add gives out.</summary>

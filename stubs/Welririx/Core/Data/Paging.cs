@@ -11,10 +11,6 @@ namespace Welririx.Core.Data.Paging
     {
         public DataTablePager() { }
         public DataTablePager(string tableName) : base(tableName) { }
-
-        public int PageSize { get; set; }
-        public int PageIndex { get; set; }
-        public int TotalRowCount { get { return Rows.Count; } }
     }
 
     public class DataSetPager
