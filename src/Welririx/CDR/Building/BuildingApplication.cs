@@ -74,7 +74,7 @@ namespace Welririx.CDR.Building
         public Result AddReview(IReview review)
         {
             string number = review.BuildingApplication.ApplicationNumber;
-            if (!string.IsNullOrWhiteSpace(number) && number != ApplicationNumber) { ApplicationNumber = number; LoadByID(); }
+            if (!string.IsNullOrWhiteSpace(number) && number != ApplicationNumber) { ApplicationNumber = number; IsLoaded = false; }
             if (!IsLoaded) LoadByID();
             if (!IsLoaded) return new Result(-1, ResultSeverity.Error, "There is no application " + ApplicationNumber + ".");
             ReviewType type = review.ReviewType;
