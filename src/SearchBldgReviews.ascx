@@ -28,7 +28,7 @@
     <radG:CheckBox ID="cbNoResultRecorded" runat="server" LabelText="No result recorded" />
     <radG:Label ID="lblAddress" runat="server" Text="Address:" />
     <radG:UserControlContainer ID="uccAddress" runat="server" />
-    <radG:MapDrawer ID="MapDrawer1" runat="server" />
+    <radG:MapDrawer ID="MapDrawer1" runat="server" LabelText="Map:" Bind="Review" EventName="OnReviewAssignToFromGIS" Text="Assign To" />
 </radG:GroupBox>
 <radG:NavigationBar ID="nbSearchBldgReview" runat="server">
     <radG:NavigationGroup runat="server">

@@ -19,14 +19,34 @@ namespace Building.Tests
         static string[] Keys(WebSession s) { return s.Rows("gBldgReviews").Select(r => r.Split('|')[1]).ToArray(); }
 
         /// <summary>Opens the list (its search makes the database), adds open structural reviews of
-        /// JSMITH, searches again and records the first.</summary>
-        static WebSession OpenReview(params int[] keys)
+        /// JSMITH and searches again.</summary>
+        static WebSession ListWith(params int[] keys)
         {
             var s = new WebSession().Get(List);
             foreach (int k in keys)
                 WebSession.Sql("INSERT INTO BLDGREVIEW (APBLDGREVIEWKEY, APBLDGKEY, REVIEWTYPEKEY, TYPENO, ASSIGNEDTO, SUSPDT, DESCRIPTION) VALUES (" + k + ", 2, 5, 9, 'JSMITH', '2031-01-01 00:00:00', 'T6')");
-            s.Post("button2", "ebReviewer", "JSMITH");
-            return s.Post("button3", "gBldgReviews$sel", Array.IndexOf(Keys(s), keys[0].ToString()).ToString());
+            return s.Post("button2", "ebReviewer", "JSMITH");
+        }
+
+        /// <summary>The list with those reviews added, recording the first.</summary>
+        static WebSession OpenReview(params int[] keys)
+        {
+            var s = ListWith(keys);
+            return s.Post("button3", "gBldgReviews$sel", Row(s, keys[0]));
+        }
+
+        static string Row(WebSession s, int key) { return Array.IndexOf(Keys(s), key.ToString()).ToString(); }
+
+        [Fact]
+        public void GridEventRecordsOneSelectedReviewOrTheGroupOfSeveral()
+        {
+            var s = ListWith(60, 61);
+            Assert.Contains("60", Keys(s.Post("gBldgReviews$list")));
+            Assert.DoesNotContain("class=\"message\"", s.Html);
+            Assert.Equal("61", s.Post("gBldgReviews$list", "gBldgReviews$sel", Row(s, 61)).Value("ebReviewNo"));
+            s = ListWith();
+            s.Post("gBldgReviews$list", "gBldgReviews$sel", Row(s, 60) + "\n" + Row(s, 61)).Post("nbSave", "ebRevResult", "AP");
+            Assert.Equal("2", WebSession.Sql("SELECT COUNT(*) FROM BLDGREVIEW WHERE DESCRIPTION = 'T6' AND RESULT = 'AP'"));
         }
 
         [Fact]

@@ -65,6 +65,17 @@ namespace Building.Tests
         }
 
         [Fact]
+        public void AssignTheReviewsCheckedOnTheMap()
+        {
+            var s = SearchAdded(84, 85, 86);
+            Assert.Equal(new[] { "84", "85", "86" }, ReviewKeys(s.Post("MapDrawer1")));
+            Assert.DoesNotContain("class=\"message\"", s.Html);
+            s.Post("MapDrawer1", "MapDrawer1$sel", "84\n86").Post("btnSave", "ebAssignedTo", "BLEE", "cbAssignToEmp", "on");
+            Assert.Equal("84|86", WebSession.Sql("SELECT group_concat(APBLDGREVIEWKEY, '|') FROM BLDGREVIEW WHERE ASSIGNEDTO = 'BLEE' AND APBLDGREVIEWKEY BETWEEN 84 AND 86"));
+            WebSession.Sql("DELETE FROM BLDGREVIEW WHERE APBLDGREVIEWKEY IN (84, 85, 86)");
+        }
+
+        [Fact]
         public void DeleteAReviewAfterCancellingOnce()
         {
             var s = SearchAdded(83).Post("mcDeleteReview", "gBldgReviews$sel", "0");

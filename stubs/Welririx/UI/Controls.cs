@@ -5,10 +5,13 @@ using System;
 using System.Collections;
 using System.Collections.Specialized;
 using System.ComponentModel;
+using System.Linq;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using Welririx.Core;
+using Welririx.Core.Business;
+using IComponent = Welririx.Core.Business.IComponent;
 
 namespace Welririx.UI.Web.Controls
 {
@@ -258,10 +261,42 @@ namespace Welririx.UI.Web.Controls
 
     public class NavigationGroup : WelririxControl { }
 
-    /// <summary>Stand-in for the map drawing control: no map is drawn here.</summary>
-    public class MapDrawer : WelririxControl
+    /// <summary>Stand-in for the map drawing control, a host that is not rebuilt here: it draws no map but lists
+    /// the components of the collection its Bind names, each with a checkbox, and its button raises its
+    /// EventName with a ComponentList of the checked ones.</summary>
+    public class MapDrawer : WelririxControl, IEventControl
     {
-        protected override void Render(HtmlTextWriter w) { }
+        public string EventName { get; set; }
+
+        System.Collections.Generic.IEnumerable<IComponent> Shown
+        {
+            get
+            {
+                VisualApplet applet = WPage == null ? null : WPage.AppletFor(this);
+                IEnumerable items = applet == null ? null : applet.CompList.Find(Bind ?? "") as IEnumerable;
+                return items == null ? new IComponent[0] : items.OfType<IComponent>();
+            }
+        }
+
+        public string PostedEvent(NameValueCollection form, out object argument)
+        {
+            argument = null;
+            if (form[UniqueID] == null) return null;
+            string[] picked = form.GetValues(UniqueID + "$sel") ?? new string[0];
+            ComponentList list = new ComponentList();
+            foreach (IComponent c in Shown)
+                if (picked.Contains(Converter.CastToString(c.PrimaryKey))) list.Add(c, Converter.CastToString(c.PrimaryKey));
+            argument = list;
+            return EventName ?? "";
+        }
+
+        protected override void RenderBody(HtmlTextWriter w)
+        {
+            RenderLabel(w);
+            foreach (IComponent c in Shown)
+                w.Write("<label><input type=\"checkbox\" name=\"" + UniqueID + "$sel\" value=\"" + Enc(c.PrimaryKey) + "\" /> " + Enc(c.PrimaryKey) + "</label> ");
+            w.Write("<input type=\"submit\" id=\"" + ClientID + "\" name=\"" + UniqueID + "\" value=\"" + Enc(Text ?? "...") + "\" />");
+        }
     }
 
     /// <summary>Stand-in for the attachment list: it lists nothing, and keeps the access ids it is given.</summary>

@@ -232,6 +232,13 @@ namespace Welririx.UI.Web.Controls
                 return EventName ?? "";
             }
             if (form[UniqueID + "$row"] != null) return EventName;
+            if (form[UniqueID + "$list"] != null)
+            {
+                ComponentList list = new ComponentList();
+                foreach (GridState.GridRow row in state.SelectedRows) list.Add(row.Item, list.Count.ToString());
+                argument = list;
+                return EventName;
+            }
             if (form[UniqueID + "$delete"] != null)
             {
                 state.DeletedKeys.Clear();
@@ -332,6 +339,17 @@ namespace Welririx.UI.Web.Controls
             }
         }
 
+        /// <summary>A multi-select grid whose EventName takes a ComponentList raises it with the selected rows' components.</summary>
+        bool ListEvent
+        {
+            get
+            {
+                VisualApplet applet = WPage == null ? null : WPage.AppletFor(this);
+                return MultiSelect && applet != null && applet.GetType().GetMethods().Any(m => m.Name == EventName
+                    && m.GetParameters().Select(p => p.ParameterType).SequenceEqual(new[] { typeof(ComponentList) }));
+            }
+        }
+
         protected override void Render(HtmlTextWriter w)
         {
             if (WPage != null && !WPage.IsShown(this)) return;
@@ -367,6 +385,7 @@ namespace Welririx.UI.Web.Controls
             if (CanAdd && !string.IsNullOrEmpty(AddEventName)) w.Write("<input type=\"submit\" name=\"" + UniqueID + "$add\" value=\"Add\" />");
             if (CanEdit && !string.IsNullOrEmpty(EventName) && state.Rows.Count > 0) w.Write("<input type=\"submit\" name=\"" + UniqueID + "$edit\" value=\"Change\" />");
             if (CanDelete && state.Rows.Count > 0) w.Write("<input type=\"submit\" name=\"" + UniqueID + "$delete\" value=\"Delete\" />");
+            if (ListEvent) w.Write("<input type=\"submit\" name=\"" + UniqueID + "$list\" value=\"Open selected\" />");
             RenderValidation(w);
         }
     }
