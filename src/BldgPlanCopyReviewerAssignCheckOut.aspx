@@ -16,6 +16,7 @@
         <radG:NavigationGroup runat="server">
             <radG:Button ID="button1" runat="server" Text="Save" EventName="OnSavePlanCopy" />
             <radG:Button ID="button2" runat="server" Text="Close" EventName="OnClosePlanCopy" />
+            <radG:Button ID="button3" runat="server" Text="Log History" EventName="OnLogHistory" GridID="gPlanCopy" />
         </radG:NavigationGroup>
     </radG:NavigationBar>
 </form>

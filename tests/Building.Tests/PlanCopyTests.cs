@@ -66,6 +66,18 @@ namespace Building.Tests
         }
 
         [Fact]
+        public void LogHistoryOfThePickedCopyShowsTheCommentsSaved()
+        {
+            var s = OpenTab(0).Post("btnAssignCheckOut").Post("button1", "gPlanCopy$sel", "0", "htmlComments", "Sent to the fire desk");
+            s.Post("btnAssignCheckOut").Post("button1", "gPlanCopy$sel", "0", "ebCheckInLocation", "SHELF-A", "htmlComments", "Back from the fire desk");
+            Assert.Contains("<h1>Plan Copy Log</h1>", s.Post("btnAssignCheckOut").Post("button3").Html);
+            s.Post("btnClose").Post("button3", "gPlanCopy$sel", "0");
+            Assert.Equal("1|CheckedIn|SHELF-A", string.Join("|", s.Value("ebCopyNo"), s.Value("ebStatus"), s.Value("ebLocation")));
+            Assert.Contains(">Sent to the fire deskBack from the fire desk</textarea>", s.Html);
+            Assert.Equal(new[] { "1|CheckedIn|SHELF-A" }, s.Post("btnClose").Rows("gPlanCopy"));
+        }
+
+        [Fact]
         public void AssignWithACopyLinkedChangesTheLinkOnly()
         {
             var s = OpenTab(71).Post("btnAssign");

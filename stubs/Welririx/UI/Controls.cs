@@ -180,13 +180,16 @@ namespace Welririx.UI.Web.Controls
         public bool DefaultButton { get; set; }
         public bool HasAccessKey { get; set; }
         public string AccessKeyValue { get; set; }
+        /// <summary>A grid on the page whose picked row's key the button hands to its event.</summary>
+        public string GridID { get; set; }
 
         [PersistenceMode(PersistenceMode.InnerProperty), DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
         public PopupScreen PopupScreen { get { return popup; } }
 
         public virtual string PostedEvent(NameValueCollection form, out object argument)
         {
-            argument = null;
+            Grid grid = string.IsNullOrEmpty(GridID) ? null : NamingContainer.FindControl(GridID) as Grid;
+            argument = grid == null ? null : ((GridState)grid.Value).SelectedKey;
             return form[UniqueID] != null ? (EventName ?? "") : null;
         }
 
