@@ -121,9 +121,9 @@ namespace Welririx.CDR.Building
             Result result = Result.Success;
             try
             {
-                // An empty info array means the popup closed without a selection, so the control
-                // is left unchanged.
-                if (info.Length > 0)
+                // An empty info array or a null key means the popup closed without a selection, so
+                // the control is left unchanged.
+                if (info.Length > 0 && info[0] != null)
                 {
                     // Depends on OnPlanCopyNoPopupRule having stored the source control ID first;
                     // if the session entry is gone, ToString throws and the error box is shown.
@@ -197,9 +197,11 @@ namespace Welririx.CDR.Building
                             planCopyReview.PlanCopy = planCopy;
                             planCopyReview.Review = bldgReview;
                             result = planCopyReview.AssignReview();
-                            // The window closes with the plan copy key even when AssignReview
-                            // failed; the failure is visible only in the returned result.
-                            CloseModalView(new object[] { planCopy.PlanCopyKey });
+                            // The window stays open when AssignReview failed.
+                            if (result.IsSuccess)
+                            {
+                                CloseModalView(new object[] { planCopy.PlanCopyKey });
+                            }
                             break;
                         }
                     }

@@ -107,11 +107,9 @@ namespace Welririx.CDR.Building
         protected override Result InitialLoad()
         {
             Result result = Result.Success;
-            // The base result is discarded when the next line assigns the LoadPlanCopies result
-            // over it.
             result += base.InitialLoad();
 
-            result = LoadPlanCopies();
+            result += LoadPlanCopies();
             return result;
         }
         #endregion
@@ -131,7 +129,7 @@ namespace Welririx.CDR.Building
             Object[] searchInfo = new object[1];
 
             // Returns null when the grid has no state; the popup then closes with a single null
-            // element and the caller writes an empty string into its source control.
+            // element and the caller leaves its source control unchanged.
             GridState gridState = (GridState)GetControlValue("PlanCopyGrid");
 
             if (gridState != null)
@@ -162,8 +160,7 @@ namespace Welririx.CDR.Building
 
 
         /// <summary>
-        /// Adds copies that are checked in and not already linked to the given review; called once
-        /// per review, so a copy free under several reviews is added once for each of them.
+        /// Adds copies that are checked in and not linked to any of the given links' reviews.
         /// </summary>
         private Result FilterPlanCopies(IPlanCopyReviewCollection planCopyReviews, IPlanCopyCollection planCopies, IPlanCopyCollection planCopyCollection)
         {
@@ -188,6 +185,8 @@ namespace Welririx.CDR.Building
             // review lookup and every copy is listed.
             IReviewCollection reviewCollection = (IReviewCollection)ServerApplication.NewComponent("Welririx.CDR.Building.ReviewCollection", null, CurrentUser);
             IPlanCopyReviewCollection planCopyReviewCollection = (IPlanCopyReviewCollection)ServerApplication.NewComponent("Welririx.CDR.Building.PlanCopyReviewCollection", null, CurrentUser);
+            // The links of all the reviews, gathered so that the copies are filtered once.
+            IPlanCopyReviewCollection linkedPlanCopyReviews = (IPlanCopyReviewCollection)ServerApplication.NewComponent("Welririx.CDR.Building.PlanCopyReviewCollection", null, CurrentUser);
 
             if ((reviewCollection != null) && (planCopyReviewCollection != null))
             {
@@ -209,9 +208,16 @@ namespace Welririx.CDR.Building
                         // count as found.
                         if (planCopyResult.IsSuccess && (!planCopyResult.IsNoDataFound))
                         {
-                            result += FilterPlanCopies(planCopyReviewCollection, planCopies, planCopyCollection);
+                            foreach (IPlanCopyReview planCopyReview in planCopyReviewCollection)
+                            {
+                                linkedPlanCopyReviews.Add(planCopyReview);
+                            }
                             foundPlanCopyReviews = true;
                         }
+                    }
+                    if (foundPlanCopyReviews)
+                    {
+                        result += FilterPlanCopies(linkedPlanCopyReviews, planCopies, planCopyCollection);
                     }
                 }
             }

@@ -194,7 +194,7 @@ namespace Welririx.CDR.Building
             Result result = Result.Success;
             try
             {
-                if (info.Length > 0)
+                if (info.Length > 0 && info[0] != null)
                 {
                     SetControlValue(VContext.Session[this.SessionPopupSource].ToString(), info[0].ToString());
                 }

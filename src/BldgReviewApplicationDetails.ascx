@@ -1,5 +1,5 @@
 <%@ Control Language="C#" %>
-<radG:Grid ID="gridApplicationDetails" runat="server" CanDelete="true">
+<radG:Grid ID="gridApplicationDetails" runat="server" CanDelete="true" MultiSelect="true">
     <radG:GridColumn ID="gcApplicationDetail" runat="server" Text="Application Detail" Bind="Review.BuildingApplication.ApplicationDetails.ApplicationDetailType.Description" />
 </radG:Grid>
 <radG:Button ID="btnAddApplicationDetail" runat="server" Text="Add" EventName="OnAddApplicationDetail" />

@@ -363,8 +363,7 @@ namespace Welririx.CDR.Building
 			Result result  = Result.Success;
 
 			ILog log = (ILog)NewComponent("Welririx.CDR.Building.Log");
-			// GetGridID never returns null; it returns "" for an empty list, or the last name in
-			// the list when none matches.
+			// GetGridID never returns null; it returns "" when no name in the list matches.
 			string gridName = GetGridID("gEventLog");
 
 			if(gridName != null)
@@ -483,10 +482,9 @@ namespace Welririx.CDR.Building
 
 			for (int i = 0; i < m_GridNamesList.Count; i++)
 			{	
-				sGridName = (string)m_GridNamesList[i];
-
-				if (sGridName.EndsWith(sGridID))
+				if (((string)m_GridNamesList[i]).EndsWith(sGridID))
 				{
+					sGridName = (string)m_GridNamesList[i];
 					break;
 				}
 			}

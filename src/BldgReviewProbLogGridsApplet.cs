@@ -251,9 +251,17 @@ namespace Welririx.CDR.Building
 				if (nAction == m_nActionUpd)
 				{
 					// Update reads the key from the single updated row; an empty or non-numeric
-					// cell makes ConvertFromString throw, outside any try block.
+					// cell sets error 1004, and the later steps skip the save.
 					sNodeName = GetGridCellData("LogKey", sGridName, m_nActionUpd);
-					objLog.LogKey = (int)TypeDescriptor.GetConverter(typeof(int)).ConvertFromString(sNodeName);
+					try
+					{
+						objLog.LogKey = (int)TypeDescriptor.GetConverter(typeof(int)).ConvertFromString(sNodeName);
+					}
+					catch (Exception ex)
+					{
+						// value is not in the right format
+						result = new Result(1004, ResultSeverity.Error, ex.Message, ex);
+					}
 					objLog.LoadByKey();
 				}
 				else
@@ -468,7 +476,15 @@ namespace Welririx.CDR.Building
 				{
 					// To Update anything, we have to get the old pkey first
 					sNodeName = (String)GetGridCellData("ReviewProblemKey", sGridName, m_nActionUpd);
-					objReviewProblem.ReviewProblemKey = (int)TypeDescriptor.GetConverter(typeof(int)).ConvertFromString(sNodeName);
+					try
+					{
+						objReviewProblem.ReviewProblemKey = (int)TypeDescriptor.GetConverter(typeof(int)).ConvertFromString(sNodeName);
+					}
+					catch (Exception ex)
+					{
+						// value is not in the right format
+						result = new Result(1004, ResultSeverity.Error, ex.Message, ex);
+					}
 					objReviewProblem.LoadByKey();
 				}
 				else
@@ -719,12 +735,12 @@ namespace Welririx.CDR.Building
 			string sRealGridID = "";
 
 			// Matches by suffix, so "gEventLog" finds any client ID ending in it; if nothing
-			// matches the last entry is returned, or "" for an empty list.
+			// matches "" is returned.
 			foreach (object Grid in m_GridNamesList)
 			{
-				sRealGridID = (string)Grid;
-				if (sRealGridID.EndsWith(sGridID))
+				if (((string)Grid).EndsWith(sGridID))
 				{
+					sRealGridID = (string)Grid;
 					break;
 				}
 			}

@@ -457,12 +457,11 @@ namespace Welririx.CDR.Building
 			
 			while ( myEnumerator.MoveNext() )
 			{
-				sRet = (string)myEnumerator.Current;
 				// Matches by suffix because client ids carry naming-container prefixes. If nothing
-				// matches, the last name in the list is returned, or an empty string when the list
-				// is empty.
-				if(sRet.EndsWith(sGridID))
+				// matches, an empty string is returned.
+				if(((string)myEnumerator.Current).EndsWith(sGridID))
 				{
+					sRet = (string)myEnumerator.Current;
 					break;
 				}
 			}

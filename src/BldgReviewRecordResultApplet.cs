@@ -1266,12 +1266,14 @@ namespace Welririx.CDR.Building
         protected override Result DeleteGridRows(GridState gs)
         {
             Result oResult = Result.Success;
+            ArrayList aPermittedKeys = new ArrayList();
             // IndexOf is used because grid IDs carry the applet's decorated prefix. Grids that are
             // not detail grids fall through to the base deletion without any access check.
             if (gs.ID.IndexOf("gridApplicationDetails") != -1) // if is the application details grid
             {
                 // Each deleted key is loaded on its own so that its detail type and application
                 // status can be checked. A row whose load fails is skipped without any message.
+                // Only the keys that pass are deleted, once, after the loop.
                 foreach (int key in gs.DeletedKeys)
                 {
                     IApplicationDetail oAppDetail = (IApplicationDetail)NewComponent(ApplicationDetailMoniker);
@@ -1298,7 +1300,7 @@ namespace Welririx.CDR.Building
                                 // and the Delete right for the application's current status code.
                                 if (CurrentUser.HaveAccRight(sTempAccPath + "/Delete", "CDR/Building/Status Codes/Application Detail/Delete/Status/" + oAppDetail.BuildingApplication.BuildingApplicationStatus.Code))
                                 {
-                                    oResult += base.DeleteGridRows(gs);
+                                    aPermittedKeys.Add(key);
                                 }
                                 else
                                 {
@@ -1316,6 +1318,9 @@ namespace Welririx.CDR.Building
                         }
                     }
                 }
+                gs.DeletedKeys.Clear();
+                gs.DeletedKeys.AddRange(aPermittedKeys);
+                oResult += base.DeleteGridRows(gs);
                 // The grid is refreshed even when some deletions were refused, so that refused
                 // rows show up again.
                 gs.Refresh(true);
@@ -1342,7 +1347,7 @@ namespace Welririx.CDR.Building
                                 sTempAccPath = sTempAccPath.Remove(index, sTempAccPath.Length - index);
                                 if (CurrentUser.HaveAccRight(sTempAccPath + "/Delete", "CDR/Building/Status Codes/Review/Review Detail/Delete/Status/" + oRevDetail.Review.BuildingApplication.BuildingApplicationStatus.Code))
                                 {
-                                    oResult += base.DeleteGridRows(gs);
+                                    aPermittedKeys.Add(key);
                                 }
                                 else
                                 {
@@ -1360,6 +1365,9 @@ namespace Welririx.CDR.Building
                         }
                     }
                 }
+                gs.DeletedKeys.Clear();
+                gs.DeletedKeys.AddRange(aPermittedKeys);
+                oResult += base.DeleteGridRows(gs);
                 gs.Refresh(true);
             }
             else

@@ -215,7 +215,8 @@ namespace Welririx.CDR.Building
                         }
                     }
 				
-					if( result.IsSuccess )
+					// A review that failed or was not found stops the group from opening.
+					if( result.IsSuccess && !result.IsNoDataFound )
 					{
 						if( result.IsSuccess )
 						{

@@ -194,9 +194,9 @@ namespace Welririx.CDR.Building
 
                                 if (selectedCell.Column.Bind.CompareTo("ApplicationGroup.ApplicationGroupName") == 0)
                                 {
-                                    // Writes the chosen name back into the control that opened the
-                                    // popup, identified by the current source ID.
-                                    this.SetControlValue(this.VContext.SourceID, ((object)selectedCell.Value).ToString());
+                                    // Writes the chosen name into the group-name box, whichever
+                                    // control opened the popup.
+                                    this.SetControlValueContaining("ebGroupName", ((object)selectedCell.Value).ToString());
                                 }
                             }
                         }

@@ -3,7 +3,7 @@
     <radG:EditBox ID="ebResultCode" runat="server" LabelText="Code:" Bind="ReviewResult.Code" />
     <radG:EditBox ID="ebCodeDesc" runat="server" LabelText="Description:" Bind="ReviewResult.Description" />
     <radG:CheckBox ID="ckEffectiveOnly" runat="server" LabelText="Effective only" Checked="true" />
-    <radG:Grid ID="gReviewResult" runat="server" CanDelete="true">
+    <radG:Grid ID="gReviewResult" runat="server" CanDelete="true" MultiSelect="true">
         <radG:GridColumn ID="gcCode" runat="server" Text="Code" Bind="ReviewResults.Code" />
         <radG:GridColumn ID="gcDescription" runat="server" Text="Description" Bind="ReviewResults.Description" />
         <radG:GridColumn ID="gcEffDate" runat="server" Text="Effective" Bind="ReviewResults.EffectiveDate" />

@@ -190,7 +190,7 @@ namespace Welririx.CDR.Building {
         }
 
         /// <summary>
-        /// Loads the reviews that use the result code marked for deletion
+        /// Loads the reviews that use the result codes marked for deletion
         /// </summary>
         /// <returns>A Result object</returns>
         public Result OnReviewResultDelete() {
@@ -200,18 +200,23 @@ namespace Welririx.CDR.Building {
                 return new Result(100L, ResultSeverity.Error,
                     "Could not find grid or grids deleted keys in control list");
             }
-            string identifier = (string)gs.DeletedKeys[0];
-            if (identifier != null && identifier.Length > 0 && identifier.CompareTo(" ") != 0) {
-                IReviewCollection coll = (IReviewCollection)NewComponent("Welririx.CDR.Building.ReviewCollection");
-                if (coll != null) {
-                    DBOperativeCollection objOpMain = new DBOperativeCollection();
-                    DBOperativeCollection objNestedConditions = new DBOperativeCollection();
-                    if (objOpMain != null && objNestedConditions != null) {
-                        objOpMain.Add(new IDOperative("CDR.Building",
-                            "BLDGREVIEW"));
-                        objNestedConditions.Add(new IDOpFreeForm(" BLDGREVIEW.RESULT = '" + identifier.Replace("'", "''") + "'"));
-                        res = coll.Load(objOpMain, objNestedConditions);
+            // Every marked code is checked; the first one in use (or blank) stops the check.
+            foreach (string identifier in gs.DeletedKeys) {
+                if (identifier != null && identifier.Length > 0 && identifier.CompareTo(" ") != 0) {
+                    IReviewCollection coll = (IReviewCollection)NewComponent("Welririx.CDR.Building.ReviewCollection");
+                    if (coll != null) {
+                        DBOperativeCollection objOpMain = new DBOperativeCollection();
+                        DBOperativeCollection objNestedConditions = new DBOperativeCollection();
+                        if (objOpMain != null && objNestedConditions != null) {
+                            objOpMain.Add(new IDOperative("CDR.Building",
+                                "BLDGREVIEW"));
+                            objNestedConditions.Add(new IDOpFreeForm(" BLDGREVIEW.RESULT = '" + identifier.Replace("'", "''") + "'"));
+                            res = coll.Load(objOpMain, objNestedConditions);
+                        }
                     }
+                }
+                if (!res.IsNoDataFound) {
+                    break;
                 }
             }
             return res;

@@ -1345,8 +1345,10 @@ namespace Welririx.CDR.Building
 		protected override Result DeleteGridRows(GridState gs)
 		{
 			Result oResult = Result.Success;
+			ArrayList aPermittedKeys = new ArrayList();
 			// The grid is matched by substring, so decorated ids count. Grids that are neither
-			// detail grid use the base delete unchanged.
+			// detail grid use the base delete unchanged. In a detail grid only the keys that pass
+			// the check are deleted, once, after the loop.
 			if (gs.ID.IndexOf( GridApplicationDetails.GridID ) != -1)
 			{
 				foreach (int nDetailKey in gs.DeletedKeys)
@@ -1382,11 +1384,7 @@ namespace Welririx.CDR.Building
 									"CDR/Building/Status Codes/Application Detail/Delete/Status/" + 
 									oApplicationDetail.BuildingApplication.BuildingApplicationStatus.Code))
 								{
-									// The base delete runs once for each deleted key that passes
-									// the check, and it is given the whole grid state each time.
-									// The per-key check only decides whether that call happens at
-									// all.
-									oResult += base.DeleteGridRows(gs);
+									aPermittedKeys.Add(nDetailKey);
 								}
 								else
 								{
@@ -1412,6 +1410,9 @@ namespace Welririx.CDR.Building
 						}
 					}
 				}
+				gs.DeletedKeys.Clear();
+				gs.DeletedKeys.AddRange(aPermittedKeys);
+				oResult += base.DeleteGridRows(gs);
 				// The grid is refreshed whether or not any row was removed, so rows whose delete
 				// was refused reappear.
 				gs.Refresh(true);
@@ -1447,7 +1448,7 @@ namespace Welririx.CDR.Building
 									"CDR/Building/Status Codes/Review/Review Detail/Delete/Status/" + 
 									oReviewDetail.Review.BuildingApplication.BuildingApplicationStatus.Code))
 								{
-									oResult += base.DeleteGridRows(gs);
+									aPermittedKeys.Add(nDetailKey);
 								}
 								else
 								{
@@ -1467,6 +1468,9 @@ namespace Welririx.CDR.Building
 						}
 					}
 				}
+				gs.DeletedKeys.Clear();
+				gs.DeletedKeys.AddRange(aPermittedKeys);
+				oResult += base.DeleteGridRows(gs);
 				gs.Refresh(true);
 			}
 			else

@@ -125,6 +125,7 @@ namespace Welririx.CDR.Building
 			catch(Exception ex)
 			{
 					OpenErrorBox(ex); 
+					result = new Result(-1, ResultSeverity.Error, ex.Message, ex);
 			}
 
 			return result; 
@@ -142,7 +143,7 @@ namespace Welririx.CDR.Building
 			{
 				OpenErrorBox(ex);
 			}
-			return base.InitialLoad();
+			return result + base.InitialLoad();
 		}
 
 		public override Result InfoPreviousButtonClicked(object val, bool windowClosed)

@@ -197,7 +197,7 @@ namespace Welririx.CDR.Building
                 // ScheduleReReview runs only when both this record and the ReReview component are
                 // in the list.
                 IReviewProblem objBldgResInfo = ServerApplication.NewComponent<IReviewProblem>(CurrentUser);
-                if (objBldgResInfo != null)
+                if (objBldgResInfo != null && CompList.GetByID(m_BldgResolutionInfo) == null)
                 {
                     CompList.Add(objBldgResInfo, m_BldgResolutionInfo);
                 }

@@ -312,10 +312,8 @@ namespace Welririx.CDR.Building
                                      else
                                          if (cell.Column.Bind.CompareTo("ApplicationGroup.ApplicationGroupName") == 0)
                                          {
-                                             // The name goes to whichever control raised the
-                                             // event, taken from SourceID at the time this handler
-                                             // runs.
-                                             SetControlValue(this.VContext.SourceID, cell.Value.ToString());
+                                             // The name goes to the group-name box.
+                                             SetControlValueContaining("ebGroupName", cell.Value.ToString());
                                          }
                                  }
                              }

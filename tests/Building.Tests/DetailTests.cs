@@ -12,7 +12,9 @@ namespace Building.Tests
             WebSession.Sql("DELETE FROM REVIEWDETAILLOG WHERE REVIEWDETAILKEY IN (SELECT REVIEWDETAILKEY FROM REVIEWDETAIL WHERE APBLDGREVIEWKEY = 90);"
                 + "DELETE FROM REVIEWDETAIL WHERE APBLDGREVIEWKEY = 90; DELETE FROM APPLICATIONDETAIL WHERE APBLDGKEY = 90;"
                 + "DELETE FROM BLDGREVIEW WHERE APBLDGREVIEWKEY = 90; DELETE FROM BLDGAPP WHERE APBLDGKEY = 90;"
-                + "DELETE FROM ACCESSRIGHT WHERE EMPLOYEEID = 'JSMITH'; INSERT INTO ACCESSRIGHT VALUES ('JSMITH', 'CDR/Building')");
+                + "DELETE FROM ACCESSRIGHT WHERE EMPLOYEEID = 'JSMITH'; INSERT INTO ACCESSRIGHT VALUES ('JSMITH', 'CDR/Building');"
+                + "UPDATE ACCESSITEM SET PATH = 'CDR/Building/Review Details/Fire Sprinklers' WHERE ACCESSID = 11;"
+                + "UPDATE ACCESSITEM SET PATH = 'CDR/Building/Application Details/Zoning' WHERE ACCESSID = 13");
         }
 
         static void Rights(string rights) { WebSession.Sql("DELETE FROM ACCESSRIGHT WHERE EMPLOYEEID = 'JSMITH'; INSERT INTO ACCESSRIGHT VALUES " + rights); }
@@ -95,6 +97,28 @@ namespace Building.Tests
             Assert.Single(s.Rows("gridReviewDetails"));
             Assert.Equal("3", Details());
             Assert.Contains("value=\"Save &amp; Close\" disabled=\"disabled\"", s.Post("gridReviewDetails$zoom=0:0").Html);
+        }
+
+        /// <summary>Fire sprinklers and Zoning move under folders whose Delete right JSMITH lacks; both
+        /// details of each kind are deleted at once, in the viewer and in the recording screen.</summary>
+        [Fact]
+        public void OfDetailsDeletedTogetherOnlyThoseTheUserMayDeleteGo()
+        {
+            foreach (bool recording in new[] { false, true })
+            {
+                var s = Open("tabPage1");
+                if (recording) s.Post("mcPlanRecordResults");
+                AddReviewDetail(AddReviewDetail(s.Post("tpgReviewDetailsPage"), 0), 1).Post("tpgApplDetailsPage");
+                s.Post("btnAddApplicationDetail").Post("btnSelect", "gApplicationDetailTypes$sel", "0").Post("btnAddApplicationDetail").Post("btnSelect", "gApplicationDetailTypes$sel", "1");
+                WebSession.Sql("UPDATE ACCESSITEM SET PATH = 'CDR/Building/Review Details/Fire/Fire Sprinklers' WHERE ACCESSID = 11;"
+                    + "UPDATE ACCESSITEM SET PATH = 'CDR/Building/Application Details/Zoning/Zoning' WHERE ACCESSID = 13");
+                Rights("('JSMITH', 'CDR/Building/Application Types'), ('JSMITH', 'CDR/Building/Status Codes'), ('JSMITH', 'CDR/Building/Review Details/View'),"
+                    + "('JSMITH', 'CDR/Building/Review Details/Delete'), ('JSMITH', 'CDR/Building/Application Details/Delete')");
+                Assert.Equal(new[] { "Zoning" }, s.Post("gridApplicationDetails$delete", "gridApplicationDetails$sel", "0\n1").Rows("gridApplicationDetails"));
+                s.Post("tpgReviewDetailsPage").Post("gridReviewDetails$delete", "gridReviewDetails$sel", "0\n1");
+                Assert.Equal("3|3", Details() + "|" + WebSession.Sql("SELECT group_concat(APPLICATIONDETAILTYPEKEY) FROM APPLICATIONDETAIL WHERE APBLDGKEY = 90"));
+                Dispose();
+            }
         }
 
         [Fact]

@@ -13,7 +13,7 @@ namespace Building.Tests
         public void Dispose()
         {
             WebSession.Sql("DELETE FROM BLDGREVPROBLEM WHERE APBLDGREVIEWKEY IN (SELECT APBLDGREVIEWKEY FROM BLDGREVIEW WHERE DESCRIPTION = 'T7');"
-                + "DELETE FROM BLDGREVIEW WHERE DESCRIPTION = 'T7'; DELETE FROM BLDGREVIEWRESULT WHERE CODE = 'ZT';"
+                + "DELETE FROM BLDGREVIEW WHERE DESCRIPTION = 'T7'; DELETE FROM BLDGREVIEWRESULT WHERE CODE = 'AA';"
                 + "DELETE FROM ACCESSRIGHT WHERE EMPLOYEEID = 'JSMITH'; INSERT INTO ACCESSRIGHT VALUES ('JSMITH', 'CDR/Building')");
         }
 
@@ -100,11 +100,13 @@ namespace Building.Tests
         public void PickerDeletesOnlyCodesNotInUse()
         {
             new WebSession().Get(List);
-            WebSession.Sql("INSERT INTO BLDGREVIEWRESULT (CODE, DESCRIPTION, RESULTACTION) VALUES ('ZT', 'Unused', 0)");
-            var s = OpenGroup("70:5:2", "71:6:2").Post("btnResultCode").Post("btnSearch", "ebResultCode", "AP");
-            Assert.Contains("The result code cannot be deleted because it is currently in use.", s.Post("gReviewResult$delete", "gReviewResult$sel", "0").Html);
-            s.Post("btnSearch", "ebResultCode", "ZT").Post("gReviewResult$delete", "gReviewResult$sel", "0");
-            Assert.Equal("AP|0", WebSession.Sql("SELECT group_concat(CODE) || '|' || (SELECT COUNT(*) FROM BLDGREVIEWRESULT WHERE CODE = 'ZT') FROM BLDGREVIEWRESULT WHERE CODE = 'AP'"));
+            const string InUse = "The result code cannot be deleted because it is currently in use.";
+            WebSession.Sql("INSERT INTO BLDGREVIEWRESULT (CODE, DESCRIPTION, RESULTACTION) VALUES ('AA', 'Unused', 0)");
+            var s = OpenGroup("70:5:2", "71:6:2").Post("btnResultCode").Post("btnSearch", "ebResultCode", "A");
+            Assert.Contains(InUse, s.Post("gReviewResult$delete", "gReviewResult$sel", "1").Html);
+            Assert.Contains(InUse, s.Post("gReviewResult$delete", "gReviewResult$sel", "0\n1").Html);
+            s.Post("btnSearch", "ebResultCode", "AA").Post("gReviewResult$delete", "gReviewResult$sel", "0");
+            Assert.Equal("AP|0", WebSession.Sql("SELECT group_concat(CODE) || '|' || (SELECT COUNT(*) FROM BLDGREVIEWRESULT WHERE CODE = 'AA') FROM BLDGREVIEWRESULT WHERE CODE = 'AP'"));
         }
 
         [Fact]

@@ -11,7 +11,7 @@ namespace Building.Tests
         public void Dispose()
         {
             WebSession.Sql("DELETE FROM BLDGAPP WHERE APBLDGKEY = 70; DELETE FROM BLDGREVIEW WHERE APBLDGKEY = 70;"
-                + "DELETE FROM PLANCOPY WHERE APBLDGKEY = 70; DELETE FROM PLANCOPYREVIEW WHERE APBLDGREVIEWKEY IN (70, 71)");
+                + "DELETE FROM PLANCOPY WHERE APBLDGKEY = 70; DELETE FROM PLANCOPYREVIEW WHERE APBLDGREVIEWKEY IN (70, 71, 73)");
         }
 
         static string Copy(int key) { return WebSession.Sql("SELECT COPYSTATUS || '|' || REVIEWER || '|' || LOCATION FROM PLANCOPY WHERE PLANCOPYKEY = " + key); }
@@ -42,6 +42,14 @@ namespace Building.Tests
             Assert.Equal("2", s.Post("btnSelect", "PlanCopyGrid$sel", "1").Value("ebCopyNo"));
             Assert.Equal(new[] { "2|CheckedIn| |FRONT DESK" }, s.Post("btnSave").Rows("gPlanCopies"));
             Assert.Equal("71", LinkedCopy());
+        }
+
+        [Fact]
+        public void ACopyThatServedAnotherReviewIsNotOffered()
+        {
+            var s = OpenTab(0);
+            WebSession.Sql("INSERT INTO BLDGREVIEW (APBLDGREVIEWKEY, APBLDGKEY, REVIEWTYPEKEY, TYPENO) VALUES (73, 70, 6, 2); INSERT INTO PLANCOPYREVIEW (PLANCOPYKEY, APBLDGREVIEWKEY) VALUES (71, 73)");
+            Assert.Equal(new[] { "1|CheckedIn|SHELF-A" }, s.Post("btnAssign").Post("btnCopyNo").Rows("PlanCopyGrid"));
         }
 
         [Fact]

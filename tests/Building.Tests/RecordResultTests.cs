@@ -47,6 +47,17 @@ namespace Building.Tests
             s = ListWith();
             s.Post("gBldgReviews$list", "gBldgReviews$sel", Row(s, 60) + "\n" + Row(s, 61)).Post("nbSave", "ebRevResult", "AP");
             Assert.Equal("2", WebSession.Sql("SELECT COUNT(*) FROM BLDGREVIEW WHERE DESCRIPTION = 'T6' AND RESULT = 'AP'"));
+            s = ListWith(62, 63);
+            WebSession.Sql("DELETE FROM BLDGREVIEW WHERE APBLDGREVIEWKEY = 63");
+            s.Post("gBldgReviews$list", "gBldgReviews$sel", Row(s, 62) + "\n" + Row(s, 63));
+            Assert.Contains("Could not load Review: 63", s.Html);
+            Assert.DoesNotContain("nbSave", s.Html);
+        }
+
+        [Fact]
+        public void RecordByGroupPutsThePickedGroupInTheGroupBox()
+        {
+            Assert.Equal("Downtown projects", ListWith().Post("button7").Post("btnSelect", "gApplicationGroups$sel", "0").Value("ebGroupName"));
         }
 
         [Fact]

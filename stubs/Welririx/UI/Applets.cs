@@ -103,6 +103,14 @@ namespace Welririx.UI.Web
             if (r.IsSuccess) r += applet.DispatchInitView(args ?? new object[0]);
             if (r.HasFailed) applet.Ui.AddMessage(r.Description);
             applet.RunSaveStateSettings();
+            if (parent != null && !applet.Closed && applet.TopUrl == null)
+            {
+                // A child that opened no page is done: its parent's page shows its messages.
+                foreach (string m in applet.Ui.TakeMessages()) parent.Ui.AddMessage(m);
+                parent.Children.Remove(applet);
+                Remove(applet);
+                Target = parent;
+            }
             return r;
         }
 
