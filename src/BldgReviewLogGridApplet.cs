@@ -122,16 +122,16 @@ namespace Welririx.CDR.Building
 				// can resolve names that carry a prefix.
 				if (ucc.Controls.Count > 0)
 				{							
-					foreach (Control c in ucc.Controls)
+					foreach (Control child in ucc.Controls)
 					{
-						foreach (Control dom in c.Controls)
+						foreach (Control gridControl in child.Controls)
 						{
-							if (dom != null)
+							if (gridControl != null)
 							{
-								Grid grdDom = dom as Grid;
-								if (grdDom != null && m_GridNamesList != null && grdDom.ClientID.Length > 0)	
+								Grid grid = gridControl as Grid;
+								if (grid != null && m_GridNamesList != null && grid.ClientID.Length > 0)	
 								{
-									m_GridNamesList.Add(grdDom.ClientID.ToString());
+									m_GridNamesList.Add(grid.ClientID);
 								}	
 							}
 						}
@@ -183,7 +183,7 @@ namespace Welririx.CDR.Building
 				//Store a list of grid ID that we have encountered on the page
 				if (m_GridNamesList != null && grdEventLog.ClientID.Length > 0)	//getting ClientID (and not ID) as a work around					
 				{
-					m_GridNamesList.Add(grdEventLog.ClientID.ToString());
+					m_GridNamesList.Add(grdEventLog.ClientID);
 				}
 			}
 			
@@ -278,21 +278,21 @@ namespace Welririx.CDR.Building
 			return result;
 		}
 
-		public Result AddEventLog(ILog eventlog, IReview app)
+		public Result AddEventLog(ILog eventlog, IReview review)
 		{
 			Result result = Result.Success ;
 
 			// Links the new entry to the review and to the review's building application before it
 			// is inserted.
-			eventlog.Review.ReviewKey = app.ReviewKey;
-			eventlog.BuildingApplication.BuildingApplicationKey = app.BuildingApplication.BuildingApplicationKey;
+			eventlog.Review.ReviewKey = review.ReviewKey;
+			eventlog.BuildingApplication.BuildingApplicationKey = review.BuildingApplication.BuildingApplicationKey;
 
 			result = result + eventlog.AddLog();
 
 			return result;
 		}
 
-		public Result UpdateEventLog(ILog eventlog, IReview app)
+		public Result UpdateEventLog(ILog eventlog, IReview review)
 		{
 			Result result = Result.Success ;
 
@@ -372,14 +372,14 @@ namespace Welririx.CDR.Building
 
 				if (gridControlValue is Welririx.UI.Web.Controls.GridState)
 				{
-					ArrayList selectedKeys = ((Welririx.UI.Web.Controls.GridState)gridControlValue).DeletedKeys;
+					ArrayList deletedKeys = ((Welririx.UI.Web.Controls.GridState)gridControlValue).DeletedKeys;
 					string key;
 
 					// Deletes only when exactly one key is marked; zero or several keys skip the
 					// delete but still refresh the grid.
-					if(selectedKeys.Count == 1)
+					if(deletedKeys.Count == 1)
 					{
-						key = selectedKeys[0].ToString();
+						key = deletedKeys[0].ToString();
 						
 						try
 						{
@@ -410,12 +410,12 @@ namespace Welririx.CDR.Building
 					{
 						review.LoadByKey();
 
-						Welririx.UI.Web.Controls.GridState gridState2 = (Welririx.UI.Web.Controls.GridState)GetControlValue(gridName);
+						Welririx.UI.Web.Controls.GridState gridState = (Welririx.UI.Web.Controls.GridState)GetControlValue(gridName);
 			
-						if (gridState2 != null)
+						if (gridState != null)
 						{
 
-							gridState2.Refresh(true);
+							gridState.Refresh(true);
 						}
 					}
 				}
@@ -527,15 +527,15 @@ namespace Welririx.CDR.Building
 							break; 
 					}
 		
-					IReview rev1 =(IReview)CompList.GetByID(m_BldgReview);
+					IReview review =(IReview)CompList.GetByID(m_BldgReview);
 
 					// When there is no review, all four rights stay false and the grid is hidden.
-					if (rev1 != null)
+					if (review != null)
 					{
-						add		= CurrentUser.HaveAccRight(sAccessPath + "View Log/View Log/Add", sAccessBasePath + "Add/Status/" + rev1.BuildingApplication.BuildingApplicationStatus.Code);
-						update	= CurrentUser.HaveAccRight(sAccessPath + "View Log/View Log/Update", sAccessBasePath + "Update/Status/" + rev1.BuildingApplication.BuildingApplicationStatus.Code);
-						delete	= CurrentUser.HaveAccRight(sAccessPath + "View Log/View Log/Delete", sAccessBasePath + "Delete/Status/" + rev1.BuildingApplication.BuildingApplicationStatus.Code);
-						view	= CurrentUser.HaveAccRight(sAccessPath + "View Log/View Log/View Log", sAccessBasePath + "View/Status/" + rev1.BuildingApplication.BuildingApplicationStatus.Code);
+						add		= CurrentUser.HaveAccRight(sAccessPath + "View Log/View Log/Add", sAccessBasePath + "Add/Status/" + review.BuildingApplication.BuildingApplicationStatus.Code);
+						update	= CurrentUser.HaveAccRight(sAccessPath + "View Log/View Log/Update", sAccessBasePath + "Update/Status/" + review.BuildingApplication.BuildingApplicationStatus.Code);
+						delete	= CurrentUser.HaveAccRight(sAccessPath + "View Log/View Log/Delete", sAccessBasePath + "Delete/Status/" + review.BuildingApplication.BuildingApplicationStatus.Code);
+						view	= CurrentUser.HaveAccRight(sAccessPath + "View Log/View Log/View Log", sAccessBasePath + "View/Status/" + review.BuildingApplication.BuildingApplicationStatus.Code);
 					}
 				
 					Grid gdEventLog = (Grid)FindControl(GetDecoratedName("gEventLog"));

@@ -160,7 +160,7 @@ namespace Welririx.CDR.Building
 			// so GetGridID can map the short name to it.
 			if (gridReviewProblem != null && m_GridNamesList != null && gridReviewProblem.ClientID.Length > 0)
 			{
-				m_GridNamesList.Add(gridReviewProblem.ClientID.ToString());
+				m_GridNamesList.Add(gridReviewProblem.ClientID);
 			}
 			return result;
 		}
@@ -196,7 +196,7 @@ namespace Welririx.CDR.Building
 								// more than once across calls; GetGridID stops at the first match.
 								if (grid != null && m_GridNamesList != null && grid.ClientID.Length > 0)
 								{
-									m_GridNamesList.Add(grid.ClientID.ToString());
+									m_GridNamesList.Add(grid.ClientID);
 								}
 							} // end of (control != null)
 						} //end of (SubAppletCtrl.Controls);
@@ -235,8 +235,8 @@ namespace Welririx.CDR.Building
 		private Result DoAddOrUpdateLog(int nAction)
 		{
 			Result result = Result.Success;
-			string sNodeName;
-			string sLog;
+			string sLogKey;
+			string sDateTime;
 
 			//Instantiate a component and its required child components
 			ILog objLog = (ILog)NewComponent("Welririx.CDR.Building.Log");
@@ -252,10 +252,10 @@ namespace Welririx.CDR.Building
 				{
 					// Update reads the key from the single updated row; an empty or non-numeric
 					// cell sets error 1004, and the later steps skip the save.
-					sNodeName = GetGridCellData("LogKey", sGridName, m_nActionUpd);
+					sLogKey = GetGridCellData("LogKey", sGridName, m_nActionUpd);
 					try
 					{
-						objLog.LogKey = (int)TypeDescriptor.GetConverter(typeof(int)).ConvertFromString(sNodeName);
+						objLog.LogKey = (int)TypeDescriptor.GetConverter(typeof(int)).ConvertFromString(sLogKey);
 					}
 					catch (Exception ex)
 					{
@@ -278,10 +278,10 @@ namespace Welririx.CDR.Building
 
 				// An unparsable start time sets error 1004; later steps check result and skip the
 				// stop time, comments and save.
-				sLog = GetGridCellData("StartDateTime", sGridName, nAction);
+				sDateTime = GetGridCellData("StartDateTime", sGridName, nAction);
 				try
 				{
-					objLog.StartDateTime = (DateTime)TypeDescriptor.GetConverter(typeof(DateTime)).ConvertFromString(sLog);
+					objLog.StartDateTime = (DateTime)TypeDescriptor.GetConverter(typeof(DateTime)).ConvertFromString(sDateTime);
 				}
 				catch (Exception ex)
 				{
@@ -294,10 +294,10 @@ namespace Welririx.CDR.Building
 
 				if (result.IsSuccess)
 				{
-					sLog = GetGridCellData("StopDateTime", sGridName, nAction);
+					sDateTime = GetGridCellData("StopDateTime", sGridName, nAction);
 					try
 					{
-						objLog.StopDateTime = (DateTime)TypeDescriptor.GetConverter(typeof(DateTime)).ConvertFromString(sLog);
+						objLog.StopDateTime = (DateTime)TypeDescriptor.GetConverter(typeof(DateTime)).ConvertFromString(sDateTime);
 					}
 					catch (Exception ex)
 					{
@@ -461,8 +461,8 @@ namespace Welririx.CDR.Building
 		private Result DoAddOrUpdateProblem(int nAction)
 		{
 			Result result = Result.Success;
-			String sNodeName;
-			String sReviewProblem;
+			String sProblemKey;
+			String sDate;
 
 			IReviewProblem objReviewProblem = (IReviewProblem)NewComponent("Welririx.CDR.Building.ReviewProblem");
 
@@ -475,10 +475,10 @@ namespace Welririx.CDR.Building
 				if (nAction == m_nActionUpd)
 				{
 					// To Update anything, we have to get the old pkey first
-					sNodeName = (String)GetGridCellData("ReviewProblemKey", sGridName, m_nActionUpd);
+					sProblemKey = GetGridCellData("ReviewProblemKey", sGridName, m_nActionUpd);
 					try
 					{
-						objReviewProblem.ReviewProblemKey = (int)TypeDescriptor.GetConverter(typeof(int)).ConvertFromString(sNodeName);
+						objReviewProblem.ReviewProblemKey = (int)TypeDescriptor.GetConverter(typeof(int)).ConvertFromString(sProblemKey);
 					}
 					catch (Exception ex)
 					{
@@ -498,10 +498,10 @@ namespace Welririx.CDR.Building
 				objReviewProblem.CodeViolation.Code = GetGridCellData("CodeViolation.Code", sGridName, nAction);
 
 				//Set objReviewProblem.RecordedDate
-				sReviewProblem = GetGridCellData("RecordedDate", sGridName, nAction);
+				sDate = GetGridCellData("RecordedDate", sGridName, nAction);
 				try
 				{
-					objReviewProblem.RecordedDate = (DateTime)TypeDescriptor.GetConverter(typeof(DateTime)).ConvertFromString(sReviewProblem);
+					objReviewProblem.RecordedDate = (DateTime)TypeDescriptor.GetConverter(typeof(DateTime)).ConvertFromString(sDate);
 				}
 				catch (Exception ex)
 				{
@@ -523,10 +523,10 @@ namespace Welririx.CDR.Building
 				{
 					// An empty resolution date fails conversion, so a problem cannot be saved
 					// without one.
-					sReviewProblem = GetGridCellData("ResolutionDate", sGridName, nAction);
+					sDate = GetGridCellData("ResolutionDate", sGridName, nAction);
 					try
 					{
-						objReviewProblem.ResolutionDate = (DateTime)TypeDescriptor.GetConverter(typeof(DateTime)).ConvertFromString(sReviewProblem);
+						objReviewProblem.ResolutionDate = (DateTime)TypeDescriptor.GetConverter(typeof(DateTime)).ConvertFromString(sDate);
 					}
 					catch (Exception ex)
 					{
@@ -736,11 +736,11 @@ namespace Welririx.CDR.Building
 
 			// Matches by suffix, so "gEventLog" finds any client ID ending in it; if nothing
 			// matches "" is returned.
-			foreach (object Grid in m_GridNamesList)
+			foreach (object oGridName in m_GridNamesList)
 			{
-				if (((string)Grid).EndsWith(sGridID))
+				if (((string)oGridName).EndsWith(sGridID))
 				{
-					sRealGridID = (string)Grid;
+					sRealGridID = (string)oGridName;
 					break;
 				}
 			}

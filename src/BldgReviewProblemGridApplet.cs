@@ -122,7 +122,7 @@ namespace Welririx.CDR.Building
 			// lost unless LoadByKey also fails.
 			result = base.InitView(key);
 			//Load the data based on the key for Review object. Eg. Applet opened to Update or View Tab.
-			if (key != null && key is int && (int)key > (int) m_nActionAdd)
+			if (key != null && key is int && (int)key > m_nActionAdd)
 			{
 				//Get the Review object.
 				IReview oReview = (IReview) CompList.GetByID(m_BldgReview);
@@ -163,7 +163,7 @@ namespace Welririx.CDR.Building
 									if (this.m_GridNamesList != null &&
 										grid.ClientID.Length > 0)
 									{
-										this.m_GridNamesList.Add(grid.ClientID.ToString());
+										this.m_GridNamesList.Add(grid.ClientID);
 									}
 								}
 							}
@@ -172,7 +172,7 @@ namespace Welririx.CDR.Building
 				}
 					
 				//Load the data based on the key for Review object. Eg. Applet opened to Update or View Tab.
-				if (key != null && key is int && (int) key > (int) m_nActionAdd)
+				if (key != null && key is int && (int) key > m_nActionAdd)
 				{
 					//Get the Review object.
 					IReview oReview = (IReview) CompList.GetByID(m_BldgReview);
@@ -221,7 +221,7 @@ namespace Welririx.CDR.Building
 				if (this.m_GridNamesList != null &&
 					grdReviewProblems.ClientID.Length > 0)
 				{
-					this.m_GridNamesList.Add(grdReviewProblems.ClientID.ToString());
+					this.m_GridNamesList.Add(grdReviewProblems.ClientID);
 				}				
 			}
 			
@@ -305,12 +305,12 @@ namespace Welririx.CDR.Building
 			{
 				// Matches the grid by part of its name, so the decorated client id does not have
 				// to be known here.
-				GridState gridLogProblems = (GridState)this.GetControlValueContaining("gReviewProblems");
-				if (gridLogProblems != null)
+				GridState gridProblems = (GridState)this.GetControlValueContaining("gReviewProblems");
+				if (gridProblems != null)
 				{
-					IReview Review = (IReview) CompList.GetByID(m_BldgReview);
-					Review.ReviewProblems.Load();
-					gridLogProblems.Refresh(true);
+					IReview oReview = (IReview) CompList.GetByID(m_BldgReview);
+					oReview.ReviewProblems.Load();
+					gridProblems.Refresh(true);
 				}
 
 			}
@@ -325,22 +325,22 @@ namespace Welririx.CDR.Building
 		private Result RefreshComplist()
 		{
 			Result result = Result.Success;
-			IReview Review = (IReview) CompList.GetByID(m_BldgReview);
+			IReview oReview = (IReview) CompList.GetByID(m_BldgReview);
 			
 			// First clear the complist comp.
-			if (Review != null)
+			if (oReview != null)
 			{
 				// The key is saved and then restored because Clear wipes it; a key of 1 or less
 				// means nothing has been saved yet, so there is nothing to reload.
-				if (Review.ReviewKey > m_nActionAdd)
+				if (oReview.ReviewKey > m_nActionAdd)
 				{
-					int nReviewKey = Review.ReviewKey;
-					result += Review.Clear();
+					int nReviewKey = oReview.ReviewKey;
+					result += oReview.Clear();
 					if (result.IsSuccess == true)
 					{
 						// Then set the actionkey
-						Review.ReviewKey= nReviewKey;
-						result += Review.LoadByKey();
+						oReview.ReviewKey= nReviewKey;
+						result += oReview.LoadByKey();
 					}
 				}
 			}
@@ -404,15 +404,15 @@ namespace Welririx.CDR.Building
 		private string GetGridCellData(string sBind, string sGridName, int nActionFlag)
 		{
 			string sInsVal = "";
-			string grdCntrl = "";
+			string sGridRealID = "";
 			
 
 			if(sGridName != null && sGridName.Length > 0)
 			{
-				grdCntrl = this.GetGridID(sGridName);
-				if(grdCntrl != null)
+				sGridRealID = this.GetGridID(sGridName);
+				if(sGridRealID != null)
 				{
-					GridState gridState = this.GetControlValue(grdCntrl) as GridState;
+					GridState gridState = this.GetControlValue(sGridRealID) as GridState;
 					if(gridState != null)
 					{
 						// Get the rows of added/updated data if any
@@ -656,7 +656,7 @@ namespace Welririx.CDR.Building
 				this.VContext.Session[this.SessionPopupSource] != null)
 			{
 				// Get where the data caller is and our return value
-				string strReturnMethod = (string) VContext.Session[this.SessionPopupSource];
+				string sControlID = (string) VContext.Session[this.SessionPopupSource];
 				this.VContext.Session.Remove(this.SessionPopupSource);
 						
 				GridState gridState = info[0] as GridState;
@@ -664,7 +664,7 @@ namespace Welririx.CDR.Building
 				// session entry has already been removed either way.
 				if (gridState.SelectedKey != null)
 				{
-					return this.SetControlValue(strReturnMethod, Welririx.Core.Converter.CastToString(gridState.SelectedKey));
+					return this.SetControlValue(sControlID, Welririx.Core.Converter.CastToString(gridState.SelectedKey));
 				}
 			}
 
@@ -714,7 +714,6 @@ namespace Welririx.CDR.Building
 
 
 			GridState.GridRowCollection orows = gridProblemState.SelectedRows;
-			string sKeyBind = NullDefault.StringDefault;
 			IReviewProblemCollection reviewProblems = (IReviewProblemCollection) this.NewComponent("Welririx.CDR.Building.ReviewProblemCollection", this.CurrentUser);
 			
 			if (reviewProblems != null)

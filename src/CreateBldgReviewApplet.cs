@@ -108,13 +108,13 @@ namespace Welririx.CDR.Building
         {
             Result res = base.InitialLoad();
 
-            Welririx.UI.Web.Controls.EditBox ebBldgNo = (Welririx.UI.Web.Controls.EditBox)FindControl("ebApplicationNumber");
+            Welririx.UI.Web.Controls.EditBox ebAppNo = (Welririx.UI.Web.Controls.EditBox)FindControl("ebApplicationNumber");
             // A non-empty InitialAPNo locks the application number box. It is cleared right after,
             // so the lock is applied only on this first load.
             string strInitialAPNo = (string)GetStateValue("InitialAPNo");
-            if (ebBldgNo != null && strInitialAPNo != null && strInitialAPNo.Length > 0)
+            if (ebAppNo != null && strInitialAPNo != null && strInitialAPNo.Length > 0)
             {
-                ebBldgNo.Enabled = false;
+                ebAppNo.Enabled = false;
             }
             ClearStateValue("InitialAPNo");
 			// Stored so that RetrieveStateSettings can restore it after a popup returns.
@@ -130,7 +130,7 @@ namespace Welririx.CDR.Building
         /// </summary>
         public Welririx.Core.Result InitView(IBuildingApplication comp)
         {
-            return InitView((object)comp.ApplicationNumber);
+            return InitView(comp.ApplicationNumber);
         }
 
         public Welririx.Core.Result InitView(object objKey)
@@ -328,7 +328,7 @@ namespace Welririx.CDR.Building
 						{
 							// For this result code the message appears under the review type box;
 							// other failures show nothing here.
-							if (res.Code == 2943004L)	// invalid review type
+							if (res.Code == BuildingApplication.InvalidReviewType)	// invalid review type
 							{
 								res += DisplayMessage("InvalidReviewType","ebReviewType");
 							}
@@ -351,13 +351,13 @@ namespace Welririx.CDR.Building
 								}
 								if (res.IsSuccess)
 								{
-									int nBldgNo = oBldgReview.BuildingApplication.BuildingApplicationKey;	
+									int nBldgAppKey = oBldgReview.BuildingApplication.BuildingApplicationKey;	
 									string successInfo = oBldgReview.ReviewKey.ToString();
                                     int key = oBldgReview.ReviewKey;
                                     if (ParentDelegate != null)
                                     {
                                         // Use delegation model if there is a parent.
-                                        CloseView(nBldgNo, null, true, true, nBldgNo, "Successfully created Review #", successInfo, "", "Welririx.CDR.Building.BldgReviewViewerApplet",key);
+                                        CloseView(nBldgAppKey, null, true, true, nBldgAppKey, "Successfully created Review #", successInfo, "", "Welririx.CDR.Building.BldgReviewViewerApplet",key);
                                     }
                                     else
                                     {
@@ -366,7 +366,7 @@ namespace Welririx.CDR.Building
                                         // Assumes that there is no parent.
                                         ReturnToHomePage();
                                         // Refresh the search page
-                                        CallChildApplet("Welririx.CDR.Building.BuildingApplicationStatusApplet", null, true, true, nBldgNo, "Successfully created Review #", successInfo, "", "Welririx.CDR.Building.BldgReviewViewerApplet", key);
+                                        CallChildApplet("Welririx.CDR.Building.BuildingApplicationStatusApplet", null, true, true, nBldgAppKey, "Successfully created Review #", successInfo, "", "Welririx.CDR.Building.BldgReviewViewerApplet", key);
                                     }
 								}
 							}
@@ -423,8 +423,8 @@ namespace Welririx.CDR.Building
                         // Both access lookups must succeed before HasAccess is asked. A failed
                         // lookup gives InvalidReviewTypeAccess; denied access gives
                         // InvalidUserAccessReviewType.
-                        Result securityProcessingResult;
-                        Result securityCommandResult;
+                        Result typeAccessResult;
+                        Result statusAccessResult;
 
                         String strAppTypeCode = objBldgReview.BuildingApplication.ApplicationType.
                             ApplicationType;
@@ -442,11 +442,11 @@ namespace Welririx.CDR.Building
 									BuildingApplicationStatus.Code };
 
                         // Check valid access for Review type within current application type
-                        CurrentUser.GetAccessId(strCreateReview, out securityProcessingResult);
+                        CurrentUser.GetAccessId(strCreateReview, out typeAccessResult);
                         // Check access for current Building Status
-                        CurrentUser.GetAccessId(strStatusCreateReview, out securityCommandResult);
+                        CurrentUser.GetAccessId(strStatusCreateReview, out statusAccessResult);
 
-                        if (securityProcessingResult.IsSuccess && securityCommandResult.IsSuccess)
+                        if (typeAccessResult.IsSuccess && statusAccessResult.IsSuccess)
                         {
                             // Test both the application type and the building status
                             if ((CurrentUser.HasAccess
@@ -594,16 +594,13 @@ namespace Welririx.CDR.Building
 		public Result BldgApplicationsPopup()
 		{
 			Result res = Result.Success;
-			
-			object[] args1 = new object[1];
-			args1[0] = true;
 
 			// Records which control opened the popup. PopupClosed writes the chosen value there
 			// and removes the entry.
 			VContext.Session[SessionPopupSource] = VContext.SourceID;
 
 			res = CallChildApplet("Welririx.CDR.Building.BldgApplicationsPopupApplet",
-				new Welririx.UI.Web.Events.EventDelegate(PopupClosed), args1);
+				new Welririx.UI.Web.Events.EventDelegate(PopupClosed), true);
 			return res;
 		}
 		#endregion BldgApplicationsPopup
@@ -616,9 +613,9 @@ namespace Welririx.CDR.Building
 		public Result BldgReviewTypePopup()
 		{
 			Result res = Result.Success;
-			String strReviewTypeKey = "";
+			String strReviewTypeCode = "";
 			String strDescription = "";
-			strReviewTypeKey = (String) GetControlValContaining("ebReviewType");
+			strReviewTypeCode = (String) GetControlValContaining("ebReviewType");
 			strDescription = (String) GetControlValContaining("ebReviewDescription");
 			IReview objBldgReview = (IReview)CompList.GetByID(m_REVIEW);
 
@@ -632,12 +629,12 @@ namespace Welririx.CDR.Building
 			VContext.Session[SessionPopupSource] = GetDecoratedName("ebReviewType");
 
 			res = CallChildApplet("Welririx.CDR.Building.BldgReviewTypePopupApplet",
-				new Welririx.UI.Web.Events.EventDelegate(PopupClosed), true, objBldgReview, true, strReviewTypeKey, strDescription);
+				new Welririx.UI.Web.Events.EventDelegate(PopupClosed), true, objBldgReview, true, strReviewTypeCode, strDescription);
 			return res;
 		}
 		#endregion BldgReviewTypePopup
 
-		#region PopupClosed(params object[] info))
+		#region PopupClosed(params object[] info)
 		/// <summary>
 		/// info[0] is either a GridState from a grid popup or a plain value. With no pending source
 		/// in session, nothing is written.
@@ -720,10 +717,10 @@ namespace Welririx.CDR.Building
 			Result res = Result.Success;
 
 			// This component only carries the typed result code into the popup call.
-			IReviewResult objBldgReivewResult = (IReviewResult)ServerApplication.NewComponent("Welririx.CDR.Building.ReviewResult", null, CurrentUser);
-			if (objBldgReivewResult != null)
+			IReviewResult objBldgReviewResult = (IReviewResult)ServerApplication.NewComponent("Welririx.CDR.Building.ReviewResult", null, CurrentUser);
+			if (objBldgReviewResult != null)
 			{
-				objBldgReivewResult.Code = (String) GetControlValueContaining("ebReviewResult");
+				objBldgReviewResult.Code = (String) GetControlValueContaining("ebReviewResult");
 			}
 			IReview objBldgReview = (IReview)CompList.GetByID(m_REVIEW);
 
@@ -732,7 +729,7 @@ namespace Welririx.CDR.Building
 				VContext.Session[SessionPopupSource] = VContext.SourceID;
 
 				res = CallChildApplet("Welririx.CDR.Building.BldgReviewResultCodePopupApplet",
-					new Welririx.UI.Web.Events.EventDelegate(PopupClosed), CDRFilterCodeGroupType.BUILDING_REVIEW, objBldgReview.ReviewType.ReviewTypeKey, objBldgReivewResult.Code);
+					new Welririx.UI.Web.Events.EventDelegate(PopupClosed), CDRFilterCodeGroupType.BUILDING_REVIEW, objBldgReview.ReviewType.ReviewTypeKey, objBldgReviewResult.Code);
 			}
 			return res;
 		}
