@@ -158,9 +158,7 @@ namespace Welririx.CDR.Building
 
         protected override Result RetrieveStateSettings()
         {
-            Result oResult = base.RetrieveStateSettings();
-
-            return oResult;
+            return base.RetrieveStateSettings();
         }
 
         protected override void SaveStateSettings(bool final)
@@ -315,7 +313,7 @@ namespace Welririx.CDR.Building
                     }
 
                     // Load the page into the modal window
-                    oResult = OpenWindow(PagePath + "/BldgReviewRecordResult.aspx", 850, 636);
+                    oResult = OpenWindow(PageUrl, 850, 636);
 
                     SaveStateValue("CurrentPage", "BldgReviewRecordResult.aspx");
                 }
@@ -346,7 +344,7 @@ namespace Welririx.CDR.Building
                 {
                     SaveStateValue("IsZoomView", (bool)oParam[1]);
                 }
-                r = InitView((object)(int)oParam[0]);
+                r = InitView((int)oParam[0]);
             }
             else
             {
@@ -375,11 +373,11 @@ namespace Welririx.CDR.Building
             if (sCurrentPage.Length > 0 && sCurrentPage.CompareTo("BldgReviewRecordResult.aspx") == 0)
             {
                 // on the right page...
-                BldgReviewRecordResult oApplet = (VContext.Page as BldgReviewRecordResult);
+                BldgReviewRecordResult oPage = (VContext.Page as BldgReviewRecordResult);
 
                 // loop thru all the child TabPane controls on the page
                 // using LoadContent() instead of Moniker property. Tested Moniker property and it does not work.
-                TabPane tpResultInfo = ((TabPane)oApplet.FindControl("tpResultInfo"));
+                TabPane tpResultInfo = ((TabPane)oPage.FindControl("tpResultInfo"));
 
                 // Each tab is expected to be a TabPage. Only tabs bound to this applet get the
                 // instance id and their content control.
@@ -1161,7 +1159,7 @@ namespace Welririx.CDR.Building
                 // picked, and int.Parse throws on text that is not numeric.
                 if (val.Length > 2 && val[2].ToString().Length > 0)
                 {
-                    bool flag = false;
+                    bool bExists = false;
                     int key = int.Parse(val[2].ToString());
 
                     // Find the BuildingApplication Object
@@ -1174,12 +1172,12 @@ namespace Welririx.CDR.Building
                     {
                         if (detail.ApplicationDetailType.ApplicationDetailTypeKey == key)
                         {
-                            flag = true;
+                            bExists = true;
                             break;
                         }
                     }
 
-                    if (!flag)
+                    if (!bExists)
                     {
                         IApplicationDetail oAppDetail = (IApplicationDetail)NewComponent(ApplicationDetailMoniker);
 
@@ -1191,7 +1189,7 @@ namespace Welririx.CDR.Building
                         {
                             // The new detail is added to the in-memory list only after it has been
                             // saved. This keeps the duplicate check correct for the next pick.
-                            oBldgApp.ApplicationDetails.Add((IComponent)oAppDetail);
+                            oBldgApp.ApplicationDetails.Add(oAppDetail);
                             gs.Refresh(true);
                         }
                     }
@@ -1210,7 +1208,7 @@ namespace Welririx.CDR.Building
             {
                 if (val.Length > 2 && val[2].ToString().Length > 0)
                 {
-                    bool flag = false;
+                    bool bExists = false;
                     int key = int.Parse(val[2].ToString());
 
                     // Find the BuildingReview Object
@@ -1222,12 +1220,12 @@ namespace Welririx.CDR.Building
                     {
                         if (detail.ReviewDetailType.ReviewDetailTypeKey == key)
                         {
-                            flag = true;
+                            bExists = true;
                             break;
                         }
                     }
 
-                    if (!flag)
+                    if (!bExists)
                     {
                         IReviewDetail oRevDetail = (IReviewDetail)NewComponent(ReviewDetailMoniker);
 
@@ -1237,7 +1235,7 @@ namespace Welririx.CDR.Building
                         oResult = oRevDetail.AddReviewDetail();
                         if (oResult.IsSuccess)
                         {
-                            oReview.ReviewDetails.Add((IComponent)oRevDetail);
+                            oReview.ReviewDetails.Add(oRevDetail);
                             gs.Refresh(true);
                         }
                     }

@@ -50,7 +50,7 @@ namespace Welririx.CDR.Building
 		{
 			get
 			{
-				return ( ( Context ) VContext ).InstanceId + "_SOURCE";
+				return VContext.InstanceId + "_SOURCE";
 			}
 		}
 
@@ -88,9 +88,7 @@ namespace Welririx.CDR.Building
 
 		protected override Result RetrieveStateSettings ()
 		{
-			Result res = base.RetrieveStateSettings ();
-
-			return res;
+			return base.RetrieveStateSettings ();
 		}
 
 		protected override void CleanUpStateSettings ()
@@ -177,7 +175,7 @@ namespace Welririx.CDR.Building
 
                 if (ReviewsCollection != null && ReviewComponent != null)
                 {
-                    bool bDifferentTypes = true;
+                    bool bSameTypes = true;
                     for (int i = 0; i < ReviewKeys.Length; i++)
                     {
                         IReview review = (IReview)NewComponent(REVIEWMONIKER);
@@ -201,7 +199,7 @@ namespace Welririx.CDR.Building
                                 // The flag starts true and is cleared once any later review has a
                                 // review type key different from the first one. It ends up stored
                                 // as DisplayViolations.
-                                bDifferentTypes = false;
+                                bSameTypes = false;
                             }
 
                             //if it fails or returns no data found then add a message
@@ -225,7 +223,7 @@ namespace Welririx.CDR.Building
 
 							//init nav access and set initial state.. we didnt have reference to the
 							//complist when we created the state setting
-                            DisplayViolations = bDifferentTypes;
+                            DisplayViolations = bSameTypes;
 
 							SaveStateValue ( "CurrentPage", "BldgReviewRecordResultGroup.aspx" );
 				result = OpenWindow(PagePath + "/BldgReviewRecordResultGroup.aspx", 800, 514);
@@ -237,9 +235,9 @@ namespace Welririx.CDR.Building
 					}
 				}
 			}
-			catch( Exception eCode )
+			catch( Exception ex )
 			{
-				OpenErrorBox( eCode ); 
+				OpenErrorBox( ex ); 
 			}
 
 			return result;
@@ -340,14 +338,14 @@ namespace Welririx.CDR.Building
 
             IReviewCollection coll = (IReviewCollection)CompList.GetByID(REVIEWS);
 			//Create a new review result component to use as a parameter to the result popup applet.
-			IReviewResult res = ( IReviewResult ) ServerApplication.NewComponent ( "Welririx.CDR.Building.ReviewResult", null, CurrentUser );
+			IReviewResult oReviewResult = ( IReviewResult ) ServerApplication.NewComponent ( "Welririx.CDR.Building.ReviewResult", null, CurrentUser );
 
-			if ( res != null )
+			if ( oReviewResult != null )
 			{
-				res.Code = ( string ) GetControlValueContaining ( "ebRevResult" );
+				oReviewResult.Code = ( string ) GetControlValueContaining ( "ebRevResult" );
 			}
 			VContext.Session [ SessionPopupSource ] = VContext.SourceID;
-			result = CallChildApplet("Welririx.CDR.Building.BldgReviewResultCodePopupApplet", new EventDelegate ( PopupClosed ), res, coll);
+			result = CallChildApplet("Welririx.CDR.Building.BldgReviewResultCodePopupApplet", new EventDelegate ( PopupClosed ), oReviewResult, coll);
 
 			return result;
 		}
@@ -366,7 +364,7 @@ namespace Welririx.CDR.Building
             //Let's validate the controls before sending in the parameters.
             if (ValidatePageControls())
             {
-                HashSet<string> testApps = new HashSet<string>();
+                HashSet<string> noAccessReviewKeys = new HashSet<string>();
                 bool noReAccess = false;
 
                 IReviewCollection reviews = (IReviewCollection)CompList.GetByID(REVIEWS);
@@ -447,7 +445,7 @@ namespace Welririx.CDR.Building
                                 if (!CurrentUser.HasAccess(new string[] { "CDR", "Building", "Application Types", strAppType, REVIEW, strReviewType, "Record Review Results", "Record Review Results" }) ||
                                     !CurrentUser.HasAccess(new string[] { "CDR", "Building", "Status Codes", REVIEW, "Record Review Results", "View", "Status", review.BuildingApplication.BuildingApplicationStatus.Code }))
                                 {
-                                    testApps.Add(review.ReviewKey.ToString());
+                                    noAccessReviewKeys.Add(review.ReviewKey.ToString());
                                     noReAccess = true;
                                     continue;
                                 }
@@ -471,9 +469,9 @@ namespace Welririx.CDR.Building
                         // reviews. A HashSet keeps each review key only once.
                         if (noReAccess)
                         {
-                            string[] sNoAccessApps = new string[testApps.Count];
-                            testApps.CopyTo(sNoAccessApps);
-                            OpenMessageBox(LoadLocalString("RecordResultsInsufficientAccessRights", string.Join(", ", sNoAccessApps)));
+                            string[] sNoAccessReviewKeys = new string[noAccessReviewKeys.Count];
+                            noAccessReviewKeys.CopyTo(sNoAccessReviewKeys);
+                            OpenMessageBox(LoadLocalString("RecordResultsInsufficientAccessRights", string.Join(", ", sNoAccessReviewKeys)));
                         }
                         if (codeFilterFailed != "")
                             OpenMessageBox("Following Reveiw(s) do not allow result code (" + reviewComponent.ReviewResult.Code + ") \n\n" + codeFilterFailed);
@@ -595,29 +593,29 @@ namespace Welririx.CDR.Building
 			//Let's validate the controls before sending in the parameters.
 			if ( ValidatePageControls () )
 			{
-                HashSet<string> testApps = new HashSet<string>();
+                HashSet<string> noAccessReviewKeys = new HashSet<string>();
                 bool noReAccess = false;
 
-				IReview Component = ( IReview ) CompList.GetByID ( m_BldgReReview );
+				IReview oReReview = ( IReview ) CompList.GetByID ( m_BldgReReview );
 
-				if ( Component != null )
+				if ( oReReview != null )
 				{
 					// A review counts as assigned only when the employee ID is neither empty nor a
 					// single space. A null AssignedTo counts as unassigned.
-					if ( Component.AssignedTo != null && Component.AssignedTo.EmployeeID.Length > 0 && Component.AssignedTo.EmployeeID.CompareTo ( " " ) != 0 )
+					if ( oReReview.AssignedTo != null && oReReview.AssignedTo.EmployeeID.Length > 0 && oReReview.AssignedTo.EmployeeID.CompareTo ( " " ) != 0 )
 					{
-						Component.IsAssigned = true;
+						oReReview.IsAssigned = true;
 					}
 					else
 					{
-						Component.IsAssigned = false;
+						oReReview.IsAssigned = false;
 					}
 					if ( bIsSuccess )
 					{
                         IReview reviewComponent = (IReview)CompList.GetByID(REVIEW);
                         IReviewCollection reviews = (IReviewCollection)CompList.GetByID(REVIEWS);
 
-                        if (reviewComponent != null && Component != null && reviews != null)
+                        if (reviewComponent != null && oReReview != null && reviews != null)
                         {
                             string codeFilterFailed = "";
                             foreach (IReview review in reviews)
@@ -634,14 +632,14 @@ namespace Welririx.CDR.Building
                                     if (!CurrentUser.HasAccess(new string[] { "CDR", "Building", "Application Types", strAppType, REVIEW, strReviewType, "Record Review Results", "Record Review Results" }) ||
                                         !CurrentUser.HasAccess(new string[] { "CDR", "Building", "Status Codes", REVIEW, "Record Review Results", "View", "Status", review.BuildingApplication.BuildingApplicationStatus.Code }))
                                     {
-                                        testApps.Add(review.ReviewKey.ToString());
+                                        noAccessReviewKeys.Add(review.ReviewKey.ToString());
                                         noReAccess = true;
                                         continue;
                                     }
                                     // The reschedule component goes into the third argument and
                                     // the last flag is true. This records the result together with
                                     // the new review.
-                                    result = review.RecordReviewResult(reviewComponent, null, Component, false, true);
+                                    result = review.RecordReviewResult(reviewComponent, null, oReReview, false, true);
 
                                     if (result.IsSuccess)
                                         continue;
@@ -656,9 +654,9 @@ namespace Welririx.CDR.Building
 
                             if (noReAccess)
                             {
-                                string[] sNoAccessApps = new string[testApps.Count];
-                                testApps.CopyTo(sNoAccessApps);
-                                OpenMessageBox(LoadLocalString("RecordResultsInsufficientAccessRights", string.Join(", ", sNoAccessApps)));
+                                string[] sNoAccessReviewKeys = new string[noAccessReviewKeys.Count];
+                                noAccessReviewKeys.CopyTo(sNoAccessReviewKeys);
+                                OpenMessageBox(LoadLocalString("RecordResultsInsufficientAccessRights", string.Join(", ", sNoAccessReviewKeys)));
                             }
                             if (codeFilterFailed != "")
                                 OpenMessageBox("Following Reveiw(s) do not allow result code (" + reviewComponent.ReviewResult.Code + ") \n\n" + codeFilterFailed);
@@ -683,7 +681,7 @@ namespace Welririx.CDR.Building
 			//Let's validate the controls before sending in the parameters.
 			if ( ValidatePageControls () )
 			{
-                HashSet<string> testApps = new HashSet<string>();
+                HashSet<string> noAccessReviewKeys = new HashSet<string>();
                 bool noReAccess = false;
 				IReviewCollection reviews = ( IReviewCollection ) CompList.GetByID(REVIEWS);
 				IReview reviewComponent = ( IReview ) CompList.GetByID(REVIEW);
@@ -705,7 +703,7 @@ namespace Welririx.CDR.Building
                             if (!CurrentUser.HasAccess(new string[] { "CDR", "Building", "Application Types", strAppType, REVIEW, strReviewType, "Record Review Results", "Record Review Results" }) ||
                                 !CurrentUser.HasAccess(new string[] { "CDR", "Building", "Status Codes", REVIEW, "Record Review Results", "View", "Status", review.BuildingApplication.BuildingApplicationStatus.Code }))
                             {
-                                testApps.Add(review.ReviewKey.ToString());
+                                noAccessReviewKeys.Add(review.ReviewKey.ToString());
                                 noReAccess = true;
                                 continue;
                             }
@@ -727,9 +725,9 @@ namespace Welririx.CDR.Building
 
                     if (noReAccess)
                     {
-                        string[] sNoAccessApps = new string[testApps.Count];
-                        testApps.CopyTo(sNoAccessApps);
-                        OpenMessageBox(LoadLocalString("RecordResultsInsufficientAccessRights", string.Join(", ", sNoAccessApps)));
+                        string[] sNoAccessReviewKeys = new string[noAccessReviewKeys.Count];
+                        noAccessReviewKeys.CopyTo(sNoAccessReviewKeys);
+                        OpenMessageBox(LoadLocalString("RecordResultsInsufficientAccessRights", string.Join(", ", sNoAccessReviewKeys)));
                     }
                     if (codeFilterFailed != "")
                         OpenMessageBox("Following Reveiw(s) do not allow result code (" + reviewComponent.ReviewResult.Code + ") \n\n" + codeFilterFailed);
@@ -802,16 +800,16 @@ namespace Welririx.CDR.Building
         public Result CloseGroupView()
         {
             bool bInForm = true;
-            object[] bCloseArgument = new object[1];
+            object[] oCloseArgs = new object[1];
 
-            if ( bCloseArgument != null )
+            if ( oCloseArgs != null )
             {
                 // The close argument carries the UPDATED flag so the calling applet knows whether
                 // to reload.
-                bCloseArgument [ 0 ] = ( bool ) GetStateValue ( UPDATED );
+                oCloseArgs [ 0 ] = ( bool ) GetStateValue ( UPDATED );
             }
 
-            return ( CloseView ( bInForm, bCloseArgument ) );
+            return ( CloseView ( bInForm, oCloseArgs ) );
         }
 
         /// <summary>
@@ -881,7 +879,7 @@ namespace Welririx.CDR.Building
                                 {
                                     //Set the other parameters.
                                     DateTime date = (DateTime)obj[(int)UpdateBulkResolutionValuesParams.ResolutionDateParam];
-                                    string status = Converter.CastToString(obj[(int)UpdateBulkResolutionValuesParams.ResolutionCodeParam]);
+                                    string resolutionCode = Converter.CastToString(obj[(int)UpdateBulkResolutionValuesParams.ResolutionCodeParam]);
                                     string employeeid = Converter.CastToString(obj[(int)UpdateBulkResolutionValuesParams.ResolutionByParam]);
                                     string version = Converter.CastToString(obj[(int)UpdateBulkResolutionValuesParams.ResolutionVersionParam]);
                                     string strCommentNew = Converter.CastToString(obj[(int)UpdateBulkResolutionValuesParams.ResolutionCommentParam]);
@@ -890,8 +888,8 @@ namespace Welririx.CDR.Building
                                     if (!date.Equals(NullDefault.DateTimeDefault))
                                         prob.ResolutionDate = date;
                                     // set Resultion Code
-                                    if (!status.Equals(NullDefault.StringDefault))
-                                        prob.Resolution.Code = status;
+                                    if (!resolutionCode.Equals(NullDefault.StringDefault))
+                                        prob.Resolution.Code = resolutionCode;
                                     // set Resolution Employee.
                                     if (!employeeid.Equals(NullDefault.StringDefault))
                                         prob.ResolvedBy.EmployeeID = employeeid;
@@ -1053,9 +1051,9 @@ namespace Welririx.CDR.Building
 			{
 				// The child applet's first return value is a bool saying whether a problem was
 				// added. The grid is refreshed only when it is true.
-				bool iKey = ( bool ) keys [ 0 ];
+				bool bAdded = ( bool ) keys [ 0 ];
 				
-				if ( iKey )
+				if ( bAdded )
 				{
                     GridState grdReviewProblemState = (GridState)GetControlValueContaining("gReviewProblems");
                     if (grdReviewProblemState != null)

@@ -229,9 +229,8 @@ namespace Welririx.CDR.Building
 			}
 			else
 			{
-                string sErrorString = "NoEditAccess";
-                string m_Error = LoadLocalString(sErrorString, new string[0]);
-                oResult = base.OpenMessageBox(m_Error);
+                string sError = LoadLocalString("NoEditAccess");
+                oResult = base.OpenMessageBox(sError);
 			}
 
 			return oResult;
@@ -460,8 +459,7 @@ namespace Welririx.CDR.Building
 
 					if (oTemplateSetup != null)
 					{
-						oResult = base.OpenWindow(this.PagePath + 
-							"/BldgReviewViewer.aspx", 900, 636);
+						oResult = base.OpenWindow(this.PageUrl, 900, 636);
 					}
 				}
 				else
@@ -516,7 +514,7 @@ namespace Welririx.CDR.Building
 			if (oResult.IsSuccess)
 			{
 				//Create a Building Application component if necessary
-				this.CompList.Add("Welririx.CDR.Building.Review", m_REV);
+				this.CompList.Add(COM.WELRIRIX_CDR_BUILDING_REVIEW, m_REV);
 	
 				//Building Template setup
 				ITemplateSetup oTemplateSetup = (ITemplateSetup) 
@@ -761,13 +759,13 @@ namespace Welririx.CDR.Building
 			{
 				if (!oReview.IsLoaded)
 					oReview.LoadByKey();
-				object oKey = (object) oReview.BuildingApplication.Parcel.ParcelKey;
+				object oKey = oReview.BuildingApplication.Parcel.ParcelKey;
 				// A parcel key of 1 or less means no parcel, and nothing opens. The source is
 				// saved to the session before the child opens so the popup can find its caller.
 				if ( ParseKey(oKey) > 1 )
 				{
 					this.VContext.Session[SessionPopupSource] = this.VContext.SourceID;
-					oResult = (Result) this.CallChildApplet(COM.WELRIRIX_PROPERTY_PARCELVIEWER,
+					oResult = this.CallChildApplet(COM.WELRIRIX_PROPERTY_PARCELVIEWER,
 						null, oKey);
 				}
 			}
@@ -786,11 +784,11 @@ namespace Welririx.CDR.Building
 			{
 				if (!oReview.IsLoaded)
 					oReview.LoadByKey();
-				object oKey = (object)oReview.BuildingApplication.Property.PropertyKey;
+				object oKey = oReview.BuildingApplication.Property.PropertyKey;
 				if ( ParseKey(oKey) > 1 )
 				{
 					this.VContext.Session[SessionPopupSource] = this.VContext.SourceID;
-					oResult = (Result) this.CallChildApplet(COM.WELRIRIX_PROPERTY_PROPERTYVIEWER,
+					oResult = this.CallChildApplet(COM.WELRIRIX_PROPERTY_PROPERTYVIEWER,
 						null, oKey);
 				}
 			}
@@ -970,7 +968,7 @@ namespace Welririx.CDR.Building
 			if (oReview != null && oReview.BuildingApplication.BuildingApplicationKey > 1)
 			{
 				oResult = this.CallChildApplet(COM.WELRIRIX_CDR_BUILDING_APPLICATIONVIEWERAPPLET, null, 
-					(int)oReview.BuildingApplication.BuildingApplicationKey);
+					oReview.BuildingApplication.BuildingApplicationKey);
 			}
 			return oResult;
 		}
@@ -1125,7 +1123,7 @@ namespace Welririx.CDR.Building
 		{
 			Result oResult = Result.Success;
 
-			GridState oGridState = FindGridState("gridApplicationDetails");
+			GridState oGridState = FindGridState(GridApplicationDetails.GridID);
 			if (oGridState != null)
 			{
 				// Refresh(true) rebuilds the grid from the application's detail collection.
@@ -1188,36 +1186,36 @@ namespace Welririx.CDR.Building
 		public Result OnApplicationDetailPopupClosed(params object[] val)
 		{
 			Result oResult = Result.Success;
-			GridState oGridState = FindGridState( "gridApplicationDetails" );
+			GridState oGridState = FindGridState( GridApplicationDetails.GridID );
 			// The popup's result array must have at least three entries. Entry [2] holds the
 			// detail type key. An empty entry [2] means nothing was chosen, and the method returns
 			// Success without adding anything.
 			if ( oGridState != null && val.Length > 2 
 				&& val[2].ToString().Length > 0 )
 			{
-				bool bUnique = false;
+				bool bExists = false;
 				// int.Parse throws if entry [2] is not numeric text. There is no guard around it.
-				int nRevDetailTypeKey = int.Parse(val[2].ToString());
+				int nAppDetailTypeKey = int.Parse(val[2].ToString());
 
 				IBuildingApplication oBldgApplication = ((IReview)this.CompList.GetByID(m_REV)).BuildingApplication;
 
-				// bUnique becomes true when the application already has a detail of this type. The
+				// bExists becomes true when the application already has a detail of this type. The
 				// add below runs only when no such detail exists, which keeps one detail per type.
 				foreach (IApplicationDetail oApplicationDetail in oBldgApplication.ApplicationDetails)
 				{
-					if (oApplicationDetail.ApplicationDetailType.ApplicationDetailTypeKey == nRevDetailTypeKey)
+					if (oApplicationDetail.ApplicationDetailType.ApplicationDetailTypeKey == nAppDetailTypeKey)
 					{
-						bUnique = true;
+						bExists = true;
 						break;
 					}
 				}
 
-				if (!bUnique)
+				if (!bExists)
 				{
 					string sAction = "AddApplicationDetails";
 					IApplicationDetail oApplicationDetail = (IApplicationDetail) 
 						this.NewComponent(ApplicationDetailMoniker);
-					oApplicationDetail.ApplicationDetailType.ApplicationDetailTypeKey = nRevDetailTypeKey;
+					oApplicationDetail.ApplicationDetailType.ApplicationDetailTypeKey = nAppDetailTypeKey;
 					oApplicationDetail.BuildingApplication.BuildingApplicationKey = oBldgApplication.BuildingApplicationKey;
 
 					// The result of BeginTransaction is overwritten by Add, so only the outcome of
@@ -1227,7 +1225,7 @@ namespace Welririx.CDR.Building
 					
 					if (oResult.IsSuccess)
 					{
-						Result oLocalResult = oApplicationDetail.CommitTransaction(sAction);
+						oApplicationDetail.CommitTransaction(sAction);
 						// The new detail is added to the in-memory collection only after the add
 						// succeeds. The result of the commit is not checked before the collection
 						// and grid are updated.
@@ -1237,7 +1235,7 @@ namespace Welririx.CDR.Building
 					else
 					{
 						// The rollback result is ignored. The add's failure result is returned.
-						Result oLocalResult = oApplicationDetail.RollBackTransaction(sAction);
+						oApplicationDetail.RollBackTransaction(sAction);
 					}
 				}
 			}
@@ -1273,13 +1271,13 @@ namespace Welririx.CDR.Building
 		public Result OnReviewDetailPopupClosed(params object[] val)
 		{
 			Result oResult = Result.Success;
-			GridState oGridState = FindGridState( "gridReviewDetails" );
+			GridState oGridState = FindGridState( GridReviewDetails.GridID );
 			if ( oGridState != null && val.Length > 2 
 				&& val[2].ToString().Length > 0 )
 			{
 				IReview oReview = (IReview)this.CompList.GetByID(m_REV);
 
-				bool bUnique = false;
+				bool bExists = false;
 				int nRevDetailTypeKey = int.Parse(val[2].ToString());
 				// Type keys of 1 or less skip the duplicate scan. Such a key always goes on to the
 				// add, and its duplicates are not detected.
@@ -1289,13 +1287,13 @@ namespace Welririx.CDR.Building
 					{
 						if (oReviewDetail.ReviewDetailType.ReviewDetailTypeKey == nRevDetailTypeKey)
 						{
-							bUnique = true;
+							bExists = true;
 							break;
 						}
 					}
 				}
 
-				if (!bUnique)
+				if (!bExists)
 				{
 					IReviewDetail oReviewDetail = (IReviewDetail)this.NewComponent(ReviewDetailMoniker);
 					oReviewDetail.ReviewDetailType.ReviewDetailTypeKey = nRevDetailTypeKey;
@@ -1366,12 +1364,12 @@ namespace Welririx.CDR.Building
 						if (nDetailItemAccessID != 0 && nDetailItemAccessID != 1)
 						{
 							string sDetailItemAccessPath = "";
-							Result oGetAccessID = CurrentUser.GetAccPath(nDetailItemAccessID, ref sDetailItemAccessPath);
+							Result oGetAccPathResult = CurrentUser.GetAccPath(nDetailItemAccessID, ref sDetailItemAccessPath);
 							// The access path for a detail item ends in its own element (for
 							// example "/PT-1"), so everything from the last slash onward is
 							// stripped. The "/Delete" right is then checked on the parent node. If
 							// the path has no slash, LastIndexOf returns -1 and Remove throws.
-							if (oGetAccessID.IsSuccess)
+							if (oGetAccPathResult.IsSuccess)
 							{
 								//Remove the last path element before verifying the delete/Status Access
 								//e.g. remove /PT-1
@@ -1431,8 +1429,8 @@ namespace Welririx.CDR.Building
 						if (nDetailItemAccessID != 0 && nDetailItemAccessID != 1)
 						{
 							string sDetailItemAccessPath = "";
-							Result oGetAccessID = CurrentUser.GetAccPath(nDetailItemAccessID, ref sDetailItemAccessPath);
-							if (oGetAccessID.IsSuccess)
+							Result oGetAccPathResult = CurrentUser.GetAccPath(nDetailItemAccessID, ref sDetailItemAccessPath);
+							if (oGetAccPathResult.IsSuccess)
 							{
 								//Remove the last path element before verifying the delete/Status Access
 								//e.g. remove /PT-1
@@ -1613,17 +1611,17 @@ namespace Welririx.CDR.Building
 									m_REV,"View Review","View Application Details","Add",
 									"Status", sStatus});
 
-				string sAppDetId = "gridApplicationDetails";
-				Grid oAppDetGridDynamicType = (Grid) 
+				string sAppDetId = GridApplicationDetails.GridID;
+				Grid oAppDetGrid = (Grid) 
 							this.FindControl(GetDecoratedName(sAppDetId));
 				// A Grid control found on the page gets its access ids directly. Otherwise the
 				// stored grid state gets CanAdd and CanDelete, and the view right decides whether
 				// the outer wrapper "<grid>_Outer" is shown.
-				if (oAppDetGridDynamicType != null)	// web based
+				if (oAppDetGrid != null)	// web based
 				{
-					oAppDetGridDynamicType.ViewAccessID = (bViewApplicationDetail ? 0 : -1);
-					oAppDetGridDynamicType.DeleteAccessID = (bDeleteApplicationDetail ? 0 : -1);
-					oAppDetGridDynamicType.AddAccessID = (bAddApplicationDetail ? 0 : -1);
+					oAppDetGrid.ViewAccessID = (bViewApplicationDetail ? 0 : -1);
+					oAppDetGrid.DeleteAccessID = (bDeleteApplicationDetail ? 0 : -1);
+					oAppDetGrid.AddAccessID = (bAddApplicationDetail ? 0 : -1);
 				}
 				else // windows based
 				{
@@ -1697,16 +1695,16 @@ namespace Welririx.CDR.Building
 									m_REV,"View Review","View Review Details","Add",
 									"Status", sStatus});
 				
-				string sRevDetailId = "gridReviewDetails";
-				Grid oRevDetGridDynamicType = (Grid) 
+				string sRevDetailId = GridReviewDetails.GridID;
+				Grid oRevDetGrid = (Grid) 
 							this.FindControl(GetDecoratedName(sRevDetailId));
-				if (oRevDetGridDynamicType != null)	// web based
+				if (oRevDetGrid != null)	// web based
 				{
-					oRevDetGridDynamicType.ViewAccessID = (bViewReviewDetail ? 0 : -1);
+					oRevDetGrid.ViewAccessID = (bViewReviewDetail ? 0 : -1);
 					// The mapping is the same as for the application detail grid: 0 allows and -1
 					// denies.
-					oRevDetGridDynamicType.DeleteAccessID = (bDeleteReviewDetail ? 0 : -1);
-					oRevDetGridDynamicType.AddAccessID = (bAddReviewDetail ? 0 : -1);
+					oRevDetGrid.DeleteAccessID = (bDeleteReviewDetail ? 0 : -1);
+					oRevDetGrid.AddAccessID = (bAddReviewDetail ? 0 : -1);
 				}
 				else // windows based
 				{
@@ -1792,7 +1790,7 @@ namespace Welririx.CDR.Building
 			string sBaseReviewStatusPath = "CDR/Building/Status Codes/" +
 				"Review/View Review/";
 
-			bool bTabPageHiddenBeingShown = false;
+			bool bAnyTabShown = false;
 
 			bAccess = this.CurrentUser.HaveAccRight(
 				sBaseReviewPath + "View Plan Copy/View Plan Copy",
@@ -1804,7 +1802,7 @@ namespace Welririx.CDR.Building
 
 			if (bAccess)
 			{
-				bTabPageHiddenBeingShown = true;	
+				bAnyTabShown = true;	
 			}
 
 			bAccess = this.CurrentUser.HaveAccRight(
@@ -1816,7 +1814,7 @@ namespace Welririx.CDR.Building
 
 			if (bAccess)
 			{
-				bTabPageHiddenBeingShown = true;	
+				bAnyTabShown = true;	
 			}
 
 			bAccess = this.CurrentUser.HaveAccRight(
@@ -1828,7 +1826,7 @@ namespace Welririx.CDR.Building
 
 			if (bAccess)
 			{
-				bTabPageHiddenBeingShown = true;	
+				bAnyTabShown = true;	
 			}
 
 			bAccess = this.CurrentUser.HaveAccRight(
@@ -1839,7 +1837,7 @@ namespace Welririx.CDR.Building
 
 			if (bAccess)
 			{
-				bTabPageHiddenBeingShown = true;	
+				bAnyTabShown = true;	
 			}
 
 			// The status paths for Log and Problems repeat the tab name ("View Log/View Log"),
@@ -1852,7 +1850,7 @@ namespace Welririx.CDR.Building
 
 			if (bAccess)
 			{
-				bTabPageHiddenBeingShown = true;	
+				bAnyTabShown = true;	
 			}
                 
 			bAccess = this.CurrentUser.HaveAccRight(
@@ -1863,7 +1861,7 @@ namespace Welririx.CDR.Building
 
 			if (bAccess)
 			{
-				bTabPageHiddenBeingShown = true;	
+				bAnyTabShown = true;	
 			}
 
 			bAccess = this.CurrentUser.HaveAccRight(
@@ -1874,7 +1872,7 @@ namespace Welririx.CDR.Building
 
 			if (bAccess)
 			{
-				bTabPageHiddenBeingShown = true;	
+				bAnyTabShown = true;	
 			}
 
 			bAccess = this.CurrentUser.HaveAccRight(
@@ -1926,7 +1924,7 @@ namespace Welririx.CDR.Building
 
 			if (bAccess)
 			{
-				bTabPageHiddenBeingShown = true;	
+				bAnyTabShown = true;	
 			}
 
 			bAccess = this.CurrentUser.HaveAccRight(
@@ -1937,7 +1935,7 @@ namespace Welririx.CDR.Building
 
 			if (bAccess)
 			{
-				bTabPageHiddenBeingShown = true;	
+				bAnyTabShown = true;	
 			}
 
 			bAccess = this.CurrentUser.HaveAccRight(
@@ -1948,7 +1946,7 @@ namespace Welririx.CDR.Building
 
 			if (bAccess)
 			{
-				bTabPageHiddenBeingShown = true;	
+				bAnyTabShown = true;	
 			}
 
 			// The history tab uses HasAccess on the split path arrays, while the other tabs use
@@ -1965,13 +1963,13 @@ namespace Welririx.CDR.Building
 
 			if (bAccess)
 			{
-				bTabPageHiddenBeingShown = true;	
+				bAnyTabShown = true;	
 			}
 			
 			// If any tab is visible, the placeholder tab "tabPageHidden" is hidden. If none is
 			// visible, the placeholder is shown and selected, and the Reports button is disabled,
 			// so the user never lands on a hidden tab.
-			if (bTabPageHiddenBeingShown)
+			if (bAnyTabShown)
 			{
 				oResult += Page.AddCommand(new CmdShowTab("tpReviewApplInfo", "tabPageHidden", false));
 			}
@@ -2489,13 +2487,13 @@ namespace Welririx.CDR.Building
 										this.FindControl(GetDecoratedName("ebParcel"));
 									EditBox oSiteProperty = (EditBox)
 										this.FindControl(GetDecoratedName("ebPropertyID"));
-									EditBox oSiteAccess = (EditBox)
+									EditBox oSiteLocation = (EditBox)
 										this.FindControl(GetDecoratedName("ebApplLocation"));
 									// All four site boxes must exist before the constraint
 									// applies. The asset box is optional because it may be absent
 									// when assets are off.
 									if (oSiteAddress != null && oSiteParcel != null && oSiteProperty != null && 
-										oSiteAccess != null)
+										oSiteLocation != null)
 									{
 										EditBox oAssetLocation = (EditBox)
 											this.FindControl(GetDecoratedName("ebAsset"));
@@ -2507,7 +2505,7 @@ namespace Welririx.CDR.Building
 												oSiteAddress.Visible = false;
 												oSiteParcel.Visible = false;
 												oSiteProperty.Visible = false;
-												oSiteAccess.Visible = false;
+												oSiteLocation.Visible = false;
 												if (oAssetLocation != null)
 												{
 													oAssetLocation.Visible = false;
@@ -2517,7 +2515,7 @@ namespace Welririx.CDR.Building
 												oSiteAddress.Enabled = false;
 												oSiteParcel.Enabled = false;
 												oSiteProperty.Enabled = false;
-												oSiteAccess.Enabled = false;
+												oSiteLocation.Enabled = false;
 												if (oAssetLocation != null)
 												{
 													oAssetLocation.Enabled = false;
