@@ -135,19 +135,19 @@ namespace Welririx.CDR.Building
                         planCopyKey = ((IPlanCopyReview)planCopyReviewCollection[0]).PlanCopy.PlanCopyKey;
                     }
 
-                    foreach (IPlanCopy plancopy in ((IReview)review).BuildingApplication.PlanCopies)
+                    foreach (IPlanCopy appPlanCopy in ((IReview)review).BuildingApplication.PlanCopies)
                     {
-                        if (plancopy.PlanCopyKey != planCopyKey)
+                        if (appPlanCopy.PlanCopyKey != planCopyKey)
                         {
                             if (!bAssignAndCheckOut)
                             {
-                                planCopyCollection.Add(plancopy);
+                                planCopyCollection.Add(appPlanCopy);
                             }
                             else
                             {
-                                if (plancopy.CopyStatus == CopyStatus.CheckedIn)
+                                if (appPlanCopy.CopyStatus == CopyStatus.CheckedIn)
                                 {
-                                    planCopyCollection.Add(plancopy);
+                                    planCopyCollection.Add(appPlanCopy);
                                 }
                             }
                         }
@@ -279,9 +279,9 @@ namespace Welririx.CDR.Building
                             if (!isAssignAndCheckOut)
                             {
                                 bool foundPlanCopy = false;
-                                foreach (IPlanCopy plncopy in bldgReview.BuildingApplication.PlanCopies)
+                                foreach (IPlanCopy appPlanCopy in bldgReview.BuildingApplication.PlanCopies)
                                 {
-                                    if (plncopy.PlanCopyKey == planCopyKey)
+                                    if (appPlanCopy.PlanCopyKey == planCopyKey)
                                     {
                                         IPlanCopyReviewCollection planCopyReviewCollection;
                                         planCopyReviewCollection = (IPlanCopyReviewCollection)NewComponent("Welririx.CDR.Building.PlanCopyReviewCollection");
@@ -297,7 +297,7 @@ namespace Welririx.CDR.Building
                                                 foundPlanCopy = true;
                                                 ((IPlanCopyReview)planCopyReviewCollection[0]).PlanCopy.PlanCopyKey = planCopyKey;
                                                 result = ((IPlanCopyReview)planCopyReviewCollection[0]).Update();
-                                                CloseModalView(new object[] { plncopy.PlanCopyKey });
+                                                CloseModalView(new object[] { appPlanCopy.PlanCopyKey });
                                                 break;
                                             }
                                             else
@@ -307,10 +307,10 @@ namespace Welririx.CDR.Building
                                                 if (result.IsSuccess)
                                                 {
                                                     foundPlanCopy = true;
-                                                    planCopyReview.PlanCopy = plncopy;
+                                                    planCopyReview.PlanCopy = appPlanCopy;
                                                     planCopyReview.Review = bldgReview;
                                                     result = planCopyReview.AssignReview();
-                                                    CloseModalView(new object[] { plncopy.PlanCopyKey });
+                                                    CloseModalView(new object[] { appPlanCopy.PlanCopyKey });
                                                     break;
                                                 }
                                             }
@@ -359,15 +359,15 @@ namespace Welririx.CDR.Building
                                         // Reloaded after the check-in so the reviewer is
                                         // reassigned on fresh data rather than the object just
                                         // changed.
-                                        IPlanCopyReviewCollection bldgPlanCopy2ReviewCollection = (IPlanCopyReviewCollection)NewComponent("Welririx.CDR.Building.PlanCopyReviewCollection");
-                                        if (bldgPlanCopy2ReviewCollection != null)
+                                        IPlanCopyReviewCollection reloadedPlanCopyReviewCollection = (IPlanCopyReviewCollection)NewComponent("Welririx.CDR.Building.PlanCopyReviewCollection");
+                                        if (reloadedPlanCopyReviewCollection != null)
                                         {
-                                            bldgPlanCopy2ReviewCollection.Review = bldgReview.ReviewKey;
-                                            result = bldgPlanCopy2ReviewCollection.Load();
+                                            reloadedPlanCopyReviewCollection.Review = bldgReview.ReviewKey;
+                                            result = reloadedPlanCopyReviewCollection.Load();
                                             if (result.IsSuccess && (!result.IsNoDataFound))
                                             {
-                                                ((IPlanCopyReview)bldgPlanCopy2ReviewCollection[0]).PlanCopy.PlanCopyKey = planCopyKey;
-                                                result = ((IPlanCopyReview)bldgPlanCopy2ReviewCollection[0]).ReassignReviewer();
+                                                ((IPlanCopyReview)reloadedPlanCopyReviewCollection[0]).PlanCopy.PlanCopyKey = planCopyKey;
+                                                result = ((IPlanCopyReview)reloadedPlanCopyReviewCollection[0]).ReassignReviewer();
                                             }
                                         }
                                     }

@@ -181,9 +181,9 @@ namespace Welririx.CDR.Building
             gReviewGrid.Columns.Add(ADDRESS);
 
             //add grid colunm: [Review Type]
-            GridColumn sReviewType = new GridColumn("REVIEWTYPE", "Review Type", "Review.ReviewType.Code");
-            sReviewType.Moniker = "Welririx.CDR.Building.Review";
-            gReviewGrid.Columns.Add(sReviewType);
+            GridColumn REVIEWTYPE = new GridColumn("REVIEWTYPE", "Review Type", "Review.ReviewType.Code");
+            REVIEWTYPE.Moniker = "Welririx.CDR.Building.Review";
+            gReviewGrid.Columns.Add(REVIEWTYPE);
 
             //add grid colunm: [#]
             GridColumn TYPENO = new GridColumn("TYPENO", "#", "Review.ReviewTypeNumber");
@@ -252,12 +252,12 @@ namespace Welririx.CDR.Building
         {
             Result result = Result.Success;
 
-            GridState spCurrentSearchResult = GetControlValue(sGridId) as GridState;
+            GridState gsReviewGrid = GetControlValue(sGridId) as GridState;
 
             // get Review Key
             int reviewKey = 0;
 
-            object objReviewKey = spCurrentSearchResult.SelectedKey;
+            object objReviewKey = gsReviewGrid.SelectedKey;
             if (objReviewKey != null)
             {
                 // Throws InvalidCastException if the key column is ever bound as anything other
@@ -487,15 +487,15 @@ namespace Welririx.CDR.Building
                 filterColl.Add(new IDOperativeByCommonID("CDR.Building", "Review.ReviewResult",
                     Welririx.Core.Data.ComparisonOperator.Equal, " "));
 
-                // filter group for templateExpireDate
-                Welririx.Core.Data.DBOperativeCollection templateExpireDateGroupColl = new Welririx.Core.Data.DBOperativeCollection();
+                // filter group for the application's expire date
+                Welririx.Core.Data.DBOperativeCollection expireDateGroupColl = new Welririx.Core.Data.DBOperativeCollection();
 
                 // These two are ORed together as one group, which is then ANDed with the filters
                 // above. An application therefore qualifies if it expires after today or has no
                 // expiry at all.
-                templateExpireDateGroupColl.Add<IReview>(x=> x.BuildingApplication.ExpireDateTime > ServerApplication.GetDateToday());
-                templateExpireDateGroupColl.Add<IReview>(x=> x.BuildingApplication.ExpireDateTime == null);
-                filterColl.Add(new IDOpNestCollection(templateExpireDateGroupColl, Welririx.Core.Data.Concatinator.Or, Welririx.Core.Data.Concatinator.And));
+                expireDateGroupColl.Add<IReview>(x=> x.BuildingApplication.ExpireDateTime > ServerApplication.GetDateToday());
+                expireDateGroupColl.Add<IReview>(x=> x.BuildingApplication.ExpireDateTime == null);
+                filterColl.Add(new IDOpNestCollection(expireDateGroupColl, Welririx.Core.Data.Concatinator.Or, Welririx.Core.Data.Concatinator.And));
 
                 #endregion Filters
 

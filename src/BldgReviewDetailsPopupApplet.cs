@@ -221,7 +221,7 @@ namespace Welririx.CDR.Building
 		public Result OnGridSelected()
 		{
 			// Default result when nothing is selected: empty moniker parts and key 1.
-			object[] start = new object[] {"", "", 1};
+			object[] closeArgs = new object[] {"", "", 1};
 			Welririx.UI.Web.Controls.GridState gstData = (Welririx.UI.Web.Controls.GridState)GetControlValue(ReviewDetailTypeGridID);
 
 			if (gstData.SelectedRows.Count > 0)
@@ -235,13 +235,13 @@ namespace Welririx.CDR.Building
 				if (sClassName.Length > 0)
 				{
 					// The objects to constituting the moniker
-					start[0] = sClassName.Substring(0, sClassName.LastIndexOf("."));
-					start[1] = sClassName.Substring(sClassName.LastIndexOf(".") + 1);
+					closeArgs[0] = sClassName.Substring(0, sClassName.LastIndexOf("."));
+					closeArgs[1] = sClassName.Substring(sClassName.LastIndexOf(".") + 1);
 				}
-				start[2] = gstData.SelectedKey; 
+				closeArgs[2] = gstData.SelectedKey; 
 			}
 
-			return CloseModalView(start);
+			return CloseModalView(closeArgs);
 		}
 
 		/// <summary>
@@ -322,17 +322,17 @@ namespace Welririx.CDR.Building
 							if(this.GetStateValue("StatusCode") != null)
 							{
 
-								string _statusCode = this.GetStateValue("StatusCode").ToString();
+								string sStatusCode = this.GetStateValue("StatusCode").ToString();
 							
 								// Check to see if this process state have an add on route
-								if (_statusCode != null)
+								if (sStatusCode != null)
 								{
-									int _x = sAccessPath.LastIndexOf("/");
+									int iLastSlash = sAccessPath.LastIndexOf("/");
 									// Removes the last path segment: "A/B/C" becomes "A/B". A path
 									// with no "/" makes LastIndexOf return -1 and Remove throw.
-									sAccessPath = sAccessPath.Remove(_x, sAccessPath.Length - _x);
+									sAccessPath = sAccessPath.Remove(iLastSlash, sAccessPath.Length - iLastSlash);
 
-									haveAccess = CurrentUser.HaveAccRight(sAccessPath + "/Add","CDR/Building/Status Codes/Review/Review Detail/Add/Status/" + _statusCode);
+									haveAccess = CurrentUser.HaveAccRight(sAccessPath + "/Add","CDR/Building/Status Codes/Review/Review Detail/Add/Status/" + sStatusCode);
 
 									if (!haveAccess)
 									{

@@ -149,7 +149,7 @@ namespace Welririx.CDR.Building
             Result retVal = Result.Success;
             // Passes the typed group name so the popup can start from it; the value is converted
             // with ToString, so a null control value throws here.
-            string AGName = ((object)GetControlValueContaining("ebGroupName")).ToString();
+            string AGName = GetControlValueContaining("ebGroupName").ToString();
 
             retVal += CallChildApplet("Welririx.CDR.ApplicationGroupPopupApplet", new EventDelegate(OnGroupClosePopup)
                                       , true
@@ -182,12 +182,12 @@ namespace Welririx.CDR.Building
                                 {
                                     // The group key cell must hold an integer; int.Parse throws on
                                     // any other text.
-                                    int eapkey = int.Parse(((object)selectedCell.Value).ToString());
+                                    int apGroupKey = int.Parse(selectedCell.Value.ToString());
                                     // Only keys greater than 1 are stored; a key of 0 or 1 leaves
                                     // any earlier "ApGroupKey" state value unchanged.
-                                    if (eapkey > 1)
+                                    if (apGroupKey > 1)
                                     {
-                                        this.SaveStateValue("ApGroupKey", eapkey);
+                                        this.SaveStateValue("ApGroupKey", apGroupKey);
                                     }
 
                                 }
@@ -196,7 +196,7 @@ namespace Welririx.CDR.Building
                                 {
                                     // Writes the chosen name into the group-name box, whichever
                                     // control opened the popup.
-                                    this.SetControlValueContaining("ebGroupName", ((object)selectedCell.Value).ToString());
+                                    this.SetControlValueContaining("ebGroupName", selectedCell.Value.ToString());
                                 }
                             }
                         }
@@ -218,19 +218,19 @@ namespace Welririx.CDR.Building
             {
                 // Each component is cast to IReview and then IReviewBase to read its key; a
                 // component of another type throws InvalidCastException.
-                var inspKeys = from x in cl
+                var reviewKeyQuery = from x in cl
                                select ((IReviewBase)(IReview)x).ReviewKey;
 
-                int[] keysint = inspKeys.ToArray();
-                if (keysint.Length > 1)
+                int[] reviewKeys = reviewKeyQuery.ToArray();
+                if (reviewKeys.Length > 1)
                 {
-                    retVal += CallChildApplet("Welririx.CDR.Building.BldgReviewRecordResultGroupApplet", null,keysint);
+                    retVal += CallChildApplet("Welririx.CDR.Building.BldgReviewRecordResultGroupApplet", null,reviewKeys);
                 }
                 else
                 {
                     retVal += CallChildApplet("Welririx.CDR.Building.BldgReviewRecordResultApplet"
                                              , null
-                                             , keysint[0]);
+                                             , reviewKeys[0]);
                 }
             }
 			return retVal;
@@ -243,18 +243,18 @@ namespace Welririx.CDR.Building
         public Welririx.Core.Result OnRecordResult()
         {
             Result retVal = Result.Success;
-            int[] inspkeys = GetMultipleInspectionKeys();
+            int[] reviewKeys = GetSelectedReviewKeys();
             // Null means no grid state or no selected rows, and the user is told nothing is
             // selected.
-            if (inspkeys!=null)
+            if (reviewKeys!=null)
             {
-                if (inspkeys.Length == 1)
+                if (reviewKeys.Length == 1)
                 {
-                    retVal = CallChildApplet("Welririx.CDR.Building.BldgReviewRecordResultApplet", OnUpdateGrid,inspkeys[0]);
+                    retVal = CallChildApplet("Welririx.CDR.Building.BldgReviewRecordResultApplet", OnUpdateGrid,reviewKeys[0]);
                 }
                 else
                 {
-                    retVal = CallChildApplet("Welririx.CDR.Building.BldgReviewRecordResultGroupApplet", OnUpdateGrid, inspkeys);
+                    retVal = CallChildApplet("Welririx.CDR.Building.BldgReviewRecordResultGroupApplet", OnUpdateGrid, reviewKeys);
                 }
             }
             else
@@ -292,12 +292,12 @@ namespace Welririx.CDR.Building
 		/// <summary>
 		/// Returns one review key per selected row, or null when nothing is selected.
 		/// </summary>
-		private int[] GetMultipleInspectionKeys()
+		private int[] GetSelectedReviewKeys()
 		{
-			int[] inspkeys = null;
+			int[] reviewKeys = null;
 			int count = 0;
 
-			string source = ((object)this.VContext.ControlValues[EditBoxGridName]) as string;
+			string source = this.VContext.ControlValues[EditBoxGridName] as string;
 			if (source != null)
             { 
                 GridState gs = GetControlValue(source) as GridState;
@@ -305,7 +305,7 @@ namespace Welririx.CDR.Building
 				{
 					// Sized by row count; a row without a "Review.ReviewKey" cell leaves a
 					// trailing 0 in the array.
-					inspkeys = new int[gs.SelectedRows.Count];	
+					reviewKeys = new int[gs.SelectedRows.Count];	
 
 					foreach(GridState.GridRow selectedRow in gs.SelectedRows)
 					{
@@ -313,7 +313,7 @@ namespace Welririx.CDR.Building
                         {
                             if ((selectedCell.Column).ID != null && selectedCell.Column.Bind.CompareTo("Review.ReviewKey") == 0)
                             {
-                                inspkeys[count] = int.Parse(((object)selectedCell.Value).ToString());
+                                reviewKeys[count] = int.Parse(selectedCell.Value.ToString());
                                 count++;
                                 // Stops at the first key cell so each row fills exactly one slot.
                                 break;
@@ -322,7 +322,7 @@ namespace Welririx.CDR.Building
                     }
 				}
 			}
-			return inspkeys;
+			return reviewKeys;
 		}
 
         /// <summary>
@@ -357,7 +357,7 @@ namespace Welririx.CDR.Building
                             {
                                 if ((selectedCell.Column).ID != null && selectedCell.Column.Bind.CompareTo("Review.ReviewKey") == 0)
                                 {
-                                    reviewkey = int.Parse(((object)selectedCell.Value).ToString());
+                                    reviewkey = int.Parse(selectedCell.Value.ToString());
                                     break;
                                 }
                             }

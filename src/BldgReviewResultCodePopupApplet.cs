@@ -16,7 +16,7 @@ namespace Welririx.CDR.Building {
     /// </summary>
     public class BldgReviewResultCodePopupApplet : ChildVisualApplet {
         private const string CODEINUSE = "The result code cannot be deleted because it is currently in use.";
-        private const string filterGroup = "FilterGroupCollection";
+        private const string FILTERGROUP = "FilterGroupCollection";
         /// <summary>
         /// Class constructor.
         /// </summary>
@@ -32,8 +32,7 @@ namespace Welririx.CDR.Building {
         /// </summary>
         protected string SessionPopupSource {
             get {
-                Context c = (Context)VContext;
-                return c.InstanceId + "_SOURCE";
+                return VContext.InstanceId + "_SOURCE";
             }
         }
 
@@ -45,12 +44,12 @@ namespace Welririx.CDR.Building {
             res = OnReviewResultDelete();
             if (res.IsSuccess && res.IsNoDataFound) {
                 res = base.DeleteGridRows(gs);
-                IReviewResultCollection code = (IReviewResultCollection)CompList.GetByID("ReviewResults");
-                if (code != null) {
-                    res += code.Load();
+                IReviewResultCollection coll = (IReviewResultCollection)CompList.GetByID("ReviewResults");
+                if (coll != null) {
+                    res += coll.Load();
                 }
             } else {
-                gs.Refresh(true); ;
+                gs.Refresh(true);
                 OpenMessageBox(CODEINUSE);
             }
             return res;
@@ -64,7 +63,7 @@ namespace Welririx.CDR.Building {
             if (res.IsSuccess) {
                 CompList.Add("Welririx.CDR.Building.ReviewResult", "ReviewResult");
                 CompList.Add("Welririx.CDR.Building.ReviewResultCollection", "ReviewResults");
-                CompList.Add("Welririx.CDR.Building.FilterGroupCollection", filterGroup);
+                CompList.Add("Welririx.CDR.Building.FilterGroupCollection", FILTERGROUP);
             }
             return res;
         }
@@ -75,8 +74,8 @@ namespace Welririx.CDR.Building {
         protected override Result InitialLoad() {
             Result res = Result.Success;
             res += base.InitialLoad();
-            IReviewResult resType = (IReviewResult)CompList.GetByID("ReviewResult");
-            res += LoadFilterCode(resType);
+            IReviewResult objRevResult = (IReviewResult)CompList.GetByID("ReviewResult");
+            res += LoadFilterCode(objRevResult);
             return res;
         }
 
@@ -104,7 +103,7 @@ namespace Welririx.CDR.Building {
         public Result InitView(IReviewResult oReviewRes, IReviewCollection objReviews) {
             Result res = Result.Success;
             this.IsClean = true;
-            int iReviewKey = 0;
+            int iReviewTypeKey = 0;
             if (res.IsSuccess) {
                 IReviewResult objRevResult = (IReviewResult)CompList.GetByID("ReviewResult");
                 objRevResult.Code = oReviewRes.Code;
@@ -113,17 +112,17 @@ namespace Welririx.CDR.Building {
                 //Check if all review types has same rollover code groups
                 bool breakOut = false; //if true then break from all looping structures
                 bool noFilterGrps = false;
-                IFilterGroupCollection LoadFilterGroupColl = ((IFilterGroupCollection)CompList.GetByID(filterGroup));
+                IFilterGroupCollection filterGroupColl = ((IFilterGroupCollection)CompList.GetByID(FILTERGROUP));
                 IReviewTypeCollection objReviewTypeColl = (IReviewTypeCollection)NewComponent("Welririx.CDR.Building.ReviewTypeCollection"
                     , ((IComponent)CurrentUser).UserInfo);
                 IReviewType rt = null;
                 IFilterGroup iFilGrp = null;
-                if (LoadFilterGroupColl != null && objReviewTypeColl != null) {
+                if (filterGroupColl != null && objReviewTypeColl != null) {
                     foreach (IReview objReview in objReviews) {
-                        iReviewKey = Converter.CastToInt(objReview.ReviewType.ReviewTypeKey);
-                        if (iReviewKey > 1) //check for uniqueness so that duplicated review types can be removed
+                        iReviewTypeKey = Converter.CastToInt(objReview.ReviewType.ReviewTypeKey);
+                        if (iReviewTypeKey > 1) //check for uniqueness so that duplicated review types can be removed
                         {
-                            objReviewTypeColl.FindByKey(iReviewKey, ref rt);
+                            objReviewTypeColl.FindByKey(iReviewTypeKey, ref rt);
                             if (rt == null) {
                                 objReviewTypeColl.Add(objReview.ReviewType);
                             }
@@ -133,31 +132,31 @@ namespace Welririx.CDR.Building {
                             }
                         }
                     }
-                    LoadFilterGroupColl.Clear();
+                    filterGroupColl.Clear();
                     foreach (IReviewTypeBase objRevTypeBase in objReviewTypeColl) {
                         DBOperativeCollection objDbOpColl = new DBOperativeCollection();
-                        IFilterGroupCollection objFilterGroup = (IFilterGroupCollection)NewComponent("Welririx.CDR.Building.FilterGroupCollection"
+                        IFilterGroupCollection objFilterGroupColl = (IFilterGroupCollection)NewComponent("Welririx.CDR.Building.FilterGroupCollection"
                             , ((IComponent)CurrentUser).UserInfo);
-                        if (LoadFilterGroupColl != null && objFilterGroup != null) {
+                        if (filterGroupColl != null && objFilterGroupColl != null) {
                             objDbOpColl.Add(new IDOperativeByCommonID("CDR.Building", "FilterGroup.GroupType",
                                 ComparisonOperator.Equals, CDRFilterCodeGroupType.ReviewResult));
 
                             objDbOpColl.Add(new IDOperativeByCommonID("CDR.Building"
                                 , "FilterGroup.ReviewTypeLinks.ReviewType", ComparisonOperator.Equals
                                 , objRevTypeBase.ReviewTypeKey));
-                            res += objFilterGroup.Load(objDbOpColl);
-                            if (objFilterGroup.Count == 0) {
+                            res += objFilterGroupColl.Load(objDbOpColl);
+                            if (objFilterGroupColl.Count == 0) {
                                 noFilterGrps = true;
                                 break;
                             }
-                            foreach (IFilterGroup filterGroup in objFilterGroup) {
+                            foreach (IFilterGroup filterGroup in objFilterGroupColl) {
                                 if (filterGroup.ShowAllCode) {
                                     breakOut = true;
                                     break;
                                 } else {
-                                    LoadFilterGroupColl.FindByKey(filterGroup.FilterGroupKey, ref iFilGrp);
+                                    filterGroupColl.FindByKey(filterGroup.FilterGroupKey, ref iFilGrp);
                                     if (iFilGrp == null) {
-                                        res += LoadFilterGroupColl.Add(filterGroup);
+                                        res += filterGroupColl.Add(filterGroup);
                                     }
                                 }
                             }
@@ -167,7 +166,7 @@ namespace Welririx.CDR.Building {
                         }
                     }
                     if (breakOut || noFilterGrps) {
-                        res += LoadFilterGroupColl.Clear();
+                        res += filterGroupColl.Clear();
                     }
                 }
 
@@ -232,7 +231,7 @@ namespace Welririx.CDR.Building {
             while (dictionaryEnum.MoveNext()) {
                 if (dictionaryEnum.Key.ToString().EndsWith("ebResultCode")
                     || dictionaryEnum.Key.ToString().EndsWith("ebCodeDesc")) {
-                    keys.Add((string)dictionaryEnum.Key.ToString());
+                    keys.Add(dictionaryEnum.Key.ToString());
                 }
             }
             foreach (String key in keys) {
@@ -252,9 +251,9 @@ namespace Welririx.CDR.Building {
         /// <returns>A Result object</returns>
         public Result OnReviewResultSearch() {
             Result res = Result.Success;
-            IReviewResult resType = (IReviewResult)CompList.GetByID("ReviewResult");
-            if (resType != null) {
-                res = LoadFilterCode(resType);
+            IReviewResult objRevResult = (IReviewResult)CompList.GetByID("ReviewResult");
+            if (objRevResult != null) {
+                res = LoadFilterCode(objRevResult);
             }
             return res;
         }
@@ -290,7 +289,7 @@ namespace Welririx.CDR.Building {
             Result res = Result.Success;
             IReviewResultCollection coll = (IReviewResultCollection)CompList.GetByID("ReviewResults");
             IFilterGroupCollection grps = (IFilterGroupCollection)CompList.GetByID(
-                filterGroup);
+                FILTERGROUP);
             IReviewResult reviewResult = null;
             if (res.IsSuccess && grps != null && coll != null) {
                 if (res.IsSuccess) {
@@ -300,18 +299,18 @@ namespace Welririx.CDR.Building {
                     DBOperativeCollection objDbOpMain = new DBOperativeCollection();
 
                     if (grps.Count > 0) {
-                        string forlTableNm = "ReviewResultGroupLink";
+                        string linkTableNm = "ReviewResultGroupLink";
                         string mainTableNm = "ReviewResult";
                         if (coll != null) {
                             DBOperativeCollection objDBColl;
-                            IReviewResultGroupLinkCollection resMainColl;
+                            IReviewResultGroupLinkCollection groupLinkColl;
                             objDBColl = new DBOperativeCollection();
-                            resMainColl = (IReviewResultGroupLinkCollection)NewComponent(
+                            groupLinkColl = (IReviewResultGroupLinkCollection)NewComponent(
                                 "Welririx.CDR.Building.ReviewResultGroupLinkCollection", CurrentUser);
                             objDBColl = new DBOperativeCollection();
                             foreach (IFilterGroup objFilterGroup in grps) {
                                 objDBColl.Add(new IDOperativeByCommonID("CDR.Building",
-                                    forlTableNm + ".FilterGroup.Name",
+                                    linkTableNm + ".FilterGroup.Name",
                                     ComparisonOperator.Equals,
                                     objFilterGroup.Name));
                             }
@@ -322,14 +321,14 @@ namespace Welririx.CDR.Building {
                             //review result code
                             if (objRevResult != null && objRevResult.Code.Length > 0 && !objRevResult.Code.Equals(" ")) {
                                 objDbOpMain
-                                    .Add(new IDOperativeByCommonID("CDR.Building", forlTableNm
+                                    .Add(new IDOperativeByCommonID("CDR.Building", linkTableNm
                                     + "." + mainTableNm + ".Code", ComparisonOperator.StartsWithIgnoreCase,
                                     objRevResult.Code));
                             }
                             //review result description
                             if (objRevResult.Description != null && objRevResult.Description.Length > 0
                                 && !objRevResult.Description.Equals(" ")) {
-                                objDbOpMain.Add(new IDOperativeByCommonID("CDR.Building", forlTableNm
+                                objDbOpMain.Add(new IDOperativeByCommonID("CDR.Building", linkTableNm
                                     + "." + mainTableNm + ".Description",
                                     ComparisonOperator.StartsWithIgnoreCase, objRevResult.Description));
                             }
@@ -338,10 +337,10 @@ namespace Welririx.CDR.Building {
 
                                 DBOperativeCollection objDBColl1 = new DBOperativeCollection();
 
-                                objDBColl1.Add(new IDOperativeByCommonID("CDR.Building", forlTableNm
+                                objDBColl1.Add(new IDOperativeByCommonID("CDR.Building", linkTableNm
                                     + "." + mainTableNm + ".EffectiveDate",
                                     ComparisonOperator.IsNull, "null"));
-                                objDBColl1.Add(new IDOperativeByCommonID("CDR.Building", forlTableNm
+                                objDBColl1.Add(new IDOperativeByCommonID("CDR.Building", linkTableNm
                                     + "." + mainTableNm + ".EffectiveDate",
                                     ComparisonOperator.LessThanOrEqualTo, ServerApplication.GetDateToday()));
 
@@ -351,10 +350,10 @@ namespace Welririx.CDR.Building {
 
                                 DBOperativeCollection objDBColl2 = new DBOperativeCollection();
 
-                                objDBColl2.Add(new IDOperativeByCommonID("CDR.Building", forlTableNm
+                                objDBColl2.Add(new IDOperativeByCommonID("CDR.Building", linkTableNm
                                     + "." + mainTableNm + ".ExpireDate",
                                     ComparisonOperator.IsNull, "null"));
-                                objDBColl2.Add(new IDOperativeByCommonID("CDR.Building", forlTableNm
+                                objDBColl2.Add(new IDOperativeByCommonID("CDR.Building", linkTableNm
                                     + "." + mainTableNm + ".ExpireDate",
                                     ComparisonOperator.GreaterThan, ServerApplication.GetDateToday()));
 
@@ -362,8 +361,8 @@ namespace Welririx.CDR.Building {
                                     , Concatinator.Or, Concatinator.And));
                             }
 
-                            res = resMainColl.Load(objDbOpMain);
-                            foreach (IReviewResultGroupLink objResGrpLink in resMainColl) {
+                            res = groupLinkColl.Load(objDbOpMain);
+                            foreach (IReviewResultGroupLink objResGrpLink in groupLinkColl) {
                                 IReviewResult objRes = (IReviewResult)NewComponent("Welririx.CDR.Building.ReviewResult", CurrentUser);
                                 objRes.Code = objResGrpLink.ReviewResult.Code;
                                 res += objRes.LoadByKey();

@@ -171,16 +171,16 @@ namespace Welririx.CDR.Building
                                 // No result recorded covers both a null code and a single blank
                                 // code, so the two tests are joined with Or inside their own nest
                                 // and then added as one clause next to the others.
-                                DBOperativeCollection dbops2 = new DBOperativeCollection();
-                                dbops2.Add(new IDOperativeByCommonID("CDR.Building", 
+                                DBOperativeCollection dbopsNoResult = new DBOperativeCollection();
+                                dbopsNoResult.Add(new IDOperativeByCommonID("CDR.Building", 
                                                                      "Review.ReviewResult.Code", 
                                                                      ComparisonOperator.IsNull, 
                                                                      "null"));
-                                dbops2.Add(new IDOperativeByCommonID("CDR.Building", 
+                                dbopsNoResult.Add(new IDOperativeByCommonID("CDR.Building", 
                                                                      "Review.ReviewResult.Code", 
                                                                      ComparisonOperator.Equals, 
                                                                      " "));
-                                dbops.Add(new IDOpNestCollection(dbops2, Concatinator.Or, Concatinator.NoConcatinator));
+                                dbops.Add(new IDOpNestCollection(dbopsNoResult, Concatinator.Or, Concatinator.NoConcatinator));
                             }
                         }
                 }
@@ -561,7 +561,7 @@ namespace Welririx.CDR.Building
             return result;
         }
 
-        private Result DisplayMessage(string sMsgID, object[] sParam)
+        private Result DisplayMessage(string sMsgID, object[] oParams)
         {
             Result result = Result.Success;
             string sMsg = "";
@@ -569,27 +569,27 @@ namespace Welririx.CDR.Building
             result = LoadLocalString(ref sMsg, sMsgID);
             if (!result.IsNoDataFound)		//and no error!
             {
-                if (sParam != null)
+                if (oParams != null)
                 {
-                    int i = sParam.Length;
+                    int i = oParams.Length;
                     // Only 1 to 5 parameters are formatted; any other count shows the raw string
                     // with its placeholders left in.
                     switch (i)
                     {
                         case 1:
-                            sMsg = String.Format(sMsg, sParam[0]);
+                            sMsg = String.Format(sMsg, oParams[0]);
                             break;
                         case 2:
-                            sMsg = String.Format(sMsg, sParam[0], sParam[1]);
+                            sMsg = String.Format(sMsg, oParams[0], oParams[1]);
                             break;
                         case 3:
-                            sMsg = String.Format(sMsg, sParam[0], sParam[1], sParam[2]);
+                            sMsg = String.Format(sMsg, oParams[0], oParams[1], oParams[2]);
                             break;
                         case 4:
-                            sMsg = String.Format(sMsg, sParam[0], sParam[1], sParam[2], sParam[3]);
+                            sMsg = String.Format(sMsg, oParams[0], oParams[1], oParams[2], oParams[3]);
                             break;
                         case 5:
-                            sMsg = String.Format(sMsg, sParam[0], sParam[1], sParam[2], sParam[3], sParam[4]);
+                            sMsg = String.Format(sMsg, oParams[0], oParams[1], oParams[2], oParams[3], oParams[4]);
                             break;
                         default:
                             break;
