@@ -1,4 +1,4 @@
-<%@ Page Language="C#" Inherits="Welririx.CDR.Building.BldgResolveReviewPorblems" %>
+<%@ Page Language="C#" Inherits="Welririx.CDR.Building.BldgResolveReviewProblems" %>
 <form id="form1" runat="server">
     <radG:GroupArea ID="gbViolatedCode" runat="server" HeaderText="Resolve the selected problems">
         <radG:EditBox ID="ebResolveCode" runat="server" LabelText="Resolution:" Bind="ReviewProblem.Resolution.Code" />

@@ -5,7 +5,7 @@ namespace Welririx.CDR.Building
 	/// <summary>
 	/// Summary description for BldgResolveReviewProblem.
 	/// </summary>
-	public class BldgResolveReviewPorblems : Welririx.UI.Web.Controls.Page
+	public class BldgResolveReviewProblems : Welririx.UI.Web.Controls.Page
 	{
 		#region ViewControls
 
