@@ -126,7 +126,7 @@ namespace Welririx.CDR.Building
 					// result is still Success at this point, so the else branch never runs.
 					if (result.IsSuccess)
 					{
-						result = OpenModalWindow(PagePath + "/BldgReviewAssignTo.aspx", 575, 465, "Assign Reviews");
+						result = OpenModalWindow(PageUrl, 575, 465, "Assign Reviews");
 					}
 					else
 					{
@@ -160,13 +160,13 @@ namespace Welririx.CDR.Building
 			if (ValidatePageControls() && reviewUI != null && review != null)
 			{
 				
-				foreach (object keys in m_ReviewArrayList)
+				foreach (object key in m_ReviewArrayList)
 				{
-					// After the first failure, the remaining keys are skipped, but the reviews
+					// After the first failure, the remaining key are skipped, but the reviews
 					// already assigned stay assigned.
 					if (result.IsSuccess && review != null)
 					{
-						review.ReviewKey = (int)keys;
+						review.ReviewKey = (int)key;
 						// The += merges the load result with any earlier one; the assignments
 						// below replace result outright.
 						result += review.LoadByKey();

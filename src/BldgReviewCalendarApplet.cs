@@ -43,7 +43,7 @@ namespace Welririx.CDR.Building
     {
       Result result = Result.Success;
 
-		  string s= "BuildingReviewMonthAssignedDisplay";
+		  string sDisplayText= "BuildingReviewMonthAssignedDisplay";
           
       if (oEmployeeIds.Length > 0)
       {
@@ -94,10 +94,10 @@ namespace Welririx.CDR.Building
             if (calItemCount > 0)
             {
 
-				 s = "BuildingReviewMonthAssignedDisplay";
+				 sDisplayText = "BuildingReviewMonthAssignedDisplay";
 
-			       result += LoadLocalString (ref s , s, new string[]{calItemCount.ToString()} );
-               oItems.Add(new SummaryCalendarItem(dt, s));
+			       result += LoadLocalString (ref sDisplayText , sDisplayText, new string[]{calItemCount.ToString()} );
+               oItems.Add(new SummaryCalendarItem(dt, sDisplayText));
             }
           }  
         }
@@ -110,7 +110,7 @@ namespace Welririx.CDR.Building
     {
       Result result = Result.Success;
 
-		string s= "ReviewAssignedDailyType", s1="ReviewAssignedDailyDesc";
+		string sItemType= "ReviewAssignedDailyType", sDescription="ReviewAssignedDailyDesc";
 
 		if (oEmployeeIds.Length > 0)
      
@@ -152,16 +152,16 @@ namespace Welririx.CDR.Building
         {
           foreach (IReview rev in reviews)
           {	
-				s= "ReviewAssignedDailyType";
-				s1="ReviewAssignedDailyDesc";
+				sItemType= "ReviewAssignedDailyType";
+				sDescription="ReviewAssignedDailyDesc";
 	  
-				LoadLocalString (ref s , s, new string[0] );
-				LoadLocalString (ref s1 , s1, new string[]{rev.ReviewType.Code} );
+				LoadLocalString (ref sItemType , sItemType, new string[0] );
+				LoadLocalString (ref sDescription , sDescription, new string[]{rev.ReviewType.Code} );
 
-	      DetailCalendarItem detailCalendarItem = new DetailCalendarItem(rev.ReviewKey.ToString(), rev.DueDate, rev.DueDate, s, rev.AssignedTo.EmployeeID, s1, rev);
+	      DetailCalendarItem detailCalendarItem = new DetailCalendarItem(rev.ReviewKey.ToString(), rev.DueDate, rev.DueDate, sItemType, rev.AssignedTo.EmployeeID, sDescription, rev);
           oItems.Add(detailCalendarItem);
         }
-          oItems.SetCanReschedule(true, s );
+          oItems.SetCanReschedule(true, sItemType );
         }
       }} 
       return result;
@@ -204,13 +204,13 @@ namespace Welririx.CDR.Building
 
 			if (result.IsSuccess)
 			{
-			    string s = "ReviewAssignedDailyType";
-		        string s1 = "ReviewAssignedDailyDesc";
+			    string sItemType = "ReviewAssignedDailyType";
+		        string sDescription = "ReviewAssignedDailyDesc";
 	  
-			    LoadLocalString (ref s , s, new string[0]);
-			    LoadLocalString (ref s1 , s1, new string[]{rev.ReviewType.Code});
+			    LoadLocalString (ref sItemType , sItemType, new string[0]);
+			    LoadLocalString (ref sDescription , sDescription, new string[]{rev.ReviewType.Code});
 
-				DetailCalendarItem detail = new DetailCalendarItem(rev.ReviewKey.ToString(), rev.DueDate, rev.DueDate, s, rev.AssignedTo.EmployeeID, s1, rev);				
+				DetailCalendarItem detail = new DetailCalendarItem(rev.ReviewKey.ToString(), rev.DueDate, rev.DueDate, sItemType, rev.AssignedTo.EmployeeID, sDescription, rev);				
 
 				//used to let the calendar widget know if this item can be moved.
 				detail.CanReschedule = true;

@@ -12,7 +12,7 @@ namespace Welririx.CDR.Building
 	public class BldgReviewProblemGroupApplet : Welririx.UI.Web.ChildVisualApplet
 	{
 		private const string m_Problem = "ReviewProblem";
-		private const string m_APPL = "Review";
+		private const string m_Review = "Review";
 		/// <summary>
 		/// State key for the key given to a new problem; SetDefaultValues starts it at 1.
 		/// </summary>
@@ -73,9 +73,9 @@ namespace Welririx.CDR.Building
 		/// Opens the problem page to add a new problem.
 		/// </summary>
 		/// <param name="oReview"></param>
-		/// <param name="dProblemKey"></param>
+		/// <param name="iProblemKey"></param>
 		/// <returns></returns>
-		public Result InitView(IReview oReview, int dProblemKey)
+		public Result InitView(IReview oReview, int iProblemKey)
 		{
 			Result result = Result.Success;
 			try 
@@ -83,8 +83,8 @@ namespace Welririx.CDR.Building
 				// Add mode: a new blank problem is created, and the given key is stored so
 				// OnCodeSave can assign it.
 				this.SaveStateValue("CurrentMode", "Add");
-				SaveStateValue(DUMMYKEY,dProblemKey);
-				this.CompList.Add(oReview,m_APPL);
+				SaveStateValue(DUMMYKEY,iProblemKey);
+				this.CompList.Add(oReview,m_Review);
 				IReviewProblem oProblem = (IReviewProblem) Core.ServerApplication.NewComponent(
 					"Welririx.CDR.Building.ReviewProblem", null, base.CurrentUser);
 				if (oProblem != null)
@@ -115,7 +115,7 @@ namespace Welririx.CDR.Building
 				// Read before the null check below, so a null problem throws here and is reported
 				// through OpenErrorBox.
 				SaveStateValue(DUMMYKEY,oProblemCopy.ReviewProblemKey);
-				this.CompList.Add(oReview,m_APPL);
+				this.CompList.Add(oReview,m_Review);
 				if (oProblemCopy != null)
 				{
 					this.CompList.Add(oProblemCopy,m_Problem);
@@ -181,7 +181,7 @@ namespace Welririx.CDR.Building
 		{
 			Result result = Result.Success;
 			
-			IReview oReview = (IReview) this.CompList.GetByID(m_APPL);
+			IReview oReview = (IReview) this.CompList.GetByID(m_Review);
 			IReviewProblem oReviewProblem = (IReviewProblem) this.CompList.GetByID(m_Problem);
 			if (oReview != null)
 			{
@@ -236,13 +236,13 @@ namespace Welririx.CDR.Building
                 this.VContext.Session[this.SessionPopupSource] != null)
             {
                 // Get where the data caller is and our return value
-                string strReturnMethod = (string) VContext.Session[this.SessionPopupSource];
+                string sControlID = (string) VContext.Session[this.SessionPopupSource];
                 this.VContext.Session.Remove(this.SessionPopupSource);
 
                 GridState gridState = info[0] as GridState;
                 if (gridState.SelectedKey != null)
                 {
-                    return this.SetControlValue(strReturnMethod, Welririx.Core.Converter.CastToString(gridState.SelectedKey));
+                    return this.SetControlValue(sControlID, Welririx.Core.Converter.CastToString(gridState.SelectedKey));
                 }
             }
 

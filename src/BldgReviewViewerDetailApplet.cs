@@ -45,8 +45,7 @@ namespace Welririx.CDR.Building
 		/// <returns></returns>
 		protected override Result RetrieveStateSettings()
 		{
-		  Result result = base.RetrieveStateSettings();
-		  return result;
+		  return base.RetrieveStateSettings();
 		}
 
 		/// <summary>
@@ -225,8 +224,7 @@ namespace Welririx.CDR.Building
 			Result accessresult = CurrentUser.GetAccessPath(dtl.ReviewDetailType.AccessItem.AccessId, out accesspath);
 			if (accessresult.IsSuccess) 
 			{								
-				int ii = accesspath.Count - 1;
-				accesspath.RemoveAt(ii);
+				accesspath.RemoveAt(accesspath.Count - 1);
 				accesspath.Add(UpdateView);
 				if (CurrentUser.HasAccess(accesspath) && CurrentUser.HasAccess(statuspath))
 				{
@@ -287,11 +285,11 @@ namespace Welririx.CDR.Building
       Result result = Result.Success;
       IReviewDetail dtl = (IReviewDetail) this.CompList.GetByID(m_REVIEWDETAIL_ID);              
             
-      object h = this.FindControl("hcComments");
-      HTMLComments c = h as HTMLComments;
-      if (c!=null)
+      object oCommentsControl = this.FindControl("hcComments");
+      HTMLComments hcComments = oCommentsControl as HTMLComments;
+      if (hcComments!=null)
       {        
-        c.Visible = HasAccess("View", dtl);        
+        hcComments.Visible = HasAccess("View", dtl);        
       }
       else
       {

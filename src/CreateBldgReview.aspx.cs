@@ -30,7 +30,7 @@ namespace Welririx.CDR.Building
 		}
 		private void InitializeComponent()
 		{
-			this.ebApplicationNumber.TextChanged += new System.EventHandler(this.EditBox1_TextChanged);
+			this.ebApplicationNumber.TextChanged += new System.EventHandler(this.ebApplicationNumber_TextChanged);
 			this.Applet = "Welririx.CDR.Building.CreateBldgReviewApplet";
 			this.HeaderTitle = "Create Building Review";
 			this.Load += new System.EventHandler(this.Page_Load);
@@ -46,7 +46,7 @@ namespace Welririx.CDR.Building
 		}
 		#endregion
 
-		private void EditBox1_TextChanged(object sender, System.EventArgs e)
+		private void ebApplicationNumber_TextChanged(object sender, System.EventArgs e)
 		{
 
 		}

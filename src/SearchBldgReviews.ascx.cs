@@ -80,7 +80,7 @@ namespace Welririx.CDR.Building
 		{    
 			this.ebPriority.TextChanged += new System.EventHandler(this.ebPriority_TextChanged);
 			this.ebReviewType.TextChanged += new System.EventHandler(this.ebReviewType_TextChanged);
-			this.ebAssignedTo.TextChanged += new System.EventHandler(this.ebWorkType_TextChanged);
+			this.ebAssignedTo.TextChanged += new System.EventHandler(this.ebAssignedTo_TextChanged);
 			this.Load += new System.EventHandler(this.Page_Load);
 
 		}
@@ -90,7 +90,7 @@ namespace Welririx.CDR.Building
 		/// InitializeComponent wires this to the assigned-to box's TextChanged event. Like the
 		/// other handlers here, it does nothing.
 		/// </summary>
-		private void ebWorkType_TextChanged(object sender, System.EventArgs e)
+		private void ebAssignedTo_TextChanged(object sender, System.EventArgs e)
 		{
 		
 		}
